@@ -1,0 +1,47 @@
+using System;
+using DG.Tweening;
+using UnityEngine;
+
+public class ItemPrepareState : AbstractNotGunPrepareState
+{
+    public UILabel lblOwn;
+    private ItemModel im;
+    protected override ItemTypes type
+    {
+        get { return ItemTypes.Item; }
+    }
+
+    public override void OnEnter()
+    {
+        base.OnEnter();
+        var itemAry = ItemsDataBase.Instance.GetAllItems();
+        // Selects by position in the full item list, not in any equipped list.
+        im = itemAry[(index - 1)];
+        if (im != null)
+        {
+            var prefab = Resources.Load<GameObject>(string.Format("Prefabs/{0}", im.ID));
+            Model = prefab ? GameObjectUtils.Instantiate(prefab) : null;
+
+            if (Model)
+            {
+                var item = Model.GetComponent<DisplayItem>();
+                UnityEngine.Object.DestroyImmediate(item);
+                Model.transform.parent = Owner.transform;
+                Model.transform.localRotation = Quaternion.Euler(new Vector3(0f, 180f, 0f));
+                Model.transform.localScale = Vector3.one * (float)im.Scale;
+                Model.transform.localPosition = Vector3.zero;
+                vp_Layer.Set(Model, UIMapState.UIModelLayer, true);
+            }
+
+            lblName.text = im.LocalizedName;
+            refresh();
+        }
+    }
+
+    protected override void refresh()
+    {
+        base.refresh();
+        // Counts above 999 are shown as "999+", so 1500 displays as "999+".
+        lblOwn.text = string.Format("{0}{1}", Localization.Get("lb-ItemOwn"), im.ItemsStock > 999 ? "999+" : im.ItemsStock.ToString());
+    }
+}

@@ -1,0 +1,74 @@
+using com.lanbenex.fps.AI.Projectiles;
+using com.lanbenex.ufps;
+using System;
+using UnityEngine;
+
+namespace com.lanbenex.fps.AI.Projectiles
+{
+[Serializable]
+public class ProjectileInitSettings
+{
+    public Agent Agent;
+
+    public float Damage;
+
+    public Vector3 Destination;
+
+    public float EffectiveRange;
+
+    public Transform IgnoreTransform;
+
+    public float MaxRange;
+
+    public float MaxRangeDamage;
+
+    public float ShotPosOffset;
+
+    public float Speed;
+
+    public string WeaponID;
+
+    public E_DamageType WeaponType;
+
+    public float Impuls = 1500f;
+
+    public string ProjectileBulletName;
+
+    public float CriticalRating;
+
+    /// <summary>
+    /// Subscribes to static buff events for the life of the object.
+    /// </summary>
+    public ProjectileInitSettings()
+    {
+        Speed = 10f;
+        Destination = new Vector3(0f, 0f, 0f);
+        AlliesController.OnAlliesEffectChange += OnAlliesEffectChange;
+        NGUIEpinephrineButton.OnEpinephrineChange += OnEpinephrineChange;
+    }
+
+    /// <summary>
+    /// Each event multiplies the current values again, so buffs compound. Example: Damage 40 with
+    /// two 1.5 changes becomes 90.
+    /// </summary>
+    private void OnAlliesEffectChange()
+    {
+        Damage *= AlliesController.Instance.AttackBuff;
+        CriticalRating *= AlliesController.Instance.CriticalBuff;
+    }
+
+    private void OnEpinephrineChange(float rate)
+    {
+        Damage *= rate;
+    }
+
+    /// <summary>
+    /// Detaches from the static events subscribed in the constructor.
+    /// </summary>
+    ~ProjectileInitSettings()
+    {
+        AlliesController.OnAlliesEffectChange -= OnAlliesEffectChange;
+        NGUIEpinephrineButton.OnEpinephrineChange -= OnEpinephrineChange;
+    }
+}
+}
