@@ -27,6 +27,11 @@ public enum LevelMode
     Easy,
     Normal,
     Hard,
+    FruitTime = 4,
+    FruitHP = 8,
+    Infinity = 16,
+    Trial = 32,
+    Zombie = 64,
 }
 
 /// <summary>

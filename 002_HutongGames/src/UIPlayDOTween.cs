@@ -2,7 +2,6 @@ using DG.Tweening;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using UnityEngine;
-using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 [ActionCategory("UI")]
 public class UIPlayDOTween : FsmStateAction
