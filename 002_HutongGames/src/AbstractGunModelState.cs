@@ -151,8 +151,8 @@ public abstract class AbstractGunModelState : AbstractModelState
 
 	private void refreshWeaponDetails()
 	{
-		float minDPS, maxDPS, minAmmo, maxAmmo, minRange, maxRange, minReloadDuration, maxReloadDuration;
-		GameManager.MaxMinValueOfWeapon(gun.Type, out minDPS, out maxDPS, out minAmmo, out maxAmmo, out minRange, out maxRange, out minReloadDuration, out maxReloadDuration);
+		float minDPS = 0f, maxDPS = 0f, minAmmo = 0f, maxAmmo = 0f, minRange = 0f, maxRange = 0f, minReloadDuration = 0f, maxReloadDuration = 0f;
+		GameManager.MaxMinValueOfWeapon(gun.Type, ref minDPS, ref maxDPS, ref minAmmo, ref maxAmmo, ref minRange, ref maxRange, ref minReloadDuration, ref maxReloadDuration);
 
 		GameManager.SetLengthChangeSliderValues(ui.gunDPS, gun.DPS, gun.NextLevelDPS, gun.MaxLevelDPS, minDPS, maxDPS, 0);
 		GameManager.SetLengthChangeSliderValues(ui.gunMaxAmmo, gun.CurrentMaxAmmo, gun.NextLevelMaxAmmo, gun.MaxLevelMaxAmmo, minAmmo, maxAmmo, 0);

@@ -4,8 +4,6 @@ using HutongGames.PlayMaker.Actions;
 
 using com.lanbenex.fps.AI.GamePlay;
 using com.lanbenex.fps.AI.Projectiles;
-using com.lanbenex.fps.Inventory;
-using com.lanbenex.fps.Items.Weapon;
 
 /// <summary>
 /// Base for anything that deals or takes damage; caches its transform and child hit zones.

@@ -6,8 +6,6 @@ using HutongGames.PlayMaker.Actions;
 
 using com.lanbenex.fps.AI.GamePlay;
 using com.lanbenex.fps.AI.Projectiles;
-using com.lanbenex.fps.Inventory;
-using com.lanbenex.fps.Items.Weapon;
 
 /// <summary>
 /// Routes hit-zone events to damage, handling hostages, shields, zombie mode and trucks.

@@ -6,8 +6,6 @@ using HutongGames.PlayMaker.Actions;
 
 using com.lanbenex.fps.AI.GamePlay;
 using com.lanbenex.fps.AI.Projectiles;
-using com.lanbenex.fps.Inventory;
-using com.lanbenex.fps.Items.Weapon;
 
 /// <summary>
 /// Vehicle enemy: every hit goes to the carrier, with no dead, shield, zombie or hostage checks.

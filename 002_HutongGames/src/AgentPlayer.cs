@@ -6,8 +6,6 @@ using HutongGames.PlayMaker.Actions;
 
 using com.lanbenex.fps.AI.GamePlay;
 using com.lanbenex.fps.AI.Projectiles;
-using com.lanbenex.fps.Inventory;
-using com.lanbenex.fps.Items.Weapon;
 
 /// <summary>
 /// Player side: all damage is gated by IsAlive and ends in the FP damage handler.

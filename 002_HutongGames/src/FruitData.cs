@@ -1,5 +1,4 @@
 using UnityEngine;
-using Common.Fsm;
 
 /// <summary>
 /// Filled from the joined wave query, so these property names have to match the result columns.

@@ -1,5 +1,4 @@
 using System;
-using UIPopupAsync;
 
 /// <summary>
 /// Static sale state: the last offer found is remembered for GetCurrentInfo and GunID.

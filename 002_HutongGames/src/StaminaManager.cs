@@ -1,5 +1,4 @@
 using System;
-using UIPopupAsync;
 using UnityEngine;
 
 public class StaminaManager : MonoBehaviour
@@ -149,7 +148,7 @@ public class StaminaManager : MonoBehaviour
 	public void ShowPurchaseStamina(string prefixMsg = null)
 	{
 		if(Stamina == MAX_STAMINA) {
-			UIPopup.ShowCustomized(UIPopup.Type.PowerIsFull, "msg-PowerIsFull");
+			UIPopup.ShowCustomized(UIPopup.Type.PowerIsFull, "msg-PowerIsFull", null);
 		} else {
 			if(!string.IsNullOrEmpty(prefixMsg)) {
 				prefixMsg += "\n";

@@ -109,7 +109,7 @@ namespace IAP {
     }
 
     private void testQueryInventory() {
-      Inventory inventory = new Inventory("{\"purchaseMap\":[],\"skuMap\":[]}");
+      OnePF.Inventory inventory = new OnePF.Inventory("{\"purchaseMap\":[],\"skuMap\":[]}");
       iapList.ForEach((IAPObject obj)=>{
         if (obj.Available) {
           inventory.AddSkuDetails(new OnePF.SkuDetails(
@@ -360,7 +360,7 @@ namespace IAP {
       DEBUG.LogErrorWithTag(item: iapHead, log: "billingNotSupportedEvent: " + error);
     }
 
-    private void queryInventorySucceededEvent(Inventory inventory) {
+    private void queryInventorySucceededEvent(OnePF.Inventory inventory) {
       DEBUG.LogWithTag(item: iapHead, log: "queryInventorySucceededEvent: " + inventory);
       List<SkuDetails> skusDetailsList;
       List<SkuDetails> cacheSkusDetailsList = IAPCacheExtra.GetAllAvailableSkus();

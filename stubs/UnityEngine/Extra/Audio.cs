@@ -19,6 +19,8 @@ namespace UnityEngine
         public float pitch { get; set; } = 1f;
         public float minDistance { get; set; } = 1f;
         public float maxDistance { get; set; } = 500f;
+        public bool playOnAwake { get; set; } = true;
+        public float dopplerLevel { get; set; } = 1f;
 
         bool playing, oneShot;
         float startedAt;

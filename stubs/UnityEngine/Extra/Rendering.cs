@@ -44,6 +44,8 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled { get; set; } = true;
+        public bool useLightProbes { get; set; } = true;
+        public Transform lightProbeAnchor { get; set; }
         Material[] shared = new Material[0];
         bool instanced;
 

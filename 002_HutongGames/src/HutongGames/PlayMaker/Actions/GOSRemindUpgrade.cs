@@ -3,8 +3,6 @@ using System;
 using UnityEngine;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
-using com.ootii.Geometry;
-using FullInspector;
 
 namespace HutongGames.PlayMaker.Actions
 {

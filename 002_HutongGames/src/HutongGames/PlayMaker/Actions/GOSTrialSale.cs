@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
-using FullInspector;
 
 namespace HutongGames.PlayMaker.Actions
 {

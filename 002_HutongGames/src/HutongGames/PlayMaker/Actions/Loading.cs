@@ -1,5 +1,4 @@
 using UnityEngine;
-using com.ootii.Helpers;
 
 namespace  HutongGames.PlayMaker.Actions
 {

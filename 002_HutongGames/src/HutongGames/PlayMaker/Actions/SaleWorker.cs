@@ -15,7 +15,7 @@ namespace HutongGames.PlayMaker.Actions
         /// Reward amounts and price for the current offer, read once when the sale is shown and
         /// used by both the popup and the grant.
         /// </summary>
-        private SaleManager.SPInfo info = null;
+        private SaleManager.SPInfo info;
 
         /// <summary>
         /// Returns false only when sale is null, so callers can fall back to another action; the

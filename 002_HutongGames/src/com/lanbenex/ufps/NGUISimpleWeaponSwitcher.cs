@@ -196,7 +196,7 @@ namespace com.lanbenex.ufps {
                 tp.ResetToBeginning();
                 tp.enabled = selected;
                 item.GameObject.transform.localPosition = tp.from;
-                color(item, this.player.SpecifiedWeaponAmmoCount.Send.Invoke(i + 1), selected);
+                color(item, player.SpecifiedWeaponAmmoCount.Send.Invoke(i + 1), selected);
             }
         }
 
@@ -213,7 +213,7 @@ namespace com.lanbenex.ufps {
 
             // Recolouring every frame turns the selected button red as soon as its ammo runs out.
             if (m_Weapons.ContainsKey(m_LastWeaponID)) {
-                color(m_Weapons[m_LastWeaponID], this.player.CurrentWeaponAmmoCount.Get(), true);
+                color(m_Weapons[m_LastWeaponID], player.CurrentWeaponAmmoCount.Get(), true);
             }
         }
     }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using com.lanbenex.framework.BulletTools;
 
 namespace com.lanbenex.fps.AI.Projectiles {
 	public class ProjectileRocketBullet : Projectile {

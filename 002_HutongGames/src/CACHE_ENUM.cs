@@ -1,0 +1,8 @@
+/// <summary>
+/// The flags CACHE keeps.
+/// </summary>
+public enum CACHE_ENUM
+{
+    StartupSale,
+    CheckStoryChapter
+}

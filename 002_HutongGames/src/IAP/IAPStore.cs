@@ -1,0 +1,13 @@
+namespace IAP
+{
+    /// <summary>
+    /// The billing store, chosen by the SIM card's carrier (IAPInitialize.Store).
+    /// </summary>
+    public enum IAPStore
+    {
+        ChinaMobile,
+        ChinaUnicom,
+        QuaroLix,
+        Undefined
+    }
+}
