@@ -1,11 +1,10 @@
-using System;
 using System.IO;
 using UnityEngine;
 
 /// <summary>
 /// Starts the game as Unity would: the data folder is set, the first scene's objects are built
-/// from the game's own components, and the frame loop runs until the game quits or asks for a
-/// level, then the log is printed.
+/// from the game's own components, and the frame loop runs until the splash screen's level load
+/// has happened; then the game quits and the log is printed.
 /// </summary>
 public static class Program
 {
@@ -15,10 +14,13 @@ public static class Program
         GameFiles.Prepare(dataFolder);
         Debug.Log("Data folder: " + dataFolder);
 
-        new GameObject("xData").AddComponent<xData>();
-        FrameLoop.Run(3f);
+        StartScene.Build();
+        bool loaded = FrameLoop.RunUntil(() => Application.loadRequests.Count > 0 && !Application.isLoadingLevel, 10f);
+        Debug.Log(loaded ? "Level loaded at " + Time.time.ToString("0.0") + " s: " + string.Join(", ", Application.loadRequests) : "No level was loaded.");
+        Debug.Log("First launch: " + PlayerPrefs.HasKey("Sound") + " sound set, first startup day " + xDataPrefs.Get(TDAnalyticsPlugin.TDProfile, "FirstStartupDay", System.DateTime.MinValue).ToString("u"));
         FrameLoop.Quit();
+        Debug.Log("Analytics: " + string.Join(", ", TalkingDataPlugin.records));
         Debug.Log("Quit after " + Time.frameCount + " frames.");
-        return 0;
+        return loaded ? 0 : 1;
     }
 }

@@ -35,9 +35,9 @@ public class Initialize : MonoBehaviour
             xDataPrefs.Set(TDAnalyticsPlugin.TDProfile, "FirstStartupDay", System.DateTime.UtcNow);
         }
 
-        DateTime startupDate = xDataPrefs.Get(TDAnalyticsPlugin.TDProfile, "StartupDate", System.DateTime.UtcNow);
+        DateTime startupDate = xDataPrefs.Get(TDAnalyticsPlugin.TDProfile, "FirstStartupDay", System.DateTime.UtcNow);
 
-        // Runs only once at least a full day has passed since the stored StartupDate, which
+        // Runs only once at least a full day has passed since the stored FirstStartupDay, which
         // defaults to now.
         if ((System.DateTime.UtcNow - startupDate).Days > 0)
         {
