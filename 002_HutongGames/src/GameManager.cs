@@ -35,7 +35,7 @@ public class GameManager
         Quality = xDataPrefs.Get<int>("UserDocument", "Quality", 1);
         // Defaults that pass the field itself rely on the field initializer, which runs before
         // this static constructor.
-        enableEveryplay = xDataPrefs.Get<bool>("UserDocument", "EnableEveryPlay", enableEveryplay);
+        enableEveryplay = xDataPrefs.Get<bool>("UserDocument", "EnableEveryplay", enableEveryplay);
         aimSensitivity = xDataPrefs.Get<float>("UserDocument", "AimSensitivity", 0.5f);
         fruitModeUnlocked = xDataPrefs.Get<bool>("UserDocument", "FruitModeUnlocked", fruitModeUnlocked);
         infinityModeUnlocked = xDataPrefs.Get<bool>("UserDocument", "InfinityModeUnlocked", infinityModeUnlocked);
@@ -448,7 +448,7 @@ public class GameManager
                 }
                 else
                 {
-                    UIPopup.ShowMessage("msg-NotEnoughDiamond", (result) =>
+                    UIPopup.ShowMessage("msg-NotEnoughDiamonds", (result) =>
                     {
                         callback(false);
                     });
