@@ -13,9 +13,9 @@ public class IAPItems : IAPItemsBase
 		base.Awake();
 		if (!Instance) Instance = this;
 	}
-	protected override void OnDestory()
+	protected override void OnDestroy()
 	{
-		base.OnDestory();
+		base.OnDestroy();
 	}
 	protected override void OnEnable()
 	{

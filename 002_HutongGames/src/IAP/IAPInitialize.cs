@@ -227,7 +227,7 @@ namespace IAP {
         });
         Execute(testRestore,1.0f);
       };
-      DEBUG.LogWithTag(item: iapHead, log: "Restore do nothing on this platform.");
+      action();
       return true;
     }
 
@@ -327,7 +327,7 @@ namespace IAP {
       OpenIABEventManager.restoreSucceededEvent += restoreSucceededEvent;
     }
 
-    private void OnDestory() {
+    private void OnDestroy() {
       OpenIABEventManager.billingSupportedEvent -= billingSupportedEvent;
       OpenIABEventManager.billingNotSupportedEvent -= billingNotSupportedEvent;
       OpenIABEventManager.queryInventorySucceededEvent -= queryInventorySucceededEvent;

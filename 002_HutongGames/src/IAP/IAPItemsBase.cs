@@ -146,9 +146,9 @@ namespace IAP
         }
 
         /// <summary>
-        /// Destory()生命周期
+        /// Destroy()生命周期
         /// </summary>
-        protected virtual void OnDestory()
+        protected virtual void OnDestroy()
         {
             //从Listener移除
             IAPInitialize.IEvents.Remove(this);
