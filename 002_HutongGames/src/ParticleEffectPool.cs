@@ -113,7 +113,7 @@ public class ParticleEffectPool
 			particleEffect.Done();
 			// Removing at i shifts the next effect into slot i, so the loop rechecks that slot
 			// rather than skipping one.
-			m_List.RemoveAt(i);
+			m_List.RemoveAt(i--);
 			m_List.Add(particleEffect);
 			m_LastActive--;
 			m_LastWithoutSlomo--;
@@ -126,7 +126,7 @@ public class ParticleEffectPool
 				break;
 			}
 			particleEffect2.Done();
-			m_List.RemoveAt(j);
+			m_List.RemoveAt(j--);
 			m_List.Add(particleEffect2);
 			m_LastActive--;
 		}

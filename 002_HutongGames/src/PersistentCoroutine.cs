@@ -40,7 +40,7 @@ public class PersistentCoroutine : MonoBehaviour
     {
         if (Timers.Count > 0)
         {
-            Timers.ForEach((PCT timer) =>
+            new List<PCT>(Timers).ForEach((PCT timer) =>
             {
                 if (timer.IsClosed)
                 {

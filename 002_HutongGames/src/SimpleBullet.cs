@@ -12,6 +12,7 @@ public class SimpleBullet : MonoBehaviour
 	
 	private Transform m_Transform;
 	private float spawnTime;
+	private float startDist;
 	
 	/// <summary>
 	/// One pool shared by all bullets, found or made on the first Spawn.
@@ -25,9 +26,11 @@ public class SimpleBullet : MonoBehaviour
 	
 	void Awake () {
 		m_Transform = transform;
+		startDist = dist;
 	}
 	void OnSpawned () {
 		spawnTime = Time.time;	
+		dist = startDist;
 	}
 	
 	void Update () {

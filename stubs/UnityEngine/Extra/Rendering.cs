@@ -82,7 +82,8 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        readonly List<Vector3> points = new List<Vector3>();
+        // As in Unity, a new line has two points, (0,0,0) and (0,0,1).
+        readonly List<Vector3> points = new List<Vector3> { Vector3.zero, Vector3.forward };
         public bool useWorldSpace { get; set; } = true;
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
