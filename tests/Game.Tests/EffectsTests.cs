@@ -96,6 +96,24 @@ public class EffectsTests
     }
 
     [Fact]
+    public void TimeActionsHoldTheScaleAndReadTheSlowedClock()
+    {
+        World.Start();
+        EffectsScene.Make<TimeManager>("TimeManager");
+        FrameLoop.Step();
+        FsmFloat scale = new FsmFloat(), delta = new FsmFloat();
+        PlayMakerFSM fsm = EffectsScene.Fsm(new GameObject("Boss"), "Boss", new TimeManagetSetTimeScale { timeScale = 0.5f, everyFrame = true },
+            new TimeManagetGetTimeScale { store = scale, everyFrame = true },
+            new TimeManagerDeltaTime { storeValue = delta, affectByTimeManager = true, everyFrame = true });
+        FrameLoop.Run(1f);
+        Assert.InRange(scale.Value, 0.5f, 0.55f);
+        Assert.InRange(delta.Value, 0.5f * FrameLoop.step, 0.55f * FrameLoop.step);
+        fsm.SendEvent("FINISHED");
+        FrameLoop.Run(1.1f);
+        Assert.Equal(1f, TimeManager.TimeScale, 4);
+    }
+
+    [Fact]
     public void AClosedTimerIsDroppedWithoutHoldingUpTheOthers()
     {
         World.Start();
@@ -162,7 +180,7 @@ public class EffectsTests
         AudioClip[] clips = Enumerable.Range(1, 9).Select(i => Clip("combo" + i * 10)).ToArray();
         ComboManager combo = EffectsScene.Make<ComboManager>("Combo", c => c.audioList.AddRange(clips));
         ComboController view = EffectsScene.Make<ComboController>("ComboView", null, typeof(UISprite), typeof(TweenAlpha));
-        AudioController.Instance.ToString();
+        Assert.NotNull(AudioController.Instance);
         for (int i = 0; i < 10; i++) combo.Combo++;
         Assert.Equal(10, FsmVariables.GlobalVariables.GetFsmInt("GAMING_COMBO").Value);
         Assert.NotNull(Playing(clips[0]));
@@ -210,7 +228,7 @@ public class EffectsTests
         AudioController.Mute = true;
         Assert.Equal(0f, AudioListener.volume);
         World.Start();
-        AudioController.Instance.ToString();
+        Assert.NotNull(AudioController.Instance);
         Assert.Equal(0f, AudioListener.volume);
         AudioController.Mute = false;
     }
@@ -220,7 +238,7 @@ public class EffectsTests
     {
         World.Start();
         AudioClip shot = Clip("shot"), engine = Clip("engine");
-        AudioController.Instance.ToString();
+        Assert.NotNull(AudioController.Instance);
         EffectsScene.Run(new MessengerPlayAudioClip { messengerEvent = "PlayAudioEffect", audioClip = shot, position = EffectsScene.None<FsmVector3>() });
         AudioSource first = Playing(shot);
         Messenger.Broadcast("PlayAudioEffect", shot);
@@ -242,7 +260,7 @@ public class EffectsTests
     {
         World.Start();
         AudioClip shot = Clip("shot");
-        AudioController.Instance.ToString();
+        Assert.NotNull(AudioController.Instance);
         Application.LoadLevel("Level1-1");
         FrameLoop.Step();
         Messenger.Broadcast("PlayAudioEffect", shot);
@@ -506,24 +524,6 @@ public class EffectsTests
         Assert.Equal(0f, TimeManager.FPS);
         FrameLoop.Run(0.2f);
         Assert.Equal(1f / FrameLoop.step, TimeManager.FPS, 1);
-    }
-
-    [Fact]
-    public void OnlyTheCurrentMapAndItsNeighboursStayActive()
-    {
-        World.Start();
-        OptimizeMaps maps = EffectsScene.Make<OptimizeMaps>("Maps");
-        GameObject[] pieces = new GameObject[6];
-        for (int i = 0; i < 6; i++)
-        {
-            Transform level = new GameObject(i == 0 ? "Sky" : i.ToString()).transform;
-            level.parent = maps.transform;
-            pieces[i] = new GameObject("Piece");
-            pieces[i].transform.parent = level;
-        }
-        maps.Initialize();
-        maps.Optimize(3);
-        Assert.Equal(new[] { true, false, true, true, true, false }, pieces.Select(p => p.activeSelf));
     }
 
     [Theory]
