@@ -59,7 +59,7 @@ namespace HutongGames.PlayMaker.Actions
 				gameScene.Value = GameManager.CurrentPlayingGameMap.Scene;
 				// Only a chapter change is gated: moving from chapter 2 to 3 needs ChapterUnlocked
 				// of at least 3.
-				if(!nextLevelInChapter && gameChapter.Value + 1 > GameManager.ChapterUnlocked)
+				if(!nextLevelInChapter && gameChapter.Value > GameManager.ChapterUnlocked)
 				{
 					Fsm.Event(otherEvent);
 					return;
