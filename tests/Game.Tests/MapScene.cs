@@ -11,8 +11,9 @@ public static class MapScene
 {
     /// <summary>
     /// Empty scene, the PlayMaker game-mode numbers, guide passed, no map progress, chapter 1
-    /// only, the table's guns owned and equipped, no trial. The game caches map progress in
-    /// statics from launch to quit, so a fresh launch drops those caches.
+    /// only, no VIP, the table's guns owned and equipped, no trial, no daily reward claimed. The
+    /// game caches map progress, the unlocked chapter and VIP in statics from launch to quit, so
+    /// a fresh launch drops them.
     /// </summary>
     public static void Start()
     {
@@ -38,7 +39,9 @@ public static class MapScene
         }
         typeof(GameMapDataBase).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         typeof(GameManager).GetField("chapterUnlocked", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 1);
+        typeof(GameManager).GetField("vip", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
         xDataPrefs.Set("UserDocument", "ChapterUnlocked", 1);
+        xDataPrefs.Set("UserDocument", "VIP", 0);
         GameManager.FruitModeUnlocked = false;
         GameManager.InfinityModeUnlocked = false;
         GameManager.CurrentPlayingGameMap = null;

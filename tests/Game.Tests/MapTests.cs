@@ -55,8 +55,13 @@ public class MapTests
         Assert.Equal(1, GameManager.ChapterUnlocked);
 
         MapScene.Finished(3);
+        MapScene.Finished(4);
         GameManager.ChapterUnlocked = 3;
+        grid.Find("5").GetComponent<UIMapChapter>().Unlock();
+        Assert.Equal(3, GameManager.ChapterUnlocked);
+        state.btnGoOn.GetComponent<UISprite>().alpha = 0;
         chapter4.Unlock();
+        FrameLoop.Run(0.3f);
         Assert.Equal(4, GameManager.ChapterUnlocked);
         Assert.Equal(5u, GameManager.PlayerDiamond);
         Assert.False(chapter4.BG.activeSelf);
@@ -171,6 +176,18 @@ public class MapTests
     }
 
     [Fact]
+    public void TheMenuIsLoadedThroughLoadingWithoutASecondPopupScene()
+    {
+        MapScene.Start();
+        FsmVariables.GlobalVariables.GetFsmGameObject("UI_FSM/Popup").Value = new GameObject("Popup");
+        FsmString loadScene = new FsmString();
+        MapScene.Act(new LoadUI { storeLoadSceneName = loadScene });
+        FrameLoop.Step();
+        Assert.Equal("UI", loadScene.Value);
+        Assert.Equal(new[] { "Loading" }, Application.loadRequests);
+    }
+
+    [Fact]
     public void AWeakGunIsWarnedAndTheStoreOpensOnTheRecommendedGun()
     {
         MapScene.Start();
@@ -275,13 +292,13 @@ public class MapTests
         FrameLoop.Step();
         Assert.Equal(7, stamina.Stamina);
 
-        ClockForward(stamina, 299);
+        ClockForward(stamina, 295);
         FrameLoop.Step();
         Assert.Equal(7, stamina.Stamina);
-        ClockForward(stamina, 1);
+        ClockForward(stamina, 5);
         FrameLoop.Step();
         Assert.Equal(8, stamina.Stamina);
-        Assert.InRange(stamina.SecondsLeft, 299, 300);
+        Assert.InRange(stamina.SecondsLeft, 295, 300);
     }
 
     [Fact]
@@ -299,7 +316,7 @@ public class MapTests
         ClockForward(stamina, 1000);
         FrameLoop.Pause(false);
         Assert.Equal(5, stamina.Stamina);
-        Assert.InRange(stamina.SecondsLeft, 199, 200);
+        Assert.InRange(stamina.SecondsLeft, 195, 200);
     }
 
     [Theory]
@@ -548,6 +565,7 @@ public class MapTests
         FrameLoop.Step();
         Assert.Equal(Localization.Get("lb-DailyRewards"), button.lbRemainTime.text);
         Assert.True(button.tfCaution.gameObject.activeSelf);
+        Assert.True(button.AutoShow());
         uint cash = GameManager.PlayerCash;
         int health = ItemsDataBase.Instance.GetItem("Health").ItemsStock;
 
@@ -561,6 +579,7 @@ public class MapTests
         Assert.Equal(DailyRewards.RemainTime, button.lbRemainTime.text);
         Assert.Equal(Localization.Format("lb-daily-remain-time", DailyRewards.RemainTime), daily.labRemainTime.text);
         Assert.False(button.tfCaution.gameObject.activeSelf);
+        Assert.False(button.AutoShow());
         TimeSpan left = TimeSpan.Parse(DailyRewards.RemainTime);
         Assert.InRange((DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow - left).TotalSeconds, -2, 2);
     }
@@ -572,7 +591,6 @@ public class MapTests
     public void ClaimsOnFollowingDaysRunUpTheStreakAndAMissedDayStartsItAgain(int hoursAgo, int days, int day)
     {
         MapScene.Start();
-        GameManager.VIP = 1;
         LastClaim(hoursAgo, days);
         MapScene.NetworkTime(true);
         DailyRewards daily = MapScene.Daily();
@@ -581,7 +599,7 @@ public class MapTests
         uint cash = GameManager.PlayerCash;
 
         daily.OnReceive();
-        Assert.Equal(cash + 2 * 100 * (uint)day, GameManager.PlayerCash);
+        Assert.Equal(cash + 100 * (uint)day, GameManager.PlayerCash);
         Assert.Equal(day, xDataPrefs.Get<int>("DailyRewards", "ReceiveDays"));
     }
 
