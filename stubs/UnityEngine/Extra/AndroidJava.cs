@@ -31,6 +31,9 @@ namespace UnityEngine
             Record("new", "<init>", args);
         }
 
+        // An object the device hands back (named after the field or method that gave it): its calls are recorded too.
+        AndroidJavaObject(string className, bool handedBack) { this.className = className; }
+
         void Record(string kind, string method, object[] args)
         {
             calls.Add(new AndroidJavaCall { className = className, kind = kind, method = method, args = args ?? new object[0] });
@@ -40,6 +43,7 @@ namespace UnityEngine
         static T Answer<T>(string method)
         {
             if (typeof(T) == typeof(string)) return (T)(object)"";
+            if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(method, true);
             string m = method.ToLowerInvariant();
             bool pay = m.Contains("pay") || m.Contains("purchase") || m.Contains("order") || m.Contains("buy") || m.Contains("billing");
             if (pay && typeof(T) == typeof(int)) return (T)(object)(-1);
