@@ -113,6 +113,7 @@ public class ServicesTests
         UICamera.Click(button);
         Assert.True(more.moreGames.gameObject.activeSelf);
         Assert.Equal(new[] { "Exit", "MoreGames" }, Calls("com.belranex.unity.egame.Tools").Where(c => c.kind == "Call").Select(c => c.method));
+        xDataPrefs.Remove("Guide", "IsGuiding");
     }
 
     [Fact]
@@ -271,6 +272,7 @@ public class ServicesTests
         GameManager.PlusOrMinusPlayerCash(-refund);
         gun.IsPurchased = purchased; gun.CurrentLevel = level;
         ItemsDataBase.Instance.Equip(before);
+        xDataPrefs.Remove("Guide", "IsGuiding");
     }
 
     [Fact]
