@@ -28,7 +28,7 @@ public class ProfileTests
         slider.value = 0.8f;
         UICamera.Click(high);
         Assert.Equal("Message", ProfileScene.Shown());
-        Assert.Equal("msg-android-set-quality-restart-game", popup.msg_center.text);
+        Assert.Equal(Localization.Get("msg-android-set-quality-restart-game"), popup.msg_center.text);
         ProfileScene.Answer(UIPopupResult.OK);
         Assert.True(Application.quitRequested);
         ProfileScene.Relaunch();
