@@ -234,7 +234,7 @@ public abstract class AbstractGunModelState : AbstractModelState
 				{
 					GameManager.SpecialPurchase(y, delegate (bool b)
 					{
-						UpgradeDone(true);
+						if (b) UpgradeDone(true);
 					}, true);
 				}
 				else if (GameManager.PlayerCash >= price)
