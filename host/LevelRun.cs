@@ -1,0 +1,456 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using com.lanbenex.ufps;
+using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
+using PathologicalGames;
+using UnityEngine;
+
+/// <summary>
+/// One level of the game data, played as the game does after LoadGame: the map is chosen, its
+/// scene is loaded and runs in the frame loop until it is won or lost. The level scenes are not in
+/// the tree, so their objects are built here: the player, the level root the GameController sits on
+/// (player target, ally points, the waypoint graph, the wave positions), the managers and HUD a
+/// level holds, the GAMING state FSM, and the prefabs the waves load (monsters with their
+/// Main/Move/Attack FSMs made of the game's actions, grenades, fruit, pickups).
+/// </summary>
+public static class LevelRun
+{
+    /// <summary>The GamingState values, as the PlayMaker globals "GAMING/GamingState/Enum/..." hold them.</summary>
+    public static readonly string[] GamingStates = { "3.Gaming", "4.GamingCutScene", "5.Reviving", "5.VictoryCutScene", "6.Loose", "6.Victory", "6.FruitFinish" };
+
+    /// <summary>The named points of every level (children of its waypoint graph), and their links.</summary>
+    public static readonly Dictionary<string, Vector3> Points = new Dictionary<string, Vector3>
+    {
+        { "Spawn01", new Vector3(-6, 0, 30) }, { "Spawn02", new Vector3(6, 0, 30) }, { "Spawn03", new Vector3(0, 0, 34) },
+        { "Patrol01", new Vector3(-8, 0, 24) }, { "Patrol02", new Vector3(8, 0, 24) }, { "Cross", new Vector3(0, 0, 22) },
+        { "Attack01", new Vector3(-4, 0, 12) }, { "Attack02", new Vector3(4, 0, 12) }, { "Attack03", new Vector3(0, 0, 14) },
+    };
+    static readonly string[] Links = { "Spawn01-Patrol01", "Spawn02-Patrol02", "Spawn03-Cross", "Patrol01-Cross", "Patrol02-Cross", "Cross-Attack01", "Cross-Attack02", "Cross-Attack03", "Attack01-Attack03", "Attack03-Attack02" };
+    /// <summary>Where the player stands, and the fruit throwers of a fruit level.</summary>
+    public static readonly Vector3 Target = new Vector3(0f, 0f, 2f);
+    public static readonly Vector3[] FruitThrowers = { new Vector3(-9, 0, 16), new Vector3(-3, 0, 18), new Vector3(3, 0, 18), new Vector3(9, 0, 16) };
+
+    public const string MainFsm = "Monster Main", MoveFsm = "Monster Move", AttackFsm = "Monster Attack";
+
+    /// <summary>The current "GAMING/GamingState" by name.</summary>
+    public static string State
+    {
+        get { int v = Global("GAMING/GamingState").Value; return v > 0 && v <= GamingStates.Length ? GamingStates[v - 1] : v.ToString(); }
+        set { Global("GAMING/GamingState").Value = Array.IndexOf(GamingStates, value) + 1; }
+    }
+
+    /// <summary>Won (victory cut scene), lost (player down or lost) or the fruit round over.</summary>
+    public static bool Ended { get { return State != "3.Gaming" && State != "4.GamingCutScene" && GamingStates.Contains(State); } }
+
+    public static FsmInt Global(string name) { return FsmVariables.GlobalVariables.GetFsmInt(name); }
+
+    public static float GamingTime { get { return FsmVariables.GlobalVariables.GetFsmFloat("GAMING/Statistics/GamingTime").Value; } }
+
+    /// <summary>A map of the game data: chapter "2" (story), "fruit1" or "infinity1"; null when there is none.</summary>
+    public static GameMapModel FindMap(string chapter, int level, int branch = 0)
+    {
+        string c = chapter.ToLowerInvariant();
+        Dictionary<string, List<GameMapModel>> maps = c.StartsWith("fruit") ? GameMapDataBase.Instance.fruitChapterMaps
+            : c.StartsWith("infinity") ? GameMapDataBase.Instance.infinityChapterMaps : GameMapDataBase.Instance.chapterMaps;
+        string key = "Chapter" + new string(c.Where(char.IsDigit).ToArray());
+        return maps.ContainsKey(key) ? maps[key].Find(m => m.UnLockIndex == level && m.Branch == branch) : null;
+    }
+
+    /// <summary>
+    /// Starts the map as the game does after LoadGame: it is the playing map, its scene is asked
+    /// for, and the frame that loads it builds the scene. fitPlayer may add parts to the player
+    /// before it wakes.
+    /// </summary>
+    public static void Start(GameMapModel map, Action<GameObject> fitPlayer = null)
+    {
+        GameManager.CurrentPlayingGameMap = map;
+        FSMs.GameScene.Value = map.Scene;
+        Application.sceneBuilders[map.Scene] = () => BuildScene(fitPlayer);
+        Application.LoadLevel(map.Scene);
+        FrameLoop.Step();
+    }
+
+    /// <summary>Steps the frame loop until the level ends; gives the state it ended in (or the running one).</summary>
+    public static string StepUntilEnd(float maxSeconds, Action everyFrame = null)
+    {
+        FrameLoop.RunUntil(() => { if (everyFrame != null) everyFrame(); return Ended; }, maxSeconds);
+        return State;
+    }
+
+    /// <summary>A level scene: managers, HUD, player (unless one lives on), level root and GAMING FSM.</summary>
+    public static void BuildScene(Action<GameObject> fitPlayer = null)
+    {
+        GameMapModel map = ElevatorLevelManager.Instance != null ? ElevatorLevelManager.Instance.CurrentMap : GameManager.CurrentPlayingGameMap;
+        bool fruit = (map.LevelMode & (LevelMode.FruitTime | LevelMode.FruitHP)) != 0;
+        for (int i = 0; i < GamingStates.Length; i++)
+        {
+            Global("GAMING/GamingState/Enum/" + GamingStates[i]).Value = i + 1;
+        }
+        FsmVariables.GlobalVariables.GetFsmFloat("GAMING/Statistics/GamingTime").Value = 0f;
+        RegisterPrefabs();
+        foreach (string pool in new[] { GlobalKeys.POOL_WEAPON_EFFECTS, GlobalKeys.POOL_UI_HUD })
+        {
+            if (!PoolManager.Pools.ContainsKey(pool)) PoolManager.Pools.Create(pool);
+        }
+        new GameObject("TimeManager").AddComponent<TimeManager>();
+        GameObject hud = Inactive("HUD", null, typeof(HUDRoot), typeof(HUDManager));
+        hud.GetComponent<HUDManager>().HUDTextPrefab = Prefab("HUDText", typeof(HUDText), typeof(UIFollowTarget)).GetComponent<HUDText>();
+        hud.SetActive(true);
+        Inactive("HeartBeat", null, typeof(UITexture), typeof(TweenAlpha), typeof(HeartBeatController)).SetActive(true);
+        new GameObject("AlliesController").AddComponent<AlliesController>();
+        if (FPSEventHandler.PlayerEventHandler == null)
+        {
+            SpawnPlayer(fitPlayer);
+        }
+        BuildLevel(map);
+        if (fruit)
+        {
+            new GameObject("FruitManager").AddComponent<FruitManager>();
+            GameObject ui = Inactive("FruitUI", null, typeof(FruitUIManager));
+            Inactive("LeftMiss", ui.transform).SetActive(true);
+            Inactive("RightMiss", ui.transform).SetActive(true);
+            FruitUIManager fruitUI = ui.GetComponent<FruitUIManager>();
+            fruitUI.HealthUI = new GameObject("HealthUI");
+            fruitUI.TimeLeftProgressBar = new GameObject("TimeLeft").AddComponent<UIProgressBar>();
+            fruitUI.TimeLabel = new GameObject("TimeLabel").AddComponent<UILabel>();
+            ui.SetActive(true);
+        }
+        GameObject score = Inactive("Score", null, typeof(UISprite));
+        Inactive("ScoreLabel", score.transform, typeof(UILabel)).SetActive(true);
+        score.AddComponent<ScoreController>();
+        score.SetActive(true);
+        new GameObject("GamingTime").AddComponent<UILabel>().gameObject.AddComponent<GamingTimeUI>();
+        PlayMakerFSM gaming = new GameObject("GAMING").AddComponent<PlayMakerFSM>();
+        gaming.FsmName = "GAMING";
+        gaming.Fsm.AddState("Gaming", new GamingClock());
+    }
+
+    /// <summary>The player: event handler, controller, damage handler, position/rotation setter, camera.</summary>
+    public static FPSEventHandler SpawnPlayer(Action<GameObject> fit = null)
+    {
+        GameObject player = Inactive("Player", null, typeof(FPSEventHandler), typeof(MobileFPSController), typeof(PlayerDamageHandler), typeof(SetPlayerPositionRotaion));
+        GameObject camera = Inactive("FPSCamera", player.transform, typeof(Camera), typeof(FPSCamera), typeof(FPSCameraLockTarget));
+        camera.tag = "MainCamera";
+        camera.transform.localPosition = new Vector3(0f, 1.8f, 0f);
+        camera.SetActive(true);
+        if (fit != null) fit(player);
+        if (player.GetComponent<vp_FPWeaponHandler>() == null) player.AddComponent<vp_FPWeaponHandler>();
+        player.SetActive(true);
+        return player.GetComponent<FPSEventHandler>();
+    }
+
+    /// <summary>
+    /// The level root: the player target (with its camera limits), two ally points, the waypoint
+    /// graph holding the named points, the fruit throwers' places; then the GameController wakes.
+    /// </summary>
+    public static GameController BuildLevel(GameMapModel map)
+    {
+        GameObject root = Inactive("Level");
+        string tag = map.ChapterValue + "-" + map.UnLockIndex + "-" + map.Branch;
+        GameObject target = Inactive("Target" + tag, root.transform, typeof(LevelCameraLimitation));
+        target.GetComponent<LevelCameraLimitation>().RotationXLimit = new Vector2(-60f, 60f);
+        target.transform.position = Target;
+        target.SetActive(true);
+        for (int i = 1; i <= 2; i++)
+        {
+            GameObject ally = Inactive("Ally" + tag + "-" + i, root.transform);
+            ally.transform.position = Target + new Vector3(i == 1 ? -2f : 2f, 0f, -1f);
+            ally.SetActive(true);
+        }
+        GameObject graph = Inactive("LevelPathFinder", root.transform);
+        Dictionary<string, WaypointNode> nodes = new Dictionary<string, WaypointNode>();
+        foreach (KeyValuePair<string, Vector3> point in Points)
+        {
+            GameObject node = Inactive(point.Key, graph.transform);
+            node.transform.position = point.Value;
+            nodes[point.Key] = node.AddComponent<WaypointNode>();
+            nodes[point.Key].position = point.Value;
+            nodes[point.Key].neighbors = new List<WaypointNode>();
+        }
+        foreach (string link in Links)
+        {
+            string[] ends = link.Split('-');
+            nodes[ends[0]].neighbors.Add(nodes[ends[1]]);
+            nodes[ends[1]].neighbors.Add(nodes[ends[0]]);
+        }
+        foreach (WaypointNode node in nodes.Values) node.gameObject.SetActive(true);
+        graph.AddComponent<WaypointPathfinder>();
+        graph.SetActive(true);
+        GameObject throwers = Inactive("FruitMonsters", root.transform);
+        foreach (Vector3 place in FruitThrowers)
+        {
+            GameObject thrower = Inactive("Thrower", throwers.transform);
+            thrower.transform.position = place;
+            thrower.SetActive(true);
+        }
+        throwers.SetActive(true);
+        root.AddComponent<GameController>();
+        root.SetActive(true);
+        return root.GetComponent<GameController>();
+    }
+
+    /// <summary>
+    /// The prefabs a level loads from Resources: a monster for every MonsterProps model (the fruit
+    /// thrower for FruitEjector), the grenade, fruit0..7 (fruit0 is the bird) and the star box,
+    /// and the pickups the dead drop.
+    /// </summary>
+    public static void RegisterPrefabs()
+    {
+        foreach (MonsterProps prop in DatabaseManager.GetAllByTable<MonsterProps>("MonsterProps"))
+        {
+            Resources.Register("Prefabs/" + prop.Model, prop.Model == "FruitEjector" ? FruitThrowerPrefab() : MonsterPrefab(prop.Model));
+        }
+        GameObject grenade = Prefab("grenade", typeof(GrenadeInfo));
+        Resources.Register("Prefabs/grenade", grenade);
+        for (int i = 0; i <= 8; i++)
+        {
+            string name = i < 8 ? "fruit" + i : "starbox";
+            GameObject fruit = Prefab(name, typeof(FruitInfo), typeof(ObjectDamageHandler), typeof(FruitDamageableComponent));
+            fruit.GetComponent<ObjectDamageHandler>().MaxHealth = 1f;
+            Resources.Register("Prefabs/" + name, fruit);
+        }
+        foreach (string drop in new[] { "Diamond", "Gatling", "Health", "Decelerate", "Epinephrine", "C4", "Invincible" })
+        {
+            Resources.Register("Prefabs/" + drop, Prefab(drop, typeof(DisplayItem)));
+        }
+    }
+
+    /// <summary>
+    /// A monster: MonsterInfo, a "Grenade" throw point, and three FSMs of the game's actions.
+    /// Main: init, then patrol (a fixed monster with a route) or move; on GetHurt it dies
+    /// (ProcessOnDead, then back to the pool a second later) or moves on. Move: walks the waypoint
+    /// path to its attack position and starts the attack there; FinishAttack walks to the next one.
+    /// Attack (off until PointAttack starts it): select a target, turn, fire the bullets, hide, move on.
+    /// </summary>
+    public static GameObject MonsterPrefab(string model)
+    {
+        GameObject monster = Prefab(model, typeof(MonsterInfo));
+        GameObject throwPoint = new GameObject("Grenade");
+        throwPoint.transform.parent = monster.transform;
+        throwPoint.transform.localPosition = new Vector3(0f, 1.8f, 0f);
+
+        PlayMakerFSM main = monster.AddComponent<PlayMakerFSM>();
+        main.FsmName = MainFsm;
+        FsmFloat hp = main.Fsm.Variables.GetFsmFloat("CurrentHP");
+        FsmFloat carrierHP = main.Fsm.Variables.GetFsmFloat("CurrentCarrierHP");
+        FsmString mode = main.Fsm.Variables.GetFsmString("InitMode");
+        Fsm m = main.Fsm;
+        m.AddState("Init", new MonsterMainInit { CurrentHP = hp, CurrentCarrierHP = carrierHP, InitMode = mode }).AddTransition("FINISHED", "Mode");
+        m.AddState("Mode", new StringIs { value = mode, equals = "Patrol", yes = "PATROL", no = "MOVE" }).AddTransition("PATROL", "Patrol").AddTransition("MOVE", "Move");
+        m.AddState("Patrol", new SendToFsm { fsmName = MoveFsm, eventName = "StartPatrol" }).AddTransition("GetHurt", "Hurt");
+        m.AddState("Move", new EnableFPSFSM { fsmName = MoveFsm, enable = true }).AddTransition("FINISHED", "Alive");
+        m.AddState("Alive").AddTransition("GetHurt", "Hurt");
+        m.AddState("Hurt", new FloatAtMost { value = hp, limit = 0f, yes = "DEAD", no = "ALIVE" }).AddTransition("DEAD", "Dead").AddTransition("ALIVE", "Move");
+        m.AddState("Dead", new ProcessOnDead { currentHP = hp, currentCarrierHP = carrierHP }, new TimeManagerWait { time = 1f }).AddTransition("FINISHED", "Gone");
+        m.AddState("Gone", new Despawn());
+
+        PlayMakerFSM move = monster.AddComponent<PlayMakerFSM>();
+        move.FsmName = MoveFsm;
+        FsmVector3 destination = new FsmVector3();
+        FsmFloat speed = new FsmFloat();
+        FsmBool orient = new FsmBool();
+        m = move.Fsm;
+        m.AddGlobalTransition("StartMove", "Init");
+        m.AddState("Nothing").AddTransition("StartPatrol", "PatrolInit");
+        m.AddState("Init", new MonsterMoveInit { AttackPosition = destination, WalkSpeed = speed }).AddTransition("FINISHED", "Walk");
+        m.AddState("Walk", new PointAttack { isMoving = true, isOrientToPath = orient },
+            new FPSDOTweenPathTo { destination = destination, speed = speed, orientToPath = orient, stopOnExit = true }).AddTransition("FINISHED", "Arrive");
+        m.AddState("Arrive", new PointAttack { isMoving = false, isOrientToPath = orient }).AddTransition("FinishAttack", "Next");
+        m.AddState("Next", new PatrolReset { patrolMode = 2, destination = destination }).AddTransition("FINISHED", "Walk");
+        m.AddState("PatrolInit", new MonsterMoveInit { WalkSpeed = speed }).AddTransition("FINISHED", "PatrolNext");
+        m.AddState("PatrolNext", new PatrolReset { patrolMode = 1, destination = destination }).AddTransition("FINISHED", "PatrolWalk");
+        m.AddState("PatrolWalk", new FPSDOTweenPathTo { destination = destination, speed = speed, orientToPath = true, stopOnExit = true }).AddTransition("FINISHED", "PatrolNext");
+
+        PlayMakerFSM attack = monster.AddComponent<PlayMakerFSM>();
+        attack.FsmName = AttackFsm;
+        attack.enabled = false;
+        FsmVector3 spawn = new FsmVector3(), aim = new FsmVector3();
+        FsmInt bullets = new FsmInt();
+        FsmFloat prepare = new FsmFloat(), interval = new FsmFloat(), bulletInterval = new FsmFloat(), hide = new FsmFloat();
+        FsmBool moveAttack = new FsmBool();
+        m = attack.Fsm;
+        m.AddState("Init", new MonsterAttackInit { SpawnPosition = spawn, Bullets = bullets, AttackPrepare = prepare, AttackInterval = interval, BulletInterval = bulletInterval, HideTime = hide, MoveAttack = moveAttack }).AddTransition("FINISHED", "Select");
+        m.AddState("Select", new SelectTarget { targetPosition = aim }).AddTransition("FINISHED", "Turn");
+        m.AddState("Turn", new TurnToTarget { spawnPosition = spawn, targetPosition = aim, moveAttack = moveAttack }).AddTransition("FINISHED", "Prepare");
+        m.AddState("Prepare", new TimeManagerWait { time = prepare }).AddTransition("FINISHED", "Fire");
+        m.AddState("Fire", new PerformAttack { targetPosition = aim, bullets = bullets }, new TimeManagerWait { time = bulletInterval }).AddTransition("FINISHED", "Count");
+        m.AddState("Count", new IntAtMost { value = bullets, limit = 0, yes = "EMPTY", no = "MORE" }).AddTransition("EMPTY", "Hide").AddTransition("MORE", "Fire");
+        m.AddState("Hide", new PerformHide { bullets = bullets }, new TimeManagerWait { time = hide }).AddTransition("FINISHED", "MoveOn");
+        m.AddState("MoveOn", new PerformMove(), new TimeManagerWait { time = interval }).AddTransition("FINISHED", "Select");
+        return monster;
+    }
+
+    /// <summary>A fruit thrower: on StartAttack it throws the fruit FruitMode gave it at the player.</summary>
+    public static GameObject FruitThrowerPrefab()
+    {
+        GameObject thrower = Prefab("FruitEjector", typeof(MonsterInfo));
+        GameObject throwPoint = new GameObject("Grenade");
+        throwPoint.transform.parent = thrower.transform;
+        throwPoint.transform.localPosition = new Vector3(0f, 1.5f, 0f);
+        PlayMakerFSM main = thrower.AddComponent<PlayMakerFSM>();
+        main.FsmName = "Fruit Main";
+        FsmVector3 target = new FsmVector3();
+        main.Fsm.AddState("Init", new FruitMainInit { TargetPosition = target }).AddTransition("StartAttack", "Attack");
+        main.Fsm.AddState("Attack", new FruitAttack { targetPosition = target }).AddTransition("FINISHED", "Idle");
+        main.Fsm.AddState("Idle").AddTransition("StartAttack", "Attack");
+        return thrower;
+    }
+
+    /// <summary>A prefab (asset) with these components.</summary>
+    public static GameObject Prefab(string name, params Type[] components)
+    {
+        GameObject prefab = GameObject.CreatePrefab(name);
+        foreach (Type type in components) prefab.AddComponent(type);
+        return prefab;
+    }
+
+    /// <summary>A scene object made inactive (so its parts wake once it is set up), under parent.</summary>
+    public static GameObject Inactive(string name, Transform parent = null, params Type[] components)
+    {
+        GameObject go = new GameObject(name);
+        go.SetActive(false);
+        if (parent != null) go.transform.parent = parent;
+        foreach (Type type in components) go.AddComponent(type);
+        return go;
+    }
+
+    /// <summary>
+    /// Plays one level from the command line: <c>&lt;chapter&gt; &lt;level&gt; [branch]</c> (chapter
+    /// "2", "fruit1" or "infinity1"), in ./host-data. The player stands at its target and fires
+    /// its primary gun at the nearest monster in reach every two seconds; a fruit level's fruit are
+    /// shot as they come. What happens is printed; the exit code is 0 when the level ended.
+    /// </summary>
+    public static int Run(string[] args)
+    {
+        List<string> rest = args.Where(a => a != "--level").ToList();
+        int level, branch = 0;
+        if (rest.Count < 2 || !int.TryParse(rest[1], out level) || (rest.Count > 2 && !int.TryParse(rest[2], out branch)))
+        {
+            Console.WriteLine("usage: --level <chapter> <level> [branch]   (chapter: 2, fruit1, infinity1)");
+            return 2;
+        }
+        GameFiles.Prepare(System.IO.Path.Combine(System.IO.Directory.GetCurrentDirectory(), "host-data"));
+        FrameLoop.Reset();
+        GameMapModel map = FindMap(rest[0], level, branch);
+        if (map == null)
+        {
+            Console.WriteLine("No map " + rest[0] + " " + level + " " + branch + " in the game data.");
+            return 2;
+        }
+        Console.WriteLine("Level " + map.ID + " (" + map.LevelMode + "), scene " + map.Scene);
+        Start(map);
+        GunModel gun = ItemsDataBase.Instance.GetEquipedGuns()[(int)ItemTypes.PrimaryWeapon];
+        float damage = gun != null ? Mathf.Max(gun.DPS, 1f) : 30f, nextShot = 1f;
+        HashSet<GameObject> seen = new HashSet<GameObject>();
+        Dictionary<string, int> stats = new Dictionary<string, int>();
+        float health = FPSEventHandler.PlayerEventHandler.Health.Get();
+        string state = State;
+        StepUntilEnd(600f, () =>
+        {
+            GameController game = GameController.Instance;
+            foreach (KeyValuePair<GameObject, MonsterInfo> live in game.AllLiveMonsters)
+            {
+                if (seen.Add(live.Key)) Say(live.Key.name + " comes in at " + live.Key.transform.position);
+            }
+            seen.RemoveWhere(go => !game.AllLiveMonsters.ContainsKey(go));
+            foreach (KeyValuePair<string, FsmInt> stat in game.StatisticalInfo)
+            {
+                int before;
+                stats.TryGetValue(stat.Key, out before);
+                if (stat.Value.Value != before) Say(stat.Key + " " + before + " -> " + stat.Value.Value);
+                stats[stat.Key] = stat.Value.Value;
+            }
+            float now = FPSEventHandler.PlayerEventHandler.Health.Get();
+            if (now != health) Say("player health " + health + " -> " + now);
+            health = now;
+            if (State != state) Say("GamingState " + state + " -> " + State);
+            state = State;
+            if (GamingTime >= nextShot && State == "3.Gaming")
+            {
+                nextShot += 2f;
+                Shoot(game, damage);
+            }
+        });
+        Say("ended: " + State + (State == "5.VictoryCutScene" ? " (victory)" : State == "5.Reviving" ? " (the player is down: lost)" : ""));
+        return Ended ? 0 : 1;
+    }
+
+    static void Say(string what)
+    {
+        Console.WriteLine(string.Format("[{0,6:0.0}s] {1}", GamingTime, what));
+    }
+
+    // The stand-in player's shot: the nearest monster within 16 units (or a flying fruit) is hit.
+    static void Shoot(GameController game, float damage)
+    {
+        if (game.IsFruitMode)
+        {
+            foreach (FruitInfo fruit in UnityEngine.Object.FindObjectsOfType<FruitInfo>())
+            {
+                if (fruit.gameObject.activeInHierarchy && !fruit.name.StartsWith("fruit0"))
+                {
+                    fruit.GetComponent<ObjectDamageHandler>().Damage(damage);
+                    return;
+                }
+            }
+            return;
+        }
+        MonsterInfo nearest = game.AllLiveMonsters.Values.Where(x => x != null && !x.IsDead && x.MonsterProp != null)
+            .OrderBy(x => Vector3.Distance(x.Transform.position, Target)).FirstOrDefault();
+        if (nearest != null && Vector3.Distance(nearest.Transform.position, Target) < 16f)
+        {
+            Say("player shoots " + nearest.name + " for " + damage);
+            nearest.TakeDamage(damage);
+        }
+    }
+
+    /// <summary>The GAMING FSM's clock: the game is on, and GamingTime runs while it stays so.</summary>
+    public class GamingClock : FsmStateAction
+    {
+        public override void OnEnter() { LevelRun.State = "3.Gaming"; }
+
+        public override void OnUpdate()
+        {
+            if (LevelRun.State == "3.Gaming") FsmVariables.GlobalVariables.GetFsmFloat("GAMING/Statistics/GamingTime").Value += TimeManager.DeltaTime(true);
+        }
+    }
+
+    /// <summary>Scene-graph glue (PlayMaker's stock compare): sends yes when value &lt;= limit, else no.</summary>
+    public class FloatAtMost : FsmStateAction
+    {
+        public FsmFloat value;
+        public float limit;
+        public string yes, no;
+        public override void OnEnter() { Fsm.Event(value.Value <= limit ? yes : no); Finish(); }
+    }
+
+    public class IntAtMost : FsmStateAction
+    {
+        public FsmInt value;
+        public int limit;
+        public string yes, no;
+        public override void OnEnter() { Fsm.Event(value.Value <= limit ? yes : no); Finish(); }
+    }
+
+    public class StringIs : FsmStateAction
+    {
+        public FsmString value;
+        public string equals, yes, no;
+        public override void OnEnter() { Fsm.Event(value.Value == equals ? yes : no); Finish(); }
+    }
+
+    /// <summary>Scene-graph glue (PlayMaker's stock send-event): sends an event to another FSM of the owner.</summary>
+    public class SendToFsm : FsmStateAction
+    {
+        public string fsmName, eventName;
+        public override void OnEnter() { Fsm.SendEventToFsmOnGameObject(Owner, fsmName, eventName); Finish(); }
+    }
+
+    /// <summary>Scene-graph glue (PoolManager's despawn action): the owner goes back to the monster pool.</summary>
+    public class Despawn : FsmStateAction
+    {
+        public override void OnEnter() { PoolManager.Pools[GlobalKeys.POOL_MONSTERS].Despawn(Owner.transform); Finish(); }
+    }
+}
