@@ -44,14 +44,11 @@ public class ProcessOnDead : FsmStateAction
 		monsterInfo = GameController.Instance.AllLiveMonsters[go];
 		monsterProp = monsterInfo.MonsterProp;
 
-		// Trucks stay not-dead here so a second call can run once the carrier HP reaches zero; the
-		// reward block below can therefore repeat for trucks.
+		// Rewards are given once; a truck stays on the live list (below), so a second call still
+		// handles its carrier.
 		if (!monsterInfo.IsDead)
 		{
-			if (!monsterInfo.MonsterProp.Model.Equals(GameController.Instance.SpecialModelName["Truck"]))
-			{
-				monsterInfo.IsDead = true;
-			}
+			monsterInfo.IsDead = true;
 
 			dic = GameController.Instance.StatisticalInfo;
 
@@ -213,9 +210,9 @@ public class ProcessOnDead : FsmStateAction
 		}
 
 		// Trucks are kept in the live list so the carrier's death can still be processed.
-		if (!monsterInfo.MonsterProp.Model.Equals(GameController.Instance.SpecialModelName["Truck"]) && GameController.Instance.AllLiveMonsters.ContainsKey(Owner))
+		if (!monsterInfo.MonsterProp.Model.Equals(GameController.Instance.SpecialModelName["Truck"]) && GameController.Instance.AllLiveMonsters.ContainsKey(go))
 		{
-			GameController.Instance.AllLiveMonsters.Remove(Owner);
+			GameController.Instance.AllLiveMonsters.Remove(go);
 		}
 
 		Finish();

@@ -88,3 +88,41 @@ public class LevelTests
         Assert.Equal("0:00", FruitUIManager.Instance.TimeLabel.text);
     }
 }
+
+public class LevelRuleTests
+{
+    static int Stat(GameController.StatisticalInfoType type)
+    {
+        return GameController.Instance.StatisticalInfo[type.ToString()].Value;
+    }
+
+    // A truck dies twice: its gun (paid as a kill, the truck drives off) and then its carrier
+    // (a destroyed car, back to the pool); the kill is paid once.
+    [Fact]
+    public void ATruckIsPaidOnceThoughItsGunAndItsCarrierDieApart()
+    {
+        LevelScene.Play("1", 1);
+        MonsterInfo truck = LevelScene.Truck();
+        truck.TakeDamageWithCarrier(60f, E_BodyPart.Body);
+        Assert.False(truck.Transform.FindChildByName("AttackComponent").gameObject.activeSelf);
+        truck.TakeDamageWithCarrier(150f, E_BodyPart.Truck);
+        Assert.Equal(new[] { 1, 40, 20, 1 }, new[] { Stat(GameController.StatisticalInfoType.MonstersNum), Stat(GameController.StatisticalInfoType.Coins),
+            Stat(GameController.StatisticalInfoType.EXP), Stat(GameController.StatisticalInfoType.DestroyedCars) });
+        Assert.False(truck.gameObject.activeSelf);
+    }
+
+    // ProcessOnDead run from a monster's part (an FSM on a child, pointed at the monster) takes
+    // the monster, not the part, off the live list.
+    [Fact]
+    public void ADeathProcessedFromAPartTakesTheMonsterOffTheLiveList()
+    {
+        GameController game = LevelScene.Play("1", 1);
+        Assert.True(FrameLoop.RunUntil(() => game.AllLiveMonsterCount == 2, 5.5f));
+        MonsterInfo monster = LevelScene.Live("monster01")[0];
+        PlayMakerFSM part = monster.Transform.FindChildByName("Grenade").gameObject.AddComponent<PlayMakerFSM>();
+        part.Fsm.AddState("Dead", new ProcessOnDead { gameObject = new HutongGames.PlayMaker.FsmOwnerDefault { OwnerOption = HutongGames.PlayMaker.OwnerDefaultOption.SpecifyGameObject, GameObject = monster.gameObject } });
+        FrameLoop.Step();
+        Assert.Equal(1, Stat(GameController.StatisticalInfoType.MonstersNum));
+        Assert.False(game.AllLiveMonsters.ContainsKey(monster.gameObject));
+    }
+}
