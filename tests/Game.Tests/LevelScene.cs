@@ -22,6 +22,18 @@ public static class LevelScene
         return GameController.Instance.AllLiveMonsters.Values.Where(m => m.name == model).ToList();
     }
 
+    public static int Stat(GameController.StatisticalInfoType type)
+    {
+        return GameController.Instance.StatisticalInfo[type.ToString()].Value;
+    }
+
+    /// <summary>A fruit (fruit0 is a bird) or star box from the monster pool, as a thrower throws it, ready to be shot.</summary>
+    public static ObjectDamageHandler Throw(string prefab)
+    {
+        Transform fruit = PathologicalGames.PoolManager.Pools[GlobalKeys.POOL_MONSTERS].Spawn(Resources.Load<GameObject>("Prefabs/" + prefab).transform, LevelRun.Points["Cross"], Quaternion.identity);
+        return fruit.GetComponent<ObjectDamageHandler>();
+    }
+
     public static PlayerDamageHandler PlayerHealth { get { return FPSEventHandler.PlayerEventHandler.GetComponent<PlayerDamageHandler>(); } }
 
     /// <summary>
