@@ -60,16 +60,17 @@ public static class LevelRun
 
     /// <summary>
     /// Starts the map as the game does after LoadGame: it is the playing map, its scene is asked
-    /// for, and the frame that loads it builds the scene. fitPlayer may add parts to the player
-    /// before it wakes.
+    /// for, and the frame that loads it builds the scene. fitPlayer may add parts to the player,
+    /// and fitPrefab to every prefab the level loads, before they wake.
     /// </summary>
-    public static void Start(GameMapModel map, Action<GameObject> fitPlayer = null)
+    public static GameController Start(GameMapModel map, Action<GameObject> fitPlayer = null, Action<GameObject> fitPrefab = null)
     {
         GameManager.CurrentPlayingGameMap = map;
         FSMs.GameScene.Value = map.Scene;
-        Application.sceneBuilders[map.Scene] = () => BuildScene(fitPlayer);
+        Application.sceneBuilders[map.Scene] = () => BuildScene(fitPlayer, fitPrefab);
         Application.LoadLevel(map.Scene);
         FrameLoop.Step();
+        return GameController.Instance;
     }
 
     /// <summary>Steps the frame loop until the level ends; gives the state it ended in (or the running one).</summary>
@@ -80,7 +81,7 @@ public static class LevelRun
     }
 
     /// <summary>A level scene: managers, HUD, player (unless one lives on), level root and GAMING FSM.</summary>
-    public static void BuildScene(Action<GameObject> fitPlayer = null)
+    public static void BuildScene(Action<GameObject> fitPlayer = null, Action<GameObject> fitPrefab = null)
     {
         GameMapModel map = ElevatorLevelManager.Instance != null ? ElevatorLevelManager.Instance.CurrentMap : GameManager.CurrentPlayingGameMap;
         bool fruit = (map.LevelMode & (LevelMode.FruitTime | LevelMode.FruitHP)) != 0;
@@ -89,7 +90,7 @@ public static class LevelRun
             Global("GAMING/GamingState/Enum/" + GamingStates[i]).Value = i + 1;
         }
         FsmVariables.GlobalVariables.GetFsmFloat("GAMING/Statistics/GamingTime").Value = 0f;
-        RegisterPrefabs();
+        RegisterPrefabs(fitPrefab);
         foreach (string pool in new[] { GlobalKeys.POOL_WEAPON_EFFECTS, GlobalKeys.POOL_UI_HUD })
         {
             if (!PoolManager.Pools.ContainsKey(pool)) PoolManager.Pools.Create(pool);
@@ -196,24 +197,27 @@ public static class LevelRun
     /// thrower for FruitEjector), the grenade, fruit0..7 (fruit0 is the bird) and the star box,
     /// and the pickups the dead drop.
     /// </summary>
-    public static void RegisterPrefabs()
+    public static void RegisterPrefabs(Action<GameObject> fit = null)
     {
+        Action<GameObject> register = prefab =>
+        {
+            if (fit != null) fit(prefab);
+            Resources.Register("Prefabs/" + prefab.name, prefab);
+        };
         foreach (MonsterProps prop in DatabaseManager.GetAllByTable<MonsterProps>("MonsterProps"))
         {
-            Resources.Register("Prefabs/" + prop.Model, prop.Model == "FruitEjector" ? FruitThrowerPrefab() : MonsterPrefab(prop.Model));
+            register(prop.Model == "FruitEjector" ? FruitThrowerPrefab() : MonsterPrefab(prop.Model));
         }
-        GameObject grenade = Prefab("grenade", typeof(GrenadeInfo));
-        Resources.Register("Prefabs/grenade", grenade);
+        register(Prefab("grenade", typeof(GrenadeInfo)));
         for (int i = 0; i <= 8; i++)
         {
-            string name = i < 8 ? "fruit" + i : "starbox";
-            GameObject fruit = Prefab(name, typeof(FruitInfo), typeof(ObjectDamageHandler), typeof(FruitDamageableComponent));
+            GameObject fruit = Prefab(i < 8 ? "fruit" + i : "starbox", typeof(FruitInfo), typeof(ObjectDamageHandler), typeof(FruitDamageableComponent));
             fruit.GetComponent<ObjectDamageHandler>().MaxHealth = 1f;
-            Resources.Register("Prefabs/" + name, fruit);
+            register(fruit);
         }
         foreach (string drop in new[] { "Diamond", "Gatling", "Health", "Decelerate", "Epinephrine", "C4", "Invincible" })
         {
-            Resources.Register("Prefabs/" + drop, Prefab(drop, typeof(DisplayItem)));
+            register(Prefab(drop, typeof(DisplayItem)));
         }
     }
 
@@ -318,9 +322,9 @@ public static class LevelRun
 
     /// <summary>
     /// Plays one level from the command line: <c>&lt;chapter&gt; &lt;level&gt; [branch]</c> (chapter
-    /// "2", "fruit1" or "infinity1"), in ./host-data. The player stands at its target and fires
-    /// its primary gun at the nearest monster in reach every two seconds; a fruit level's fruit are
-    /// shot as they come. What happens is printed; the exit code is 0 when the level ended.
+    /// "2", "fruit1" or "infinity1"), in ./host-data. The player stands at its target and, every
+    /// two seconds, hits the nearest monster in reach for its primary gun's DPS (or a flying fruit).
+    /// What happens is printed; the exit code is 0 when the level ended.
     /// </summary>
     public static int Run(string[] args)
     {
@@ -382,7 +386,8 @@ public static class LevelRun
         Console.WriteLine(string.Format("[{0,6:0.0}s] {1}", GamingTime, what));
     }
 
-    // The stand-in player's shot: the nearest monster within 16 units (or a flying fruit) is hit.
+    // The stand-in player's shot, through the entries a hit reaches: the nearest monster within 16
+    // units takes the damage (or a flying fruit, not a bird, its damage handler does).
     static void Shoot(GameController game, float damage)
     {
         if (game.IsFruitMode)
