@@ -223,10 +223,12 @@ public static class LevelRun
 
     /// <summary>
     /// A monster: MonsterInfo, a "Grenade" throw point, and three FSMs of the game's actions.
-    /// Main: init, then patrol (a fixed monster with a route) or move; on GetHurt it dies
-    /// (ProcessOnDead, then back to the pool a second later) or moves on. Move: walks the waypoint
-    /// path to its attack position and starts the attack there; FinishAttack walks to the next one.
-    /// Attack (off until PointAttack starts it): select a target, turn, fire the bullets, hide, move on.
+    /// Main: init, then by its InitMode patrol (a fixed monster with a route), glide down (dropped
+    /// by a helicopter) or move; on GetHurt it dies (ProcessOnDead, then back to the pool a second
+    /// later) or moves on. Move: walks the waypoint path to its attack position and starts the
+    /// attack there; FinishAttack walks to the next one. The helicopter's Move flies to its post,
+    /// drops its wave's gliders, and flies off by its last attack position. Attack (off until
+    /// PointAttack starts it): select a target, turn, fire the bullets, hide, move on.
     /// </summary>
     public static GameObject MonsterPrefab(string model)
     {
@@ -240,10 +242,14 @@ public static class LevelRun
         FsmFloat hp = main.Fsm.Variables.GetFsmFloat("CurrentHP");
         FsmFloat carrierHP = main.Fsm.Variables.GetFsmFloat("CurrentCarrierHP");
         FsmString mode = main.Fsm.Variables.GetFsmString("InitMode");
+        FsmVector3 glideEnd = new FsmVector3();
+        FsmFloat walk = new FsmFloat();
         Fsm m = main.Fsm;
-        m.AddState("Init", new MonsterMainInit { CurrentHP = hp, CurrentCarrierHP = carrierHP, InitMode = mode }).AddTransition("FINISHED", "Mode");
-        m.AddState("Mode", new StringIs { value = mode, equals = "Patrol", yes = "PATROL", no = "MOVE" }).AddTransition("PATROL", "Patrol").AddTransition("MOVE", "Move");
+        m.AddState("Init", new MonsterMainInit { CurrentHP = hp, CurrentCarrierHP = carrierHP, InitMode = mode, GlideEnd = glideEnd, WalkSpeed = walk }).AddTransition("FINISHED", "Mode");
+        m.AddState("Mode", new SendValue { value = mode }).AddTransition("Patrol", "Patrol").AddTransition("Normal", "Move").AddTransition("Glide", "Glide");
         m.AddState("Patrol", new SendToFsm { fsmName = MoveFsm, eventName = "StartPatrol" }).AddTransition("GetHurt", "Hurt");
+        m.AddState("Glide", new FPSDOTweenMoveTo { vectorPosition = glideEnd, speed = walk, stopOnExit = true }).AddTransition("FINISHED", "Landed").AddTransition("GetHurt", "Hurt");
+        m.AddState("Landed", new ReachGround()).AddTransition("FINISHED", "Move");
         m.AddState("Move", new EnableFPSFSM { fsmName = MoveFsm, enable = true }).AddTransition("FINISHED", "Alive");
         m.AddState("Alive").AddTransition("GetHurt", "Hurt");
         m.AddState("Hurt", new FloatAtMost { value = hp, limit = 0f, yes = "DEAD", no = "ALIVE" }).AddTransition("DEAD", "Dead").AddTransition("ALIVE", "Move");
@@ -258,6 +264,19 @@ public static class LevelRun
         m = move.Fsm;
         m.AddGlobalTransition("StartMove", "Init");
         m.AddState("Nothing").AddTransition("StartPatrol", "PatrolInit");
+        if (model == "monster99")
+        {
+            FsmVector3 leave = new FsmVector3();
+            FsmFloat dropping = new FsmFloat();
+            m.AddState("Init", new MonsterMoveInit { WalkSpeed = speed, LeavePosition = leave }).AddTransition("FINISHED", "Post");
+            m.AddState("Post", new DestinationReset { destination = destination }).AddTransition("FINISHED", "Fly");
+            m.AddState("Fly", new FPSDOTweenMoveTo { vectorPosition = destination, speed = speed, orientToPath = true, stopOnExit = true }).AddTransition("FINISHED", "Drop");
+            m.AddState("Drop", new PointAttack { isMoving = false, isOrientToPath = orient }, new GlideMonster { waitTime = dropping },
+                new TimeManagerWait { time = dropping, finishEvent = FsmEvent.GetFsmEvent("DROPPED") }).AddTransition("DROPPED", "Leave");
+            m.AddState("Leave", new FPSDOTweenMoveTo { vectorPosition = leave, speed = speed, orientToPath = true, stopOnExit = true }).AddTransition("FINISHED", "Gone");
+            m.AddState("Gone", new Despawn());
+            return AttackFsmOf(monster);
+        }
         m.AddState("Init", new MonsterMoveInit { AttackPosition = destination, WalkSpeed = speed }).AddTransition("FINISHED", "Walk");
         m.AddState("Walk", new PointAttack { isMoving = true, isOrientToPath = orient },
             new FPSDOTweenPathTo { destination = destination, speed = speed, orientToPath = orient, stopOnExit = true }).AddTransition("FINISHED", "Arrive");
@@ -266,7 +285,11 @@ public static class LevelRun
         m.AddState("PatrolInit", new MonsterMoveInit { WalkSpeed = speed }).AddTransition("FINISHED", "PatrolNext");
         m.AddState("PatrolNext", new PatrolReset { patrolMode = 1, destination = destination }).AddTransition("FINISHED", "PatrolWalk");
         m.AddState("PatrolWalk", new FPSDOTweenPathTo { destination = destination, speed = speed, orientToPath = true, stopOnExit = true }).AddTransition("FINISHED", "PatrolNext");
+        return AttackFsmOf(monster);
+    }
 
+    static GameObject AttackFsmOf(GameObject monster)
+    {
         PlayMakerFSM attack = monster.AddComponent<PlayMakerFSM>();
         attack.FsmName = AttackFsm;
         attack.enabled = false;
@@ -274,7 +297,7 @@ public static class LevelRun
         FsmInt bullets = new FsmInt();
         FsmFloat prepare = new FsmFloat(), interval = new FsmFloat(), bulletInterval = new FsmFloat(), hide = new FsmFloat();
         FsmBool moveAttack = new FsmBool();
-        m = attack.Fsm;
+        Fsm m = attack.Fsm;
         m.AddState("Init", new MonsterAttackInit { SpawnPosition = spawn, Bullets = bullets, AttackPrepare = prepare, AttackInterval = interval, BulletInterval = bulletInterval, HideTime = hide, MoveAttack = moveAttack }).AddTransition("FINISHED", "Select");
         m.AddState("Select", new SelectTarget { targetPosition = aim }).AddTransition("FINISHED", "Turn");
         m.AddState("Turn", new TurnToTarget { spawnPosition = spawn, targetPosition = aim, moveAttack = moveAttack }).AddTransition("FINISHED", "Prepare");
@@ -439,11 +462,11 @@ public static class LevelRun
         public override void OnEnter() { Fsm.Event(value.Value <= limit ? yes : no); Finish(); }
     }
 
-    public class StringIs : FsmStateAction
+    /// <summary>Scene-graph glue (PlayMaker's stock string switch): sends the value as the event.</summary>
+    public class SendValue : FsmStateAction
     {
         public FsmString value;
-        public string equals, yes, no;
-        public override void OnEnter() { Fsm.Event(value.Value == equals ? yes : no); Finish(); }
+        public override void OnEnter() { Fsm.Event(value.Value); Finish(); }
     }
 
     /// <summary>Scene-graph glue (PlayMaker's stock send-event): sends an event to another FSM of the owner.</summary>

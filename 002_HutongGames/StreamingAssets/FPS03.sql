@@ -25,6 +25,12 @@ INSERT INTO MonsterProps VALUES
 (3, 'monster03', 1, 0, '300,60', 0.8, 1.5, 3.0, 35, 8,  0.1, 6, 0.8, 2.5, 1.0, 1, 30, 30, 5, 2, 1, 5, 3, 3, 3, 2, 0, ''),
 -- the fruit mode's thrower (FruitWave.MonsterID)
 (4, 'FruitEjector', 1, 2, '1',   0.0, 0.0, 0.0, 50, 0,  0.0, 1, 0.5, 1.0, 0.0, 0, 0,  0,  0, 0, 0, 0, 0, 0, 0, 0, 0, '');
+-- the helicopter ("monster99", the model the game calls Helicopter: it flies to its first attack
+-- position, drops the paratroopers of its wave, the rows whose SubID names the monster dropped,
+-- and leaves by its last attack position), and a paratrooper
+INSERT INTO MonsterProps VALUES
+(5, 'monster99', 1, 5, '400',    0.0, 3.0, 0.0, 40, 6,  0.1, 5, 0.5, 2.0, 1.0, 1, 50, 50, 5, 2, 0, 3, 2, 2, 2, 2, 0, ''),
+(6, 'monster04', 1, 0, '80',     1.0, 2.0, 3.0, 30, 5,  0.2, 3, 0.5, 2.0, 1.5, 0, 12, 12, 1, 1, 0, 2, 2, 2, 2, 1, 0, '');
 
 -- MonsterWaves: the story levels' waves, keyed by ChapterID/LevelID/BranchID (the map's chapter,
 -- UnLockIndex and Branch). WaveID 0 stands at its first position from the start (patrolling
@@ -94,6 +100,11 @@ INSERT INTO MonsterWaves VALUES
 (3, 3, 3, 0, 1, 20, 5, 2, 0, 0, 'Spawn01', 'Attack01', 0),
 (3, 3, 3, 0, 1, 20, 5, 2, 0, 0, 'Spawn02', 'Attack02', 0),
 (3, 3, 3, 0, 2, 20, 5, 3, 0, 0, 'Spawn03', 'Attack03', 0);
+-- Map2-7 ends with a helicopter dropping two paratroopers, 2 s apart.
+INSERT INTO MonsterWaves VALUES
+(2, 2, 7, 0, 3, 20, 0, 5, 0, 0, 'Spawn03', 'Cross,Spawn03', 0),
+(2, 2, 7, 0, 3, 20, 0, 5, 6, 2, 'Spawn03', 'Attack01', 0),
+(2, 2, 7, 0, 3, 20, 0, 5, 6, 2, 'Spawn03', 'Attack02', 0);
 
 -- InfinityWave: the endless levels' waves (read as MonsterWaves rows). Grade of the first row is
 -- the starting monster level. After the last wave the game loops back up to 11 waves, so each

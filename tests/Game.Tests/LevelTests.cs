@@ -277,4 +277,28 @@ public class LevelTests
         FrameLoop.Step();
         Assert.Equal(shown, button.activeSelf);
     }
+
+    // Map2-7's last wave is a helicopter: it flies to its post and drops the wave's paratroopers
+    // one by one; shot down, it takes the one still gliding with it, the landed one fights on,
+    // and the level is won once the field is clear.
+    [Fact]
+    public void AHelicopterDropsGlidersAndTakesTheGlidingOnesDownWithIt()
+    {
+        GameController game = LevelScene.Play("2", 7);
+        game.IsPlayerInvincible = true;
+        foreach (int wave in new[] { 2, 1 })
+        {
+            Assert.True(FrameLoop.RunUntil(() => game.AllLiveMonsterCount == wave, 6f));
+            game.AllLiveMonsters.Values.ToList().ForEach(m => m.TakeDamage(1000f));
+        }
+        MonsterInfo helicopter = null;
+        Assert.True(FrameLoop.RunUntil(() => (helicopter = LevelScene.Live("monster99").FirstOrDefault()) != null, 6f));
+        Assert.True(FrameLoop.RunUntil(() => LevelScene.Live("monster04").Count == 2 && game.GlideMonsters.Count == 1, 15f));
+        MonsterInfo landed = LevelScene.Live("monster04").Single(m => !game.GlideMonsters.Contains(m));
+        Assert.True(Vector3.Distance(landed.Transform.position, LevelRun.Points["Attack01"]) < 0.01f);
+        helicopter.TakeDamage(1000f);
+        Assert.Equal(new[] { landed }, LevelScene.Live("monster04"));
+        landed.TakeDamage(1000f);
+        Assert.Equal("5.VictoryCutScene", LevelRun.StepUntilEnd(5f));
+    }
 }
