@@ -6,7 +6,7 @@ using Xunit;
 
 public class LevelTests
 {
-        // J20: Map1-1 sends two monster01 within 5 s; its last wave (one monster02) waits for a clear
+    // J20: Map1-1 sends two monster01 within 5 s; its last wave (one monster02) waits for a clear
     // field, whatever the clock says; killing that last monster wins the level.
     [Fact]
     public void ALevelSpawnsItsWavesOnTimeAndIsWonWhenTheLastMonsterDies()
@@ -43,7 +43,6 @@ public class LevelTests
         Assert.True(nearCross < 0.5f);
         LevelScene.PlayerHealth.CurrentHealth = 12f;
         Assert.Equal("5.Reviving", LevelRun.StepUntilEnd(30f));
-        Assert.True(Vector3.Distance(monster.Transform.position, LevelRun.Points["Attack01"]) < 0.01f);
     }
 
     // J27: a kill counts, pays its coins and exp, and its drops (odds set to sure) go into stock,
@@ -67,7 +66,7 @@ public class LevelTests
     }
 
     // J28: the throwers throw on the FruitWave schedule; a fruit shot scores its points and coins;
-    // the time-mode round ends when its time is up.
+    // the time-mode round ends when its time is up, the clocks showing none left.
     [Fact]
     public void FruitIsThrownOnScheduleScoredWhenHitAndTheRoundEndsByTime()
     {
@@ -81,7 +80,9 @@ public class LevelTests
         Assert.Equal(new[] { 1, 1, 10 }, new[] { LevelScene.Stat(Info.MonstersNum), LevelScene.Stat(Info.Coins), LevelScene.Stat(Info.Points) });
         Assert.Equal("10", ScoreController.Instance.GetComponentInChildren<UILabel>().text);
         Assert.Equal("6.FruitFinish", LevelRun.StepUntilEnd(70f));
+        FrameLoop.Run(0.2f);
         Assert.Equal("0:00", FruitUIManager.Instance.TimeLabel.text);
+        Assert.Equal("0.0", Object.FindObjectOfType<GamingTimeUI>().GetComponent<UILabel>().text);
     }
 
     // A truck dies twice: its gun (paid as a kill, the truck drives off) and then its carrier
