@@ -10,6 +10,10 @@ public static class Program
 {
     public static int Main(string[] args)
     {
+        if (args.Length > 0 && args[0] == "--level")
+        {
+            return LevelRun.Run(args);
+        }
         string dataFolder = args.Length > 0 ? args[0] : Path.Combine(Directory.GetCurrentDirectory(), "host-data");
         GameFiles.Prepare(dataFolder);
         Debug.Log("Data folder: " + dataFolder);
