@@ -332,3 +332,11 @@ INSERT INTO Maps VALUES
 ('Map8-6', 'Chapter8', 'Chapter', 'Trial', 'Level8-6', 'level', 6, 0, 'zhuqiang14', 'PrimaryWeapon', 1420, 'CommonDead', 3, 'TimeCostLess', 100, '', 'False'),
 ('Map8-7', 'Chapter8', 'Chapter', 'Hard', 'Level8-7', 'level', 7, 0, 'fuqiang06', 'SecondaryWeapon', 1440, 'CommonDead', 3, 'HeroVitality', 60, '', 'False'),
 ('Map8-8', 'Chapter8', 'Chapter', 'Hard', 'Level8-8', 'level', 8, 0, 'zhuqiang14', 'PrimaryWeapon', 1460, 'BossDead', 1, 'TimeCostLess', 100, '', 'False');
+
+-- The story maps without waves of their own (chapters 3 to 8) play chapter 1's two waves.
+INSERT INTO MonsterWaves
+SELECT 1, substr(Maps.Chapter, 8), Maps.UnLockIndex, Maps.Branch, w.WaveID, 20, 5, w.MonsterID, 0, 0, w.SpawnPosition, w.AttackPosition, 0
+FROM Maps, (SELECT 1 AS WaveID, 1 AS MonsterID, 'Spawn01' AS SpawnPosition, 'Attack01' AS AttackPosition
+    UNION ALL SELECT 1, 1, 'Spawn02', 'Attack02' UNION ALL SELECT 2, 2, 'Spawn03', 'Attack03') w
+WHERE Maps.Infinity = 'Chapter' AND NOT EXISTS (SELECT 1 FROM MonsterWaves m
+    WHERE m.ChapterID = substr(Maps.Chapter, 8) AND m.LevelID = Maps.UnLockIndex AND m.BranchID = Maps.Branch);
