@@ -32,12 +32,12 @@ public class Inventory : vp_FPInventory
             amount = bank.Capacity;
         }
 
-        // Infinite ammo leaves the inventory untouched and raises the expected total instead, so
-        // unitsToAdd below still comes out as 'amount'. With 30 in stock and amount 10: 40 - 30 =
-        // 10.
+        // Infinite ammo leaves the inventory untouched and raises the expected total by what fits
+        // instead, so unitsToAdd below is what the bank takes and nothing is given back. With 30
+        // in stock and 10 free in the bank: 40 - 30 = 10.
         if (bank.UnitType is UnitTypeInfinity && (bank.UnitType as UnitTypeInfinity).InfinityUnits)
         {
-            bankAmount += amount; //no remove
+            bankAmount += Mathf.Min(amount, bank.Capacity - prevAmount); //no remove
         }
         else
         {

@@ -82,6 +82,7 @@ public class vp_FPPlayerEventHandler : vp_EventHandler
 	public vp_Value<float> MaxHealth;
 	public vp_Value<Vector3> Position;
 	public vp_Value<Vector2> Rotation;
+	public vp_Value<Vector2> InputRawLook;	// the look input the camera turns by (answered by the input component)
 
 	public vp_Value<int> CurrentWeaponIndex;
 	public vp_Value<string> CurrentWeaponName;

@@ -1,6 +1,7 @@
 // Stand-in for UFPS's player body, camera and input: vp_FPController (answers Position; no
 // physics), vp_FPCamera (pitch/yaw look, answers Rotation = (pitch, yaw) in Unity euler degrees),
-// vp_FPInput/vp_FPInputMobile (no device input here) and vp_Input (axes from UnityEngine.Input).
+// vp_FPInput/vp_FPInputMobile (no device input here) and vp_Input (axes from UnityEngine.Input);
+// the camera's look adds the player's InputRawLook.
 using UnityEngine;
 
 public class vp_FPController : vp_Component
@@ -62,6 +63,8 @@ public class vp_FPCamera : vp_Component
 	protected virtual void UpdateMouseLook()
 	{
 		m_MouseMove = new Vector2(vp_Input.GetAxisRaw("Mouse X"), vp_Input.GetAxisRaw("Mouse Y"));
+		var player = EventHandler as vp_FPPlayerEventHandler;
+		if (player != null) m_MouseMove += player.InputRawLook.Get();
 		m_Yaw += m_MouseMove.x * MouseSensitivity.x;
 		m_Pitch -= m_MouseMove.y * MouseSensitivity.y;
 		Clamp();

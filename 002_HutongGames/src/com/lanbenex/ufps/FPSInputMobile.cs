@@ -1,14 +1,34 @@
+using UnityEngine;
+
 namespace com.lanbenex.ufps {
 	
+	/// <summary>
+	/// The player's input from the touch controls, which answer through NGUIInput: Attack is held,
+	/// Reload and Zoom are tapped, and the look pad's drag is the look input the camera reads.
+	/// </summary>
 	public class FPSInputMobile : vp_FPInputMobile
 	{
-		/// <summary>
-		/// Only forwards to the base mobile input update.
-		/// </summary>
 		protected override void Update()
 		{
 			base.Update();
+			vp_FPPlayerEventHandler player = EventHandler as vp_FPPlayerEventHandler;
+			if (player == null)
+				return;
+			if (NGUIInput.GetButton("Attack"))
+				player.Attack.TryStart();
+			else
+				player.Attack.TryStop();
+			if (NGUIInput.GetButtonDown("Reload"))
+				player.Reload.TryStart();
+			// A tap on Zoom toggles it.
+			if (NGUIInput.GetButtonDown("Zoom") && !player.Zoom.TryStop())
+				player.Zoom.TryStart();
         }
+
+		protected virtual Vector2 OnValue_InputRawLook
+		{
+			get { return new Vector2(NGUIInput.GetLookAxis("Mouse X"), NGUIInput.GetLookAxis("Mouse Y")); }
+		}
 	
 	}
 	

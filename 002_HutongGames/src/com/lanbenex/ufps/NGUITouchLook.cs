@@ -28,14 +28,12 @@ namespace com.lanbenex.ufps {
         protected vp_Timer.Handle m_AutoPitchTimer = new vp_Timer.Handle();
 
         protected override void Start() {
-            base.Start();
+            // Found before base.Start, whose OnEnable call makes the subscriptions once.
             if (dragSpring == null)
             {
                 dragSpring = GetComponent<UIDragSpringDelta>();
             }
-            // OnEnable returns early until m_Initialized is set, so calling it here repeats the
-            // subscriptions after base.Start.
-            OnEnable();
+            base.Start();
         }
 
         protected override void OnEnable()
