@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using com.lanbenex.fps.AI.Projectiles;
+using HutongGames.PlayMaker;
 using com.lanbenex.ufps;
 using UnityEngine;
 using Xunit;
@@ -120,5 +124,101 @@ public class CombatTests
         Assert.Equal(switcher.OOM, UI(scene, "Switcher/1").GetComponent<UISprite>().color);
         FrameLoop.Run(2f);
         Assert.Equal(switcher.ON, UI(scene, "Switcher/1").GetComponent<UISprite>().color);
+    }
+
+    // ---- J23 projectiles and hits ----
+
+    static Projectile Shoot(Vector3 from, ProjectileInitSettings shot)
+    {
+        Projectile projectile = ProjectileManager.Instance.SpawnProjectile(from, Vector3.forward, shot);
+        FrameLoop.Run(0.2f);
+        return projectile;
+    }
+
+    static List<HUDText.Entry> Numbers()
+    {
+        return UnityEngine.Object.FindObjectsOfType<HUDText>().SelectMany(h => h.added).Where(e => !"".Equals(e.value)).ToList();
+    }
+
+    [Fact]
+    public void ShotsHurtByBodyPartCountHeadShotsAndShowTheDamage()
+    {
+        var scene = CombatScene.Load();
+        MonsterInfo monster = scene.Monster(1, new Vector3(0, 0, 10));
+        monster.transform.Find("Head").GetComponent<HitZone>().DamageModifier = 2f;
+        ProjectileInitSettings shot = scene.Shot(1);
+        shot.CriticalRating = 0f;
+        FsmInt headShots = CombatScene.Global("GAMING/Statistics/HeadShots");
+        headShots.Value = 0;
+        Shoot(new Vector3(0, 2, 0), shot);
+        Shoot(new Vector3(0, 1, 0), shot);
+        Assert.Equal(100 - 3 * shot.Damage, CombatScene.HP(monster), 3);
+        Assert.Equal(1, headShots.Value);
+        Assert.Equal(new object[] { 2 * shot.Damage, shot.Damage }, Numbers().Select(e => e.value));
+        Assert.All(Numbers(), e => Assert.Equal(Color.yellow.r, e.color.r));
+    }
+
+    [Theory]
+    [InlineData("Map1-1", "monster01", "dunpai", false, 0, 0, 0)]    // a shield takes the whole shot
+    [InlineData("Map2-4", "monster01", "Body", false, 0, 0, 0)]      // a zombie level: only head shots hurt
+    [InlineData("Map2-4", "monster01", "Head", false, 21, 21, 1)]
+    [InlineData("Map1-1", "hostage01", "Body", false, 0, 0, 1)]      // a hostage loses nothing
+    [InlineData("Map1-1", "monster98", "Truck", false, 0, 21, 1)]    // the truck takes truck hits
+    [InlineData("Map1-1", "monster98", "Body", false, 21, 0, 1)]     // and its driver the others
+    [InlineData("Map2-4", "monster98", "dunpai", true, 21, 0, 1)]    // a car knows no shield or zombie rule
+    public void BodyPartRulesDecideWhatAShotHurts(string map, string model, string zone, bool car, float hpLoss, float carrierLoss, int numbers)
+    {
+        var scene = CombatScene.Load(map);
+        MonsterInfo monster = scene.Monster(model == "monster98" ? 3 : 1, new Vector3(0, 0, 10), model, car ? typeof(AgentEnemyCar) : null);
+        Transform part = monster.transform.Find(zone) ?? CombatScene.Zone(monster, zone).transform;
+        float hp = CombatScene.HP(monster), carrier = CombatScene.HP(monster, "CurrentCarrierHP");
+        ProjectileInitSettings shot = scene.Shot(1);
+        shot.CriticalRating = 0f;
+        Shoot(new Vector3(0, part.position.y, 0), shot);
+        Assert.Equal(hpLoss, hp - CombatScene.HP(monster), 3);
+        Assert.Equal(carrierLoss, carrier - CombatScene.HP(monster, "CurrentCarrierHP"), 3);
+        Assert.Equal(numbers, Numbers().Count);
+    }
+
+    [Fact]
+    public void ACriticalHitDoublesTheDamageAndShowsItLargeAndRed()
+    {
+        var scene = CombatScene.Load();
+        MonsterInfo monster = scene.Monster(1, new Vector3(0, 0, 10));
+        ProjectileInitSettings shot = scene.Shot(1);
+        shot.CriticalRating = 1f;
+        Shoot(new Vector3(0, 1, 0), shot);
+        Assert.Equal(100 - 2 * shot.Damage, CombatScene.HP(monster), 3);
+        HUDText.Entry number = Numbers().Single();
+        Assert.Equal(Color.red.g, number.color.g);
+        Assert.Equal(40, number.fontSize);
+    }
+
+    [Fact]
+    public void AMonstersShotPassesItselfAndStopsHarmlessAtAFriend()
+    {
+        var scene = CombatScene.Load();
+        MonsterInfo shooter = scene.Monster(1, new Vector3(0, 0, 5)), friend = scene.Monster(1, new Vector3(0, 0, 10));
+        var shot = new ProjectileInitSettings { Agent = shooter.GetComponent<Agent>(), Damage = 10, MaxRange = 100, EffectiveRange = 100, Speed = 300, ProjectileBulletName = "ProjectileBulletTrail" };
+        Projectile projectile = Shoot(new Vector3(0, 1, 3), shot);
+        Assert.Equal(100f, CombatScene.HP(shooter));
+        Assert.Equal(100f, CombatScene.HP(friend));
+        Assert.Equal(9.6f, projectile.Transform.position.z, 3);
+    }
+
+    [Fact]
+    public void ABlastHurtsTheOtherSideFallingOffWithDistance()
+    {
+        var scene = CombatScene.Load();
+        CombatScene.Make("Wall", typeof(BoxCollider)).transform.position = new Vector3(0, 1, 2);
+        MonsterInfo shooter = scene.Monster(1, new Vector3(0, 0, 10)), friend = scene.Monster(1, new Vector3(1.5f, 0, 2.5f));
+        var shot = new ProjectileInitSettings { Agent = shooter.GetComponent<Agent>(), Damage = 40, MaxRange = 100, EffectiveRange = 100, Speed = 300, ProjectileBulletName = "ProjectileGrenade" };
+        ProjectileManager.Instance.SpawnProjectile(new Vector3(0, 1, 8), Vector3.back, shot);
+        FrameLoop.Run(0.3f);
+        // the blast is at the wall's face, (0, 1, 2.5); the player's feet are 2.69 m from it
+        float distance = new Vector3(0, 1, 2.5f).magnitude;
+        Assert.Equal(scene.Health.MaxHealth - 40 * (1 - distance / 4), scene.Health.CurrentHealth, 3);
+        Assert.Equal(100f, CombatScene.HP(friend));
+        Assert.Equal(100f, CombatScene.HP(shooter));
     }
 }
