@@ -66,12 +66,12 @@ public class AlliesController : MonoBehaviour
 			m_Instance = this;
 		}
 
-		// Current HP and Damage are written into each AllyProps before CreateAllies hands them to
-		// allies.
+		// Current HP and Damage are written into a fresh copy of each AllyProps row before
+		// CreateAllies hands them to allies; the store's rows keep their base values.
 		allyModel = (AllyModel[])ItemsDataBase.Instance.items [ItemTypes.Ally];
 		allyProps = new AllyProps[allyModel.Length];
 		for(int i=0; i<allyProps.Length; ++i){
-			allyProps [i] = allyModel[i].AllyProp;
+			allyProps [i] = DatabaseManager.GetByIdAndTable<AllyProps> (allyModel[i].ID, "AllyProps");
 			allyProps [i].HP = allyModel [i].CurrentParam (AllyModel.Attributes.HP);
 			allyProps [i].Damage = allyModel [i].CurrentParam (AllyModel.Attributes.Damage);
 		}

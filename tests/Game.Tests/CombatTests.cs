@@ -26,6 +26,8 @@ public class CombatTests
         FrameLoop.Step();
     }
 
+    static void SetDiamonds(int diamonds) { GameManager.PlusOrMinusPlayerDiamond(diamonds - (int)GameManager.PlayerDiamond); }
+
     static string Label(CombatScene scene, string path) { return UI(scene, path).GetComponent<UILabel>().text; }
 
     // ---- J22 player weapons ----
@@ -180,6 +182,66 @@ public class CombatTests
         Assert.Equal(numbers, Numbers().Count);
     }
 
+    [Theory]
+    [InlineData("ProjectileBullet", false)]           // a hit scan, done at once
+    [InlineData("ProjectileRocketBullet", true)]      // done 0.7 s after its hit
+    [InlineData("ProjectileBulletParticle", true)]    // done when its particles are
+    public void EveryKindOfShotHitsAndGoesBackToItsCacheWhenDone(string kind, bool outAfterHalfASecond)
+    {
+        var scene = CombatScene.Load();
+        MonsterInfo monster = scene.Monster(1, new Vector3(0, 0, 10));
+        var shot = new ProjectileInitSettings { Agent = scene.Player.GetComponent<Agent>(), Damage = 10, MaxRange = 100, EffectiveRange = 100, Speed = 60, ProjectileBulletName = kind };
+        Projectile projectile = ProjectileManager.Instance.SpawnProjectile(new Vector3(0, 1, 0), Vector3.forward, shot);
+        FrameLoop.Run(0.5f);
+        Assert.Equal(90f, CombatScene.HP(monster));
+        Assert.Equal(outAfterHalfASecond, projectile.gameObject.activeSelf);
+        FrameLoop.Run(10f);
+        Assert.False(projectile.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void AShotMarksAWallButNoBody()
+    {
+        var scene = CombatScene.Load();
+        CombatScene.Make("Wall", typeof(BoxCollider)).transform.position = new Vector3(0, 1, 5);
+        scene.Monster(1, new Vector3(3, 0, 10));
+        Shoot(new Vector3(0, 1, 0), scene.Shot(1));
+        Shoot(new Vector3(3, 1, 0), scene.Shot(1));
+        Transform decal = GameObject.Find("Decal001").transform;
+        Assert.Equal(new Vector3(0, 1, 4.5f), decal.position);
+        Assert.Equal(Vector3.back, decal.forward);
+        Assert.Null(GameObject.Find("Decal002"));
+    }
+
+    [Fact]
+    public void ABossPartTakesMoreDamageAndItsFirstHitTakesTheBossDown()
+    {
+        var scene = CombatScene.Load();
+        MonsterInfo boss = scene.Monster(1, new Vector3(0, 0, 10), "boss01");
+        var arm = (BossHitZone)CombatScene.Zone(boss, "Arm", typeof(BossHitZone));
+        PlayMakerFSM move = boss.gameObject.AddComponent<PlayMakerFSM>(), attack = boss.gameObject.AddComponent<PlayMakerFSM>();
+        move.FsmName = "Move";
+        attack.FsmName = "Attack";
+        boss.gameObject.AddComponent<Animator>();
+        var parts = boss.gameObject.AddComponent<BossPartsStates>();
+        CombatScene.Set(parts, "partStateSequence", new[] { new BossPartsStates.PartState { randomPart = new[] { 1 } }, new BossPartsStates.PartState { randomPart = new int[0] } });
+        CombatScene.Set(parts, "partColliderMaterials", new[] { new BossPartsStates.PartColliderMaterial { part = 1, damageAbleParts = new[] { arm }, highLightMaterialsIndex = new int[0] } });
+        CombatScene.Set(parts, "monsterInfo", boss);
+        FrameLoop.Step();
+        parts.CurrentStateSequenceIndex = 0;           // the boss FSM opens the arm
+        Assert.Equal(2f, arm.DamageModifier);
+        ProjectileInitSettings shot = scene.Shot(1);
+        shot.CriticalRating = 0f;
+        Shoot(new Vector3(0, 3, 0), shot);
+        Assert.Equal(100 - 2 * shot.Damage, CombatScene.HP(boss), 3);
+        Assert.False(move.enabled || attack.enabled);
+        Assert.Equal(3f, parts.TakeDownDuration);
+        Shoot(new Vector3(0, 3, 0), shot);              // taken down once only
+        parts.CurrentStateSequenceIndex = 1;            // the next part: the arm is done
+        Assert.Equal(0.5f, arm.DamageModifier);
+        Assert.True(move.enabled && attack.enabled);
+    }
+
     [Fact]
     public void ACriticalHitDoublesTheDamageAndShowsItLargeAndRed()
     {
@@ -220,5 +282,293 @@ public class CombatTests
         Assert.Equal(scene.Health.MaxHealth - 40 * (1 - distance / 4), scene.Health.CurrentHealth, 3);
         Assert.Equal(100f, CombatScene.HP(friend));
         Assert.Equal(100f, CombatScene.HP(shooter));
+    }
+
+    // ---- J26 allies in combat ----
+
+    static T Action<T>(AllyInfo ally) where T : FsmStateAction
+    {
+        return ally.FSMMainCompo.Fsm.States.SelectMany(st => st.Actions).OfType<T>().First();
+    }
+
+    [Fact]
+    public void AlliesTakeTheirPlacesSumTheirBuffsAndShootTheMostThreateningMonster()
+    {
+        var scene = CombatScene.Load("Map1-1", "1", "8");   // Jack: attack +10%; Ghost: attack and critical +15%
+        AllyInfo jack = AlliesController.Instance.AllAllies[0], ghost = AlliesController.Instance.AllAllies[1];
+        Assert.Equal(new Vector3(-2, 0, 0), Action<AllyMainInit>(jack).SpawnPosition.Value);
+        Assert.Equal(new Vector3(2, 0, 0), Action<AllyMainInit>(ghost).SpawnPosition.Value);
+        Assert.Equal(1.25f, AlliesController.Instance.AttackBuff, 4);
+        GunModel m4 = ItemsDataBase.Instance.GetGunByID("zhuqiang03");
+        Assert.Equal(m4.CurrentDamage * 1.25f, scene.Shot(1).Damage, 3);
+        Assert.Equal(m4.CriticalRating * 1.15f, scene.Shot(1).CriticalRating, 4);
+
+        MonsterInfo weak = scene.Monster(1, new Vector3(-3, 0, 12)), strong = scene.Monster(3, new Vector3(3, 0, 12));
+        for (int i = 0; i < 5; i++)
+        {
+            AlliesController.Instance.StartAttack();
+            FrameLoop.Step();
+        }
+        Assert.Equal(100f, CombatScene.HP(weak));
+        Assert.True(CombatScene.HP(strong) < 60f);
+    }
+
+    [Fact]
+    public void AnAllysHealthAndDamageStayTheSameFromLevelToLevel()
+    {
+        CombatScene.Load("Map1-1", "1");
+        AllyInfo ally = AlliesController.Instance.AllAllies[0];
+        float hp = ally.FSMMainCompo.Fsm.Variables.GetFsmFloat("CurrentHP").Value, damage = ally.AllyProps.Damage;
+        CombatScene.Load("Map1-3", "1");
+        ally = AlliesController.Instance.AllAllies[0];
+        Assert.Equal(hp, ally.FSMMainCompo.Fsm.Variables.GetFsmFloat("CurrentHP").Value);
+        Assert.Equal(damage, ally.AllyProps.Damage);
+        Assert.Equal(hp, ItemsDataBase.Instance.GetAlly("1").CurrentParam(AllyModel.Attributes.HP));
+    }
+
+    [Fact]
+    public void ASupplierAllyEnlargesTheClips()
+    {
+        var scene = CombatScene.Load("Map1-1", "3");    // Viktor: ammo +20%
+        Assert.Equal((int)(32 * 1.2f), scene.Player.CurrentWeaponMaxAmmoCount.Get());
+    }
+
+    [Fact]
+    public void ADeadAllyTakesBackItsBuffsAndCallsForHelp()
+    {
+        var scene = CombatScene.Load("Map1-1", "1", "8");
+        AllyInfo jack = AlliesController.Instance.AllAllies[0], ghost = AlliesController.Instance.AllAllies[1];
+        jack.TakeDamage(10);
+        FrameLoop.Step();
+        Assert.Equal("Idle", jack.FSMMainCompo.ActiveStateName);
+        ghost.TakeDamage(1000);
+        FrameLoop.Step();
+        Assert.True(ghost.IsDead);
+        Assert.Equal("msg-ally-help", ghost.FSMMainCompo.Fsm.Variables.GetFsmString("Message").Value);
+        Assert.Equal(1.1f, AlliesController.Instance.AttackBuff, 4);
+        Assert.Equal(ItemsDataBase.Instance.GetGunByID("zhuqiang03").CurrentDamage * 1.1f, scene.Shot(1).Damage, 3);
+    }
+
+    // ---- J24 player health and shield ----
+
+    static void Attack(MonsterInfo monster, float damage)
+    {
+        monster.MonsterProp.Damage = damage;
+        monster.Attack(monster.transform.position, GameController.Instance.AllPositions["Target"].position + new Vector3(0, 1.8f, 0));
+        FrameLoop.Step();
+    }
+
+    [Fact]
+    public void ThePlayerIsHurtShieldedAndDiesToReviving()
+    {
+        var scene = CombatScene.Load();
+        MonsterInfo monster = scene.Monster(1, new Vector3(0, 0, 10));
+        Attack(monster, 5);
+        Assert.Equal(200f, scene.Health.CurrentHealth);
+        Assert.Equal("200", Label(scene, "Health"));
+
+        UICamera.Click(UI(scene, "Shield"));
+        FrameLoop.Run(0.5f);
+        Assert.Equal("5", scene.Player.CurrentWeaponName.Get());
+        Attack(monster, 5);
+        Assert.Equal(200f, scene.Health.CurrentHealth);
+        Assert.Equal(95f, FPSShield.Shield.CurrentHealth);
+        UICamera.Click(UI(scene, "Shield"));
+        FrameLoop.Run(0.5f);
+        Assert.Equal(1, scene.Player.CurrentWeaponIndex.Get());
+
+        Attack(monster, 500);
+        Assert.Equal(CombatScene.State("5.Reviving"), CombatScene.Global("GAMING/GamingState").Value);
+        Assert.True(scene.Player.Dead.Active);
+    }
+
+    [Fact]
+    public void BehindTheShieldTheGunItReplacedIsReloaded()
+    {
+        var scene = CombatScene.Load();
+        Hold(scene, "Attack", 1f);
+        UICamera.Click(UI(scene, "Shield"));
+        FrameLoop.Run(0.5f);
+        Assert.Equal("22", Label(scene, "Ammo"));
+        Tap(scene, "Reload");
+        FrameLoop.Run(2.2f);
+        Assert.Equal("5", scene.Player.CurrentWeaponName.Get());
+        Assert.Equal(32, scene.Player.SpecifiedWeaponAmmoCount.Send(1));
+        Assert.Equal("32", Label(scene, "Ammo"));
+    }
+
+    [Theory]
+    [InlineData("3.Gaming", false, false, 50)]
+    [InlineData("3.Gaming", true, false, 40)]      // epinephrine takes a fifth off
+    [InlineData("3.Gaming", false, true, 0)]       // invincible
+    [InlineData("4.GamingCutScene", false, false, 0)]
+    [InlineData("5.VictoryCutScene", false, false, 0)]
+    [InlineData("6.Victory", false, false, 0)]
+    public void WhatAHitTakesDependsOnItemsAndTheGameState(string state, bool epinephrine, bool invincible, float lost)
+    {
+        var scene = CombatScene.Load();
+        CombatScene.Global("GAMING/GamingState").Value = CombatScene.State(state);
+        GameController.Instance.IsEpinephrineActive = epinephrine;
+        GameController.Instance.IsPlayerInvincible = invincible;
+        Attack(scene.Monster(1, new Vector3(0, 0, 10)), 50);
+        Assert.Equal(scene.Health.MaxHealth - lost, scene.Health.CurrentHealth, 3);
+    }
+
+    [Theory]
+    [InlineData(10, true)]
+    [InlineData(9, false)]
+    public void ABrokenShieldFallsBackToTheGunAndIsRestoredForTenDiamonds(int diamonds, bool restored)
+    {
+        var scene = CombatScene.Load();
+        MonsterInfo monster = scene.Monster(1, new Vector3(0, 0, 10));
+        UICamera.Click(UI(scene, "Shield"));
+        FrameLoop.Run(0.5f);
+        Attack(monster, 150);
+        Assert.Equal(scene.Health.MaxHealth, scene.Health.CurrentHealth);
+        FrameLoop.Run(0.5f);
+        Assert.Equal(1, scene.Player.CurrentWeaponIndex.Get());
+
+        SetDiamonds(diamonds);
+        UICamera.Click(UI(scene, "Shield"));
+        FrameLoop.Run(0.5f);
+        Assert.Equal(restored ? 0u : (uint)diamonds, GameManager.PlayerDiamond);
+        Assert.Equal(restored ? 100f : -50f, FPSShield.Shield.CurrentHealth);
+        Assert.Equal(restored ? "5" : "1", scene.Player.CurrentWeaponName.Get());
+    }
+
+    [Fact]
+    public void AMedicAllyRestoresHealthEveryTenSecondsOfPlay()
+    {
+        var scene = CombatScene.Load("Map1-1", "2");    // Anna: 20 every 10 s
+        Attack(scene.Monster(1, new Vector3(0, 0, 10)), 50);
+        FsmFloat time = FsmVariables.GlobalVariables.GetFsmFloat("GAMING/Statistics/GamingTime");
+        time.Value = 9;
+        FrameLoop.Step();
+        Assert.Equal(155f, scene.Health.CurrentHealth);
+        time.Value = 10;
+        FrameLoop.Step();
+        Assert.Equal(175f, scene.Health.CurrentHealth);
+        time.Value = 19;
+        FrameLoop.Step();
+        Assert.Equal(175f, scene.Health.CurrentHealth);
+    }
+
+    [Fact]
+    public void LowHealthFlashesTheScreenAndBeatsTheHeart()
+    {
+        var scene = CombatScene.Load();
+        MonsterInfo monster = scene.Monster(1, new Vector3(0, 0, 10));
+        var flash = UI(scene, "DamagedFlash").GetComponent<UIWidget>();
+        var heart = UI(scene, "HeartBeat").GetComponent<TweenAlpha>();
+        Attack(monster, 10);
+        FrameLoop.Run(0.1f);
+        Assert.True(flash.alpha > 0f);
+        FrameLoop.Run(3f);
+        Assert.Equal(0f, flash.alpha);
+        Assert.False(heart.enabled);
+
+        Attack(monster, 170);                           // 25 of 205 left
+        FrameLoop.Run(1f);
+        Assert.True(flash.alpha >= 0.8f);
+        Assert.True(heart.enabled);
+        FrameLoop.Run(3f);
+        Assert.True(flash.alpha >= 0.8f);
+    }
+
+    [Fact]
+    public void ControlsDimWhenThePlayerIsDead()
+    {
+        var scene = CombatScene.Load();
+        FrameLoop.Step();
+        Assert.Equal(UIButtonColor.State.Normal, UI(scene, "Look").GetComponent<UIButton>().state);
+        Attack(scene.Monster(1, new Vector3(0, 0, 10)), 500);
+        Assert.Equal(UIButtonColor.State.Disabled, UI(scene, "Look").GetComponent<UIButton>().state);
+        Assert.Equal(UIButtonColor.State.Disabled, UI(scene, "NextWeapon").GetComponent<UIButton>().state);
+        Assert.Equal(UIButtonColor.State.Normal, UI(scene, "Attack").GetComponent<UIButton>().state);
+    }
+
+    // ---- J25 battle items ----
+
+    [Fact]
+    public void AC4FromStockBlowsUpEveryLiveMonster()
+    {
+        var scene = CombatScene.Load();
+        ItemModel c4 = ItemsDataBase.Instance.GetItem("C4");
+        c4.ItemsStock = 2;
+        MonsterInfo soldier = scene.Monster(1, new Vector3(-3, 0, 12)), truck = scene.Monster(3, new Vector3(3, 0, 12), "monster98");
+        UICamera.Click(UI(scene, "C4"));
+        FrameLoop.Step();
+        Assert.Equal(1, c4.ItemsStock);
+        Assert.Equal("1", Label(scene, "C4/Stock"));
+        Assert.Equal(100f - 3000f, CombatScene.HP(soldier));
+        Assert.Equal(300f - 3000f, CombatScene.HP(truck, "CurrentCarrierHP"));
+        Assert.Equal(60f, CombatScene.HP(truck));
+        Assert.Null(GameObject.Find("Explosion_Ground001"));
+        FrameLoop.Run(0.5f);
+        Assert.NotNull(GameObject.Find("Explosion_Ground001"));
+    }
+
+    [Fact]
+    public void InvincibilityKeepsThePlayerUnhurtForFiveSeconds()
+    {
+        var scene = CombatScene.Load();
+        ItemsDataBase.Instance.GetItem("Invincible").ItemsStock = 1;
+        MonsterInfo monster = scene.Monster(1, new Vector3(0, 0, 10));
+        UICamera.Click(UI(scene, "Invincible"));
+        Attack(monster, 50);
+        Assert.Equal(scene.Health.MaxHealth, scene.Health.CurrentHealth);
+        FrameLoop.Run(5f);
+        Attack(monster, 50);
+        Assert.Equal(scene.Health.MaxHealth - 50, scene.Health.CurrentHealth);
+    }
+
+    [Fact]
+    public void TheGatlingButtonLendsTheEndlessGatlingForEightSeconds()
+    {
+        var scene = CombatScene.Load();
+        ItemsDataBase.Instance.GetItem("Gatling").ItemsStock = 1;
+        UICamera.Click(UI(scene, "Gatling"));
+        FrameLoop.Run(0.5f);
+        Assert.Equal("4", scene.Player.CurrentWeaponName.Get());
+        Assert.False(UI(scene, "Switcher").GetComponent<Collider2D>().enabled);
+        int ammo = scene.Player.CurrentWeaponAmmoCount.Get();
+        Hold(scene, "Attack", 1f);
+        Assert.Equal(ammo, scene.Player.CurrentWeaponAmmoCount.Get());
+        Assert.Equal(1010f / 60f, 1f / scene.Weapons.CurrentWeapon.GetComponent<FPSWeaponShooter>().ProjectileFiringRate, 3);   // 1000 a minute, 10 more at level 1
+        FrameLoop.Run(7f);
+        Assert.Equal(1, scene.Player.CurrentWeaponIndex.Get());
+        Assert.True(UI(scene, "Switcher").GetComponent<Collider2D>().enabled);
+    }
+
+    [Fact]
+    public void EpinephrineStrengthensShotsAndSoftensHitsForTenSeconds()
+    {
+        var scene = CombatScene.Load();
+        ItemModel epinephrine = ItemsDataBase.Instance.GetItem("Epinephrine");
+        epinephrine.ItemsStock = 2;
+        float damage = scene.Shot(1).Damage;
+        UICamera.Click(UI(scene, "Epinephrine"));
+        UICamera.Click(UI(scene, "Epinephrine"));      // a second dose while the first works is refused
+        Assert.Equal(1, epinephrine.ItemsStock);
+        Assert.Equal(damage * 1.5f, scene.Shot(1).Damage, 3);
+        Attack(scene.Monster(1, new Vector3(0, 0, 10)), 50);
+        Assert.Equal(scene.Health.MaxHealth - 40, scene.Health.CurrentHealth, 3);
+        FrameLoop.Run(10f);
+        Assert.False(GameController.Instance.IsEpinephrineActive);
+        Assert.Equal(damage, scene.Shot(1).Damage, 3);
+    }
+
+    [Theory]
+    [InlineData(0, true)]
+    [InlineData(-1, false)]
+    public void WithoutStockAnItemCostsDiamonds(int spare, bool used)
+    {
+        var scene = CombatScene.Load();
+        ItemModel epinephrine = ItemsDataBase.Instance.GetItem("Epinephrine");
+        epinephrine.ItemsStock = 0;
+        SetDiamonds(epinephrine.DiamondPrice + spare);
+        UICamera.Click(UI(scene, "Epinephrine"));
+        Assert.Equal(used, GameController.Instance.IsEpinephrineActive);
+        Assert.Equal(used ? 0u : (uint)(epinephrine.DiamondPrice + spare), GameManager.PlayerDiamond);
     }
 }

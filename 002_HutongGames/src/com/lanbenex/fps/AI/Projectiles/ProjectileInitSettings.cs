@@ -47,14 +47,18 @@ public class ProjectileInitSettings
         NGUIEpinephrineButton.OnEpinephrineChange += OnEpinephrineChange;
     }
 
+    private float appliedAttackBuff = 1f, appliedCriticalBuff = 1f;
+
     /// <summary>
-    /// Each event multiplies the current values again, so buffs compound. Example: Damage 40 with
-    /// two 1.5 changes becomes 90.
+    /// The buffs are totals, so each change swaps the total applied before for the new one.
+    /// Example: Damage 40 with a total of 1.1, then of 1.25, becomes 50.
     /// </summary>
     private void OnAlliesEffectChange()
     {
-        Damage *= AlliesController.Instance.AttackBuff;
-        CriticalRating *= AlliesController.Instance.CriticalBuff;
+        Damage *= AlliesController.Instance.AttackBuff / appliedAttackBuff;
+        CriticalRating *= AlliesController.Instance.CriticalBuff / appliedCriticalBuff;
+        appliedAttackBuff = AlliesController.Instance.AttackBuff;
+        appliedCriticalBuff = AlliesController.Instance.CriticalBuff;
     }
 
     private void OnEpinephrineChange(float rate)
