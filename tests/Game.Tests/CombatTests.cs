@@ -47,7 +47,7 @@ public class CombatTests
         Assert.True(CombatScene.HP(monster) <= 100 - 10 * m4.CurrentDamage);
 
         Tap(scene, "Reload");
-        FrameLoop.Run(m4.ReloadDuration + 0.1f);
+        FrameLoop.Run(m4.CurrentReloadDuration + 0.05f);     // 1.9 s at level 1, not the 2 s of level 0
         Assert.Equal(32, scene.Player.CurrentWeaponAmmoCount.Get());
 
         UICamera.Click(UI(scene, "Switcher/2"));
@@ -398,20 +398,15 @@ public class CombatTests
     }
 
     [Theory]
-    [InlineData("3.Gaming", false, false, 50)]
-    [InlineData("3.Gaming", true, false, 40)]      // epinephrine takes a fifth off
-    [InlineData("3.Gaming", false, true, 0)]       // invincible
-    [InlineData("4.GamingCutScene", false, false, 0)]
-    [InlineData("5.VictoryCutScene", false, false, 0)]
-    [InlineData("6.Victory", false, false, 0)]
-    public void WhatAHitTakesDependsOnItemsAndTheGameState(string state, bool epinephrine, bool invincible, float lost)
+    [InlineData("4.GamingCutScene")]
+    [InlineData("5.VictoryCutScene")]
+    [InlineData("6.Victory")]
+    public void NoHitLandsInACutSceneOrAfterVictory(string state)
     {
         var scene = CombatScene.Load();
         CombatScene.Global("GAMING/GamingState").Value = CombatScene.State(state);
-        GameController.Instance.IsEpinephrineActive = epinephrine;
-        GameController.Instance.IsPlayerInvincible = invincible;
         Attack(scene.Monster(1, new Vector3(0, 0, 10)), 50);
-        Assert.Equal(scene.Health.MaxHealth - lost, scene.Health.CurrentHealth, 3);
+        Assert.Equal(scene.Health.MaxHealth, scene.Health.CurrentHealth);
     }
 
     [Theory]

@@ -11,9 +11,7 @@ namespace com.lanbenex.ufps {
 		protected override void Update()
 		{
 			base.Update();
-			vp_FPPlayerEventHandler player = EventHandler as vp_FPPlayerEventHandler;
-			if (player == null)
-				return;
+			vp_FPPlayerEventHandler player = (vp_FPPlayerEventHandler)EventHandler;
 			if (NGUIInput.GetButton("Attack"))
 				player.Attack.TryStart();
 			else

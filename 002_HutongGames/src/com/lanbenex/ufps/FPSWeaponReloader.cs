@@ -5,11 +5,11 @@ namespace com.lanbenex.ufps {
 	public class FPSWeaponReloader : vp_FPWeaponReloader, IFPSWeaponSetting
 	{
 		/// <summary>
-		/// Reload time comes from the gun model pushed by the weapon setting.
+		/// Reload time comes from the gun model pushed by the weapon setting, at the gun's level.
 		/// </summary>
 		public virtual void SetWeaponSetting( FPSWeaponSetting setting ){
 
-			ReloadDuration = setting.Gun.ReloadDuration;
+			ReloadDuration = setting.Gun.CurrentReloadDuration;
 		}
 		
 		/// <summary>
