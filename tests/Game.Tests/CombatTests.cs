@@ -89,7 +89,7 @@ public class CombatTests
         Assert.Equal(scope != null, UI(scene, "Scope").activeSelf);
         Assert.Equal(scope != null, scene.Player.Scope1.Active);
         Assert.Equal(scope == null, gun.Rendering);
-        if (scope != null) Assert.Equal(scope, Label(scene, "Scope/Label"));
+        if (scope != null) Assert.Equal(Localization.Get(scope), Label(scene, "Scope/Label"));
         Tap(scene, "Zoom");
         FrameLoop.Run(0.5f);
         Assert.False(UI(scene, "Scope").activeSelf);
@@ -344,7 +344,7 @@ public class CombatTests
         ghost.TakeDamage(1000);
         FrameLoop.Step();
         Assert.True(ghost.IsDead);
-        Assert.Equal("msg-ally-help", ghost.FSMMainCompo.Fsm.Variables.GetFsmString("Message").Value);
+        Assert.Equal(Localization.Get("msg-ally-help"), ghost.FSMMainCompo.Fsm.Variables.GetFsmString("Message").Value);
         Assert.Equal(1.1f, AlliesController.Instance.AttackBuff, 4);
         Assert.Equal(ItemsDataBase.Instance.GetGunByID("zhuqiang03").CurrentDamage * 1.1f, scene.Shot(1).Damage, 3);
     }
