@@ -223,7 +223,7 @@ public class LevelTests
     public void AMapWithoutWaveRowsOpensFireWithNoMonster()
     {
         World.Start();
-        LevelRun.Start(new GameMapModel { ID = "Map3-4", Chapter = "Chapter3", Infinity = MapMode.Chapter, LevelMode = LevelMode.Normal, Scene = "Level3-4", UnLockIndex = 4 });
+        LevelRun.Start(new GameMapModel { ID = "Map9-1", Chapter = "Chapter9", Infinity = MapMode.Chapter, LevelMode = LevelMode.Normal, Scene = "Level9-1", UnLockIndex = 1 });
         FrameLoop.Run(1f);
         Assert.True(GameController.Instance.OpenFire);
         Assert.Equal(0, GameController.Instance.AllLiveMonsterCount);
