@@ -194,8 +194,8 @@ public static class LevelRun
 
     /// <summary>
     /// The prefabs a level loads from Resources: a monster for every MonsterProps model (the fruit
-    /// thrower for FruitEjector), the grenade, fruit0..7 (fruit0 is the bird) and the star box,
-    /// and the pickups the dead drop.
+    /// thrower for FruitEjector, the rope and the hostage for theirs), the grenade, fruit0..7
+    /// (fruit0 is the bird) and the star box, and the pickups the dead drop.
     /// </summary>
     public static void RegisterPrefabs(Action<GameObject> fit = null)
     {
@@ -206,7 +206,8 @@ public static class LevelRun
         };
         foreach (MonsterProps prop in DatabaseManager.GetAllByTable<MonsterProps>("MonsterProps"))
         {
-            register(prop.Model == "FruitEjector" ? FruitThrowerPrefab() : MonsterPrefab(prop.Model));
+            register(prop.Model == "FruitEjector" ? FruitThrowerPrefab() : prop.Model == "rope" ? RopePrefab()
+                : prop.Model == "hostage" ? HostagePrefab() : MonsterPrefab(prop.Model));
         }
         register(Prefab("grenade", typeof(GrenadeInfo)));
         for (int i = 0; i <= 8; i++)
@@ -307,6 +308,40 @@ public static class LevelRun
         m.AddState("Hide", new PerformHide { bullets = bullets }, new TimeManagerWait { time = hide }).AddTransition("FINISHED", "MoveOn");
         m.AddState("MoveOn", new PerformMove(), new TimeManagerWait { time = interval }).AddTransition("FINISHED", "Select");
         return monster;
+    }
+
+    /// <summary>
+    /// A rope, hung at its spawn point by a wave or lowered by a helicopter (GenerateRope): it
+    /// takes its place, waits its attack preparation, lets its wave's gliders slide down it one by
+    /// one and goes; it goes at once when its helicopter is shot down.
+    /// </summary>
+    public static GameObject RopePrefab()
+    {
+        GameObject rope = Prefab("rope", typeof(MonsterInfo));
+        PlayMakerFSM main = rope.AddComponent<PlayMakerFSM>();
+        main.FsmName = "Rope Main";
+        FsmGameObject carrier = new FsmGameObject();
+        FsmVector3 scale = new FsmVector3();
+        FsmFloat prepare = new FsmFloat(), sliding = new FsmFloat();
+        Fsm m = main.Fsm;
+        m.AddGlobalTransition("ShootDown", "Gone");
+        m.AddState("Init", new RopeMonsterInit { CarrierGO = carrier, ScaleVector = scale, AttackPrepare = prepare }).AddTransition("FINISHED", "Prepare");
+        m.AddState("Prepare", new TimeManagerWait { time = prepare }).AddTransition("FINISHED", "Slide");
+        m.AddState("Slide", new GlideMonster { scale = scale, waitTime = sliding },
+            new TimeManagerWait { time = sliding, finishEvent = FsmEvent.GetFsmEvent("SLID") }).AddTransition("SLID", "Gone");
+        m.AddState("Gone", new RemoveRope { carrier = carrier });
+        return rope;
+    }
+
+    /// <summary>A hostage: HostageInfo, and a Main FSM that stands until it is hurt.</summary>
+    public static GameObject HostagePrefab()
+    {
+        GameObject hostage = Prefab("hostage", typeof(HostageInfo));
+        PlayMakerFSM main = hostage.AddComponent<PlayMakerFSM>();
+        main.FsmName = "Hostage Main";
+        main.Fsm.AddState("Held").AddTransition("GetHurt", "Hurt");
+        main.Fsm.AddState("Hurt");
+        return hostage;
     }
 
     /// <summary>A fruit thrower: on StartAttack it throws the fruit FruitMode gave it at the player.</summary>
@@ -474,6 +509,18 @@ public static class LevelRun
     {
         public string fsmName, eventName;
         public override void OnEnter() { Fsm.SendEventToFsmOnGameObject(Owner, fsmName, eventName); Finish(); }
+    }
+
+    /// <summary>Scene-graph glue (PlayMaker's destroy-self, PoolManager's despawn): a rope a helicopter lowered is destroyed, a wave's goes back to the pool.</summary>
+    public class RemoveRope : FsmStateAction
+    {
+        public FsmGameObject carrier;
+        public override void OnEnter()
+        {
+            if (carrier.Value != null) UnityEngine.Object.Destroy(Owner);
+            else PoolManager.Pools[GlobalKeys.POOL_MONSTERS].Despawn(Owner.transform);
+            Finish();
+        }
     }
 
     /// <summary>Scene-graph glue (PoolManager's despawn action): the owner goes back to the monster pool.</summary>

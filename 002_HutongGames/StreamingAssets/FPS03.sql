@@ -31,6 +31,13 @@ INSERT INTO MonsterProps VALUES
 INSERT INTO MonsterProps VALUES
 (5, 'monster99', 1, 5, '400',    0.0, 3.0, 0.0, 40, 6,  0.1, 5, 0.5, 2.0, 1.0, 1, 50, 50, 5, 2, 0, 3, 2, 2, 2, 2, 0, ''),
 (6, 'monster04', 1, 0, '80',     1.0, 2.0, 3.0, 30, 5,  0.2, 3, 0.5, 2.0, 1.5, 0, 12, 12, 1, 1, 0, 2, 2, 2, 2, 1, 0, '');
+-- a rope ("rope", the model the game calls RopeMonster: hung at its spawn point by a wave, or
+-- lowered by a helicopter at its post, it lets the rows of its wave whose SubID names a monster
+-- slide down it), and a hostage ("hostage": it stands where its WaveID 0 row puts it, and is
+-- neither a target nor counted)
+INSERT INTO MonsterProps VALUES
+(7, 'rope',      1, 0, '1',      0.0, 0.0, 0.0, 0,  0,  0.0, 0, 1.0, 0.0, 0.0, 0, 0,  0,  0, 0, 0, 0, 0, 0, 0, 0, 0, ''),
+(8, 'hostage',   1, 0, '1',      0.0, 0.0, 0.0, 0,  0,  0.0, 0, 0.0, 0.0, 0.0, 0, 0,  0,  0, 0, 0, 0, 0, 0, 0, 0, 0, '');
 
 -- MonsterWaves: the story levels' waves, keyed by ChapterID/LevelID/BranchID (the map's chapter,
 -- UnLockIndex and Branch). WaveID 0 stands at its first position from the start (patrolling
@@ -105,6 +112,13 @@ INSERT INTO MonsterWaves VALUES
 (2, 2, 7, 0, 3, 20, 0, 5, 0, 0, 'Spawn03', 'Cross,Spawn03', 0),
 (2, 2, 7, 0, 3, 20, 0, 5, 6, 2, 'Spawn03', 'Attack01', 0),
 (2, 2, 7, 0, 3, 20, 0, 5, 6, 2, 'Spawn03', 'Attack02', 0);
+-- Map2-5 ends with a rope at Spawn03 that two soldiers slide down, 2 s apart; Map2-3 holds a
+-- hostage at Cross.
+INSERT INTO MonsterWaves VALUES
+(2, 2, 5, 0, 3, 20, 0, 7, 0, 0, 'Spawn03', 'Cross', 0),
+(2, 2, 5, 0, 3, 20, 0, 7, 6, 2, 'Spawn03', 'Attack01', 0),
+(2, 2, 5, 0, 3, 20, 0, 7, 6, 2, 'Spawn03', 'Attack02', 0),
+(2, 2, 3, 0, 0, 0, 0, 8, 0, 0, 'Cross', '', 0);
 
 -- InfinityWave: the endless levels' waves (read as MonsterWaves rows). Grade of the first row is
 -- the starting monster level. After the last wave the game loops back up to 11 waves, so each
