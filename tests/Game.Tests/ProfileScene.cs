@@ -150,7 +150,7 @@ public static class ProfileScene
     }
 
     /// <summary>The scene's "set int" step of a result state.</summary>
-    class StoreResult : FsmStateAction
+    public class StoreResult : FsmStateAction
     {
         public FsmInt result;
         public int value;

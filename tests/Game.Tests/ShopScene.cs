@@ -66,7 +66,7 @@ public class ShopScene
                 state.AddTransition("UI_Popup_Result/" + r, r.ToString());
         }
         foreach (UIPopupResult r in Enum.GetValues(typeof(UIPopupResult)))
-            fsm.AddState(r.ToString(), new StoreInt { variable = scene.Popup.storeResult, value = (int)r }).AddTransition("FINISHED", "Idle");
+            fsm.AddState(r.ToString(), new ProfileScene.StoreResult { result = scene.Popup.storeResult, value = (int)r }).AddTransition("FINISHED", "Idle");
         FsmVariables.GlobalVariables.GetFsmGameObject("UI_FSM/Popup").Value = scene.Fsm.gameObject;
 
         scene.Drop = new UIDropDown();
@@ -138,13 +138,6 @@ public class ShopScene
     }
 
     /// <summary>The scene FSM's own step that writes the button pressed into storeResult.</summary>
-    class StoreInt : FsmStateAction
-    {
-        public FsmInt variable;
-        public int value;
-        public override void OnEnter() { variable.Value = value; Finish(); }
-    }
-
     // ---- billing ----
 
     /// <summary>The products set on IAPInitialize (sold by the QuaroLix store the stand-in SIM picks) and the cached store details.</summary>
