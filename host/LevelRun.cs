@@ -105,7 +105,7 @@ public static class LevelRun
         {
             SpawnPlayer(fitPlayer);
         }
-        BuildLevel(map);
+        BuildLevel(map).PlayerMaxHealth = FPSEventHandler.PlayerEventHandler.GetComponent<PlayerDamageHandler>().MaxHealth;
         if (fruit)
         {
             new GameObject("FruitManager").AddComponent<FruitManager>();

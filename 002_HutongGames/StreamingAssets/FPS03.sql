@@ -240,8 +240,8 @@ CREATE TABLE AllyProps (
 INSERT INTO AllyProps VALUES
 (1, 'Jack',   1, 3.0, 0, 300, 60, 15, 0.15, 5, 0.5, 2.0, 1.5, 30, 2, 0,  5000,  96),
 (2, 'Anna',   2, 3.0, 0, 250, 55, 12, 0.15, 4, 0.5, 2.0, 1.5, 30, 3, 0,  8000,  96),
-(3, 'Viktor', 3, 2.5, 1, 450, 70, 30, 0.50, 2, 0.8, 2.5, 1.0, 10, 5, 0,  20000, 96),
-(8, 'Ghost',  4, 3.5, 2, 350, 80, 60, 0.00, 1, 1.0, 3.0, 2.0, 40, 8, 60, 60000, 96);
+(3, 'Viktor', 3, 2.5, 0, 450, 70, 30, 0.50, 2, 0.8, 2.5, 1.0, 10, 5, 0,  20000, 96),
+(8, 'Ghost',  4, 3.5, 0, 350, 80, 60, 0.00, 1, 1.0, 3.0, 2.0, 40, 8, 60, 60000, 96);
 
 -- MaxLevel of the ally; HP is added per level, Damage multiplies per level (x (1 + Damage * level)).
 CREATE TABLE AllyLevels (ID INTEGER, MaxLevel INTEGER, HP INTEGER, Damage REAL);

@@ -35,34 +35,6 @@ public class Initialize : MonoBehaviour
             xDataPrefs.Set(TDAnalyticsPlugin.TDProfile, "FirstStartupDay", System.DateTime.UtcNow);
         }
 
-        DateTime startupDate = xDataPrefs.Get(TDAnalyticsPlugin.TDProfile, "FirstStartupDay", System.DateTime.UtcNow);
-
-        // Runs only once at least a full day has passed since the stored FirstStartupDay, which
-        // defaults to now.
-        if ((System.DateTime.UtcNow - startupDate).Days > 0)
-        {
-            int lastPayRangeIndex = xDataPrefs.Get(TDAnalyticsPlugin.TDProfile, "TotalPayRangeIndexPrevious", -1);
-            int totalPayRangeIndex = xDataPrefs.Get(TDAnalyticsPlugin.TDProfile, "TotalPayRangeIndex", -1);
-            string chapterLevel = xDataPrefs.Get(TDAnalyticsPlugin.TDProfile, "ChapterLevel", string.Empty);
-
-            // A payment range is reported only when it is higher than the last one reported, or
-            // when none has been reported yet. The reported index is then stored so it is not sent
-            // twice.
-            if (lastPayRangeIndex < 0)
-            {
-                if (totalPayRangeIndex >= 0 && !string.IsNullOrEmpty(chapterLevel))
-                {
-                    TDAnalyticsPlugin.TrackingEventWithSingleParam("Payment", string.Empty, TDAnalyticsPlugin.PaymentRange[totalPayRangeIndex], chapterLevel);
-                    xDataPrefs.Set(TDAnalyticsPlugin.TDProfile, "TotalPayRangeIndexPrevious", totalPayRangeIndex);
-                }
-            }
-            else if (lastPayRangeIndex < totalPayRangeIndex && !string.IsNullOrEmpty(chapterLevel))
-            {
-                TDAnalyticsPlugin.TrackingEventWithSingleParam("Payment", string.Empty, TDAnalyticsPlugin.PaymentRange[totalPayRangeIndex], chapterLevel);
-                xDataPrefs.Set(TDAnalyticsPlugin.TDProfile, "TotalPayRangeIndexPrevious", totalPayRangeIndex);
-            }
-        }
-
         GCMusic();
     }
 
@@ -105,6 +77,34 @@ public class Initialize : MonoBehaviour
     void Start()
     {
         TDAnalyticsPlugin.StartSession();
+
+        DateTime startupDate = xDataPrefs.Get(TDAnalyticsPlugin.TDProfile, "FirstStartupDay", System.DateTime.UtcNow);
+
+        // Runs only once at least a full day has passed since the stored FirstStartupDay, which
+        // defaults to now.
+        if ((System.DateTime.UtcNow - startupDate).Days > 0)
+        {
+            int lastPayRangeIndex = xDataPrefs.Get(TDAnalyticsPlugin.TDProfile, "TotalPayRangeIndexPrevious", -1);
+            int totalPayRangeIndex = xDataPrefs.Get(TDAnalyticsPlugin.TDProfile, "TotalPayRangeIndex", -1);
+            string chapterLevel = xDataPrefs.Get(TDAnalyticsPlugin.TDProfile, "ChapterLevel", string.Empty);
+
+            // A payment range is reported only when it is higher than the last one reported, or
+            // when none has been reported yet. The reported index is then stored so it is not sent
+            // twice.
+            if (lastPayRangeIndex < 0)
+            {
+                if (totalPayRangeIndex >= 0 && !string.IsNullOrEmpty(chapterLevel))
+                {
+                    TDAnalyticsPlugin.TrackingEventWithSingleParam("Payment", string.Empty, TDAnalyticsPlugin.PaymentRange[totalPayRangeIndex], chapterLevel);
+                    xDataPrefs.Set(TDAnalyticsPlugin.TDProfile, "TotalPayRangeIndexPrevious", totalPayRangeIndex);
+                }
+            }
+            else if (lastPayRangeIndex < totalPayRangeIndex && !string.IsNullOrEmpty(chapterLevel))
+            {
+                TDAnalyticsPlugin.TrackingEventWithSingleParam("Payment", string.Empty, TDAnalyticsPlugin.PaymentRange[totalPayRangeIndex], chapterLevel);
+                xDataPrefs.Set(TDAnalyticsPlugin.TDProfile, "TotalPayRangeIndexPrevious", totalPayRangeIndex);
+            }
+        }
     }
 
     /// <summary>

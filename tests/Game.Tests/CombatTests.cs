@@ -314,6 +314,23 @@ public class CombatTests
     }
 
     [Fact]
+    public void EveryAllyOfTheGameDataHurtsTheMonsterItShootsAt()
+    {
+        foreach (string id in new[] { "3", "8" })   // Viktor, Ghost
+        {
+            var scene = CombatScene.Load("Map1-1", id);
+            MonsterInfo monster = scene.Monster(3, new Vector3(-2, 0, 8));
+            float hp = CombatScene.HP(monster);
+            for (int i = 0; i < 12; i++)
+            {
+                AlliesController.Instance.StartAttack();
+                FrameLoop.Step();
+            }
+            Assert.True(CombatScene.HP(monster) < hp, id);
+        }
+    }
+
+    [Fact]
     public void AnAllysHealthAndDamageStayTheSameFromLevelToLevel()
     {
         CombatScene.Load("Map1-1", "1");

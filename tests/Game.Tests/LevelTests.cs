@@ -42,6 +42,7 @@ public class LevelTests
         }, 15f));
         Assert.True(nearCross < 0.5f);
         LevelScene.PlayerHealth.CurrentHealth = 12f;
+        Assert.True(FrameLoop.RunUntil(() => GameObject.Find("HeartBeat").GetComponent<TweenAlpha>().enabled, 0.5f));
         Assert.Equal("5.Reviving", LevelRun.StepUntilEnd(30f));
     }
 

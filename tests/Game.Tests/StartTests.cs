@@ -27,6 +27,27 @@ public class StartTests
     }
 
     [Fact]
+    public void ALaunchADayLaterReportsThePaymentRangeOnceInsideTheSession()
+    {
+        World.Start();
+        TDAnalyticsPlugin.PaymentRange.Clear();
+        xDataPrefs.Set("FirstStartup", false);
+        xDataPrefs.Set(TDAnalyticsPlugin.TDProfile, "FirstStartupDay", DateTime.UtcNow.AddDays(-2));
+        xDataPrefs.Set(TDAnalyticsPlugin.TDProfile, "TotalPayRangeIndex", 3);
+        xDataPrefs.Set(TDAnalyticsPlugin.TDProfile, "ChapterLevel", "3-5");
+        xDataPrefs.Remove(TDAnalyticsPlugin.TDProfile, "TotalPayRangeIndexPrevious");
+
+        StartScene.Build();
+        FrameLoop.Step();
+
+        var payments = TalkingDataPlugin.records.Where(r => r.EventId == "Payment").ToList();
+        Assert.Single(payments);
+        Assert.Equal("3-5", payments[0].Parameters["16-20"]);
+        Assert.Equal("SessionStarted", TalkingDataPlugin.records.First().Method);
+        Assert.Equal(3, xDataPrefs.Get(TDAnalyticsPlugin.TDProfile, "TotalPayRangeIndexPrevious", -1));
+    }
+
+    [Fact]
     public void PauseAndQuitSaveTheStoreAndStopTheAnalyticsSession()
     {
         World.Start();
