@@ -448,7 +448,7 @@ public class GameManager
                 }
                 else
                 {
-                    UIPopup.ShowMessage("msg-NotEnoughDiamonds", (result) =>
+                    UIPopup.ShowMessage("msg-NotEnoughDiamond", (result) =>
                     {
                         callback(false);
                     });

@@ -66,7 +66,7 @@ public class NormalMode : MonoBehaviour
         }
         else
         {
-            monsterWaveData = DatabaseManager.GetManyByTable<MonsterWaves>(chapterID.ToString(), levelID.ToString(), branchID.ToString(), "MonsterWaves") ?? new MonsterWaves[0];
+            monsterWaveData = DatabaseManager.GetManyByTable<MonsterWaves>(chapterID.ToString(), levelID.ToString(), branchID.ToString(), "MonsterWaves");
             levelGrade = chapterID;
         }
 

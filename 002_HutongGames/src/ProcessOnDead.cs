@@ -44,11 +44,14 @@ public class ProcessOnDead : FsmStateAction
 		monsterInfo = GameController.Instance.AllLiveMonsters[go];
 		monsterProp = monsterInfo.MonsterProp;
 
-		// Rewards are given once; a truck stays on the live list (below), so a second call still
-		// handles its carrier.
+		// Trucks stay not-dead here so a second call can run once the carrier HP reaches zero; the
+		// reward block below can therefore repeat for trucks.
 		if (!monsterInfo.IsDead)
 		{
-			monsterInfo.IsDead = true;
+			if (!monsterInfo.MonsterProp.Model.Equals(GameController.Instance.SpecialModelName["Truck"]))
+			{
+				monsterInfo.IsDead = true;
+			}
 
 			dic = GameController.Instance.StatisticalInfo;
 

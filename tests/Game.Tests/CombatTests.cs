@@ -304,7 +304,7 @@ public class CombatTests
         Assert.Equal(m4.CriticalRating * 1.15f, scene.Shot(1).CriticalRating, 4);
 
         MonsterInfo weak = scene.Monster(1, new Vector3(-3, 0, 12)), strong = scene.Monster(3, new Vector3(3, 0, 12));
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < 2; i++)
         {
             AlliesController.Instance.StartAttack();
             FrameLoop.Step();

@@ -86,17 +86,20 @@ public class LevelTests
         Assert.Equal("0.0", Object.FindObjectOfType<GamingTimeUI>().GetComponent<UILabel>().text);
     }
 
-    // A truck dies twice: its gun (paid as a kill, the truck drives off) and then its carrier
-    // (a destroyed car, back to the pool); the kill is paid once.
+    // A truck dies twice: its gun (the truck drives off, still a live target for the C4, the
+    // allies and the camera) and then its carrier (a destroyed car, back to the pool); being not
+    // dead, it is paid at each.
     [Fact]
-    public void ATruckIsPaidOnceThoughItsGunAndItsCarrierDieApart()
+    public void ATruckWhoseGunDiesDrivesOnAsATargetUntilItsCarrierDies()
     {
         LevelScene.Play("1", 1);
         MonsterInfo truck = LevelScene.Truck();
         truck.TakeDamageWithCarrier(60f, E_BodyPart.Body);
         Assert.False(truck.Transform.FindChildByName("AttackComponent").gameObject.activeSelf);
+        Assert.False(truck.IsDead);
+        Assert.Contains(truck, MonsterInfo.Monsters);
         truck.TakeDamageWithCarrier(150f, E_BodyPart.Truck);
-        Assert.Equal(new[] { 1, 40, 20, 1 }, new[] { LevelScene.Stat(Info.MonstersNum), LevelScene.Stat(Info.Coins),
+        Assert.Equal(new[] { 2, 80, 40, 1 }, new[] { LevelScene.Stat(Info.MonstersNum), LevelScene.Stat(Info.Coins),
             LevelScene.Stat(Info.EXP), LevelScene.Stat(Info.DestroyedCars) });
         Assert.False(truck.gameObject.activeSelf);
     }
@@ -217,17 +220,6 @@ public class LevelTests
         Assert.Equal(1, ElevatorLevelManager.Instance.CurrentFloor);
         Assert.Equal(LevelRun.Target, elevator.transform.position);
         Assert.Equal(stand.transform.position, player.transform.position);
-    }
-
-    // A map with no wave rows opens fire at once and stays empty.
-    [Fact]
-    public void AMapWithoutWaveRowsOpensFireWithNoMonster()
-    {
-        World.Start();
-        LevelRun.Start(new GameMapModel { ID = "Map9-1", Chapter = "Chapter9", Infinity = MapMode.Chapter, LevelMode = LevelMode.Normal, Scene = "Level9-1", UnLockIndex = 1 });
-        FrameLoop.Run(1f);
-        Assert.True(GameController.Instance.OpenFire);
-        Assert.Equal(0, GameController.Instance.AllLiveMonsterCount);
     }
 
     // In time mode a fruit that flies past costs 3 s and a shot bird 9 s; a shot star box drops

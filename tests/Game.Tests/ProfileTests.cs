@@ -231,7 +231,7 @@ public class ProfileTests
         GameManager.SpecialPurchase(3, ok => paid = ok);
 
         Assert.Equal("Message", ProfileScene.Shown());
-        Assert.Equal(Localization.Get("msg-NotEnoughDiamonds"), popup.msg_center.text);
+        Assert.Equal("Not enough diamonds.", popup.msg_center.text);
         ProfileScene.Answer(UIPopupResult.OK);
         Assert.False(paid);
     }

@@ -238,8 +238,9 @@ public class ShopTests
         Assert.False(button.gameObject.activeSelf);
     }
 
+    // Restore is off on this platform: the button takes itself away and a restore gives nothing back.
     [Fact]
-    public void RestoreGivesBackWhatWasBought()
+    public void RestoreIsOffOnThisPlatform()
     {
         ShopScene scene = ShopScene.Start();
         scene.StartStore();
@@ -254,10 +255,8 @@ public class ShopTests
         ghost.IsPurchased = false;
 
         Assert.True(IAPInitialize.Restore());
-        Assert.True(scene.Shows("Message"));
-        Assert.Equal(Localization.Get("msg-restore-succeed"), scene.Popup.msg_center.text);
-        Assert.True(ghost.IsPurchased);
-        Assert.Equal(Localization.Format("msg-GetNewAlly", ghost.LocalizedName), scene.Drop.msg.text);
+        FrameLoop.Run(2f);
+        Assert.False(ghost.IsPurchased);
     }
 
     [Fact]

@@ -227,7 +227,7 @@ namespace IAP {
         });
         Execute(testRestore,1.0f);
       };
-      action();
+      DEBUG.LogWithTag(item: iapHead, log: "Restore do nothing on this platform.");
       return true;
     }
 
