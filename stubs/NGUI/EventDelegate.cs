@@ -14,7 +14,6 @@ public class EventDelegate
 
 	public EventDelegate() { }
 	public EventDelegate(Callback call) { mCallback = call; }
-	public EventDelegate(MonoBehaviour target, string methodName) { this.target = target; this.methodName = methodName; }
 
 	public bool Execute()
 	{
@@ -76,12 +75,5 @@ public class EventDelegate
 		EventDelegate ed = new EventDelegate(callback);
 		list.Add(ed);
 		return ed;
-	}
-
-	public static bool Remove(List<EventDelegate> list, Callback callback)
-	{
-		if (list == null) return false;
-		EventDelegate ed = new EventDelegate(callback);
-		return list.RemoveAll(d => ed.Equals(d)) > 0;
 	}
 }

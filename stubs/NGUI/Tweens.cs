@@ -75,16 +75,6 @@ public abstract class UITweener : MonoBehaviour
 		OnUpdate(v, isFinished);
 	}
 
-	public void Play(bool forward)
-	{
-		mDir = forward ? 1 : -1;
-		enabled = true;
-		Update();
-	}
-
-	public void PlayForward() { Play(true); }
-	public void PlayReverse() { Play(false); }
-
 	public void ResetToBeginning()
 	{
 		mStarted = false;
@@ -166,15 +156,6 @@ public class TweenPosition : UITweener
 	public Vector3 value { get { return transform.localPosition; } set { transform.localPosition = value; } }
 
 	protected override void OnUpdate(float factor, bool isFinished) { value = from * (1f - factor) + to * factor; }
-
-	public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
-	{
-		TweenPosition comp = Begin<TweenPosition>(go, duration);
-		comp.from = comp.value;
-		comp.to = pos;
-		if (duration <= 0f) { comp.Sample(1f, true); comp.enabled = false; }
-		return comp;
-	}
 
 	public override void SetStartToCurrentValue() { from = value; }
 	public override void SetEndToCurrentValue() { to = value; }

@@ -21,7 +21,6 @@ public class UIWidget : UIRect
 	public Color color = Color.white;
 	public int depth;
 	public int width = 100;
-	public int height = 100;
 	public bool autoResizeBoxCollider;
 
 	public override float alpha { get { return color.a; } set { Color c = color; c.a = Mathf.Clamp01(value); color = c; } }

@@ -184,8 +184,6 @@ namespace HutongGames.PlayMaker
             return ownerDefault.OwnerOption == OwnerDefaultOption.UseOwner ? GameObject : ownerDefault.GameObject.Value;
         }
 
-        public GameObject GetOwnerDefaultTarget(GameObject gameObject) { return gameObject; }
-
         public FsmFloat GetFsmFloat(string name) { return Variables.GetFsmFloat(name); }
 
         void SwitchState(FsmState to)

@@ -76,10 +76,8 @@ public class vp_EventHandler : MonoBehaviour
 public class vp_FPPlayerEventHandler : vp_EventHandler
 {
 	public vp_Message Stop;
-	public vp_Message<float> HUDDamageFlash;
 
 	public vp_Value<float> Health;
-	public vp_Value<float> MaxHealth;
 	public vp_Value<Vector3> Position;
 	public vp_Value<Vector2> Rotation;
 	public vp_Value<Vector2> InputRawLook;	// the look input the camera turns by (answered by the input component)

@@ -9,7 +9,6 @@ using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
     public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
     public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
 
@@ -33,7 +32,6 @@ namespace UnityEngine
 
         public static bool isPlaying { get { return true; } }
         public static bool isEditor { get { return false; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
         public static int targetFrameRate { get; set; } = -1;
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
@@ -57,13 +55,8 @@ namespace UnityEngine
             return r.op;
         }
         static string NameOf(int index) { return index >= 0 && index < levels.Count ? levels[index] : index.ToString(); }
-
-        public static void LoadLevel(int index) { Request(NameOf(index), index, false); }
         public static void LoadLevel(string name) { Request(name, levels.IndexOf(name), false); }
-        public static AsyncOperation LoadLevelAsync(int index) { return Request(NameOf(index), index, false); }
         public static AsyncOperation LoadLevelAsync(string name) { return Request(name, levels.IndexOf(name), false); }
-        public static void LoadLevelAdditive(int index) { Request(NameOf(index), index, true); }
-        public static void LoadLevelAdditive(string name) { Request(name, levels.IndexOf(name), true); }
         public static AsyncOperation LoadLevelAdditiveAsync(int index) { return Request(NameOf(index), index, true); }
         public static AsyncOperation LoadLevelAdditiveAsync(string name) { return Request(name, levels.IndexOf(name), true); }
 
@@ -110,7 +103,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return false; } }
         static void Write(string kind, object message) { Console.Out.WriteLine("[" + kind + "] " + (message == null ? "Null" : message.ToString())); }
         public static void Log(object message) { Write("Log", message); }
         public static void Log(object message, Object context) { Write("Log", message); }
@@ -119,21 +111,8 @@ namespace UnityEngine
         public static void LogError(object message) { Write("Error", message); }
         public static void LogError(object message, Object context) { Write("Error", message); }
         public static void LogException(Exception exception) { Write("Error", exception); }
-        public static void LogException(Exception exception, Object context) { Write("Error", exception); }
-        public static void LogFormat(string format, params object[] args) { Write("Log", string.Format(format, args)); }
-        public static void LogWarningFormat(string format, params object[] args) { Write("Warning", string.Format(format, args)); }
-        public static void LogErrorFormat(string format, params object[] args) { Write("Error", string.Format(format, args)); }
-        public static void Assert(bool condition) { if (!condition) Write("Error", "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Write("Error", "Assertion failed: " + message); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest) { }
-        public static void Break() { }
     }
 
     public static class PlayerPrefs
@@ -172,13 +151,10 @@ namespace UnityEngine
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Data.TryGetValue(key, out var v) && v is int i ? i : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
         public static float GetFloat(string key, float defaultValue) { return Data.TryGetValue(key, out var v) && v is float f ? f : defaultValue; }
-        public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return Data.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
         public static bool HasKey(string key) { return Data.ContainsKey(key); }
         public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
-        public static void DeleteAll() { Data.Clear(); Save(); }
         public static void Save()
         {
             var data = Data;

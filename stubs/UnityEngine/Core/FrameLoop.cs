@@ -1,5 +1,5 @@
 // Stand-in for Unity's player loop (no engine here): FrameLoop steps frames with a fixed time step
-// (Start, FixedUpdate, Update, coroutines, Invoke, tick hooks, LateUpdate, end of frame, destroys,
+// (Start, FixedUpdate, Update, coroutines, tick hooks, LateUpdate, end of frame, destroys,
 // level loads); also Time, Coroutine, the yield instructions and AsyncOperation.
 using System;
 using System.Collections;
@@ -47,7 +47,6 @@ namespace UnityEngine
                 mb.Call(Lifecycle.Of(mb).Update);
             }
             Coroutine.Resume(Coroutine.Phase.Update);
-            MonoBehaviour.RunTimers();
             var t = tick;
             if (t != null)
                 foreach (Action a in t.GetInvocationList())
@@ -115,7 +114,6 @@ namespace UnityEngine
                 }
             GameObject.s_all.Clear();
             MonoBehaviour.s_behaviours.Clear();
-            MonoBehaviour.s_timers.Clear();
             Coroutine.s_running.Clear();
             Object.s_pendingDestroy.Clear();
             Object.s_timedDestroy.Clear();
@@ -168,18 +166,10 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float m_until;
-        public WaitForSecondsRealtime(float time) { m_until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_until; } }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public int priority { get; set; }
         public bool allowSceneActivation { get; set; } = true;
     }
 

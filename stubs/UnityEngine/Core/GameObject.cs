@@ -46,7 +46,6 @@ namespace UnityEngine
                 return true;
             }
         }
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
         public void SetActive(bool value)
         {
             if (m_activeSelf == value || m_destroyed) return;
@@ -54,7 +53,6 @@ namespace UnityEngine
             RefreshLive(this);
         }
         public string tag { get { return m_tag; } set { m_tag = value; } }
-        public bool CompareTag(string t) { return m_tag == t; }
         public int layer { get { return m_layer; } set { m_layer = value; } }
 
         // ---- lifecycle plumbing ----
@@ -148,8 +146,6 @@ namespace UnityEngine
             return null;
         }
         public T[] GetComponents<T>() { return m_components.OfType<T>().ToArray(); }
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(m_components.OfType<T>()); }
-        public Component[] GetComponents(Type type) { return m_components.Where(type.IsInstanceOfType).ToArray(); }
 
         IEnumerable<Component> InChildren(bool includeInactive)
         {
@@ -165,20 +161,10 @@ namespace UnityEngine
                     foreach (var c in t.m_go.m_components.ToArray()) yield return c;
         }
         public T GetComponentInChildren<T>() { return InChildren(false).OfType<T>().FirstOrDefault(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return InChildren(includeInactive).OfType<T>().FirstOrDefault(); }
         public Component GetComponentInChildren(Type type) { return InChildren(false).FirstOrDefault(type.IsInstanceOfType); }
-        public Component GetComponentInChildren(Type type, bool includeInactive) { return InChildren(includeInactive).FirstOrDefault(type.IsInstanceOfType); }
         public T[] GetComponentsInChildren<T>() { return InChildren(false).OfType<T>().ToArray(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return InChildren(includeInactive).OfType<T>().ToArray(); }
-        public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(InChildren(includeInactive).OfType<T>()); }
-        public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return InChildren(includeInactive).Where(type.IsInstanceOfType).ToArray(); }
         public T GetComponentInParent<T>() { return InParent(false).OfType<T>().FirstOrDefault(); }
-        public Component GetComponentInParent(Type type) { return InParent(false).FirstOrDefault(type.IsInstanceOfType); }
-        public T[] GetComponentsInParent<T>() { return InParent(false).OfType<T>().ToArray(); }
-        public T[] GetComponentsInParent<T>(bool includeInactive) { return InParent(includeInactive).OfType<T>().ToArray(); }
-        public Component[] GetComponentsInParent(Type type, bool includeInactive = false) { return InParent(includeInactive).Where(type.IsInstanceOfType).ToArray(); }
 
         // ---- find ----
         static IEnumerable<GameObject> Live() { return s_all.ToArray().Where(g => !g.m_destroyed && !g.m_isAsset && g.activeInHierarchy); }
@@ -196,9 +182,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag) { return Live().FirstOrDefault(g => g.m_tag == tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return Live().Where(g => g.m_tag == tag).ToArray(); }
 
         // ---- messages ----
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
@@ -209,17 +192,7 @@ namespace UnityEngine
             if (!Deliver(methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-        public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
-            bool any = false;
-            for (Transform t = m_transform; (object)t != null; t = t.m_parent) any |= t.m_go.Deliver(methodName, value);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
         public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
         public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
         {
@@ -256,8 +229,6 @@ namespace UnityEngine
         internal GameObject m_go;
         public GameObject gameObject { get { return m_go; } }
         public Transform transform { get { return m_go == null ? null : m_go.m_transform; } }
-        public string tag { get { return m_go.tag; } set { m_go.tag = value; } }
-        public bool CompareTag(string t) { return m_go.CompareTag(t); }
 
         internal virtual void DestroyComponent()
         {
@@ -267,38 +238,15 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return m_go.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_go.GetComponent(type); }
-        public Component GetComponent(string type) { return m_go.GetComponent(type); }
-        public T[] GetComponents<T>() { return m_go.GetComponents<T>(); }
-        public void GetComponents<T>(List<T> results) { m_go.GetComponents(results); }
-        public Component[] GetComponents(Type type) { return m_go.GetComponents(type); }
         public T GetComponentInChildren<T>() { return m_go.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return m_go.GetComponentInChildren<T>(includeInactive); }
-        public Component GetComponentInChildren(Type type) { return m_go.GetComponentInChildren(type); }
-        public Component GetComponentInChildren(Type type, bool includeInactive) { return m_go.GetComponentInChildren(type, includeInactive); }
         public T[] GetComponentsInChildren<T>() { return m_go.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_go.GetComponentsInChildren<T>(includeInactive); }
-        public void GetComponentsInChildren<T>(List<T> results) { m_go.GetComponentsInChildren(results); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { m_go.GetComponentsInChildren(includeInactive, results); }
-        public Component[] GetComponentsInChildren(Type type) { return m_go.GetComponentsInChildren(type); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return m_go.GetComponentsInChildren(type, includeInactive); }
         public T GetComponentInParent<T>() { return m_go.GetComponentInParent<T>(); }
-        public Component GetComponentInParent(Type type) { return m_go.GetComponentInParent(type); }
-        public T[] GetComponentsInParent<T>() { return m_go.GetComponentsInParent<T>(); }
-        public T[] GetComponentsInParent<T>(bool includeInactive) { return m_go.GetComponentsInParent<T>(includeInactive); }
-        public Component[] GetComponentsInParent(Type type, bool includeInactive = false) { return m_go.GetComponentsInParent(type, includeInactive); }
 
         public void SendMessage(string methodName) { m_go.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { m_go.SendMessage(methodName, value); }
         public void SendMessage(string methodName, SendMessageOptions options) { m_go.SendMessage(methodName, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { m_go.SendMessage(methodName, value, options); }
-        public void SendMessageUpwards(string methodName) { m_go.SendMessageUpwards(methodName); }
-        public void SendMessageUpwards(string methodName, object value) { m_go.SendMessageUpwards(methodName, value); }
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) { m_go.SendMessageUpwards(methodName, options); }
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { m_go.SendMessageUpwards(methodName, value, options); }
         public void BroadcastMessage(string methodName) { m_go.BroadcastMessage(methodName); }
-        public void BroadcastMessage(string methodName, object value) { m_go.BroadcastMessage(methodName, value); }
         public void BroadcastMessage(string methodName, SendMessageOptions options) { m_go.BroadcastMessage(methodName, options); }
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { m_go.BroadcastMessage(methodName, value, options); }
     }
 
     public partial class Behaviour : Component
@@ -316,7 +264,6 @@ namespace UnityEngine
                 if (value) mb.Activate(); else mb.Deactivate(false);
             }
         }
-        public bool isActiveAndEnabled { get { return m_enabled && (object)m_go != null && m_go.activeInHierarchy; } }
     }
 
     internal static class ListExtensions

@@ -1,5 +1,5 @@
-// Stand-in for Unity's MonoBehaviour (no engine here): lifecycle methods found by reflection,
-// coroutines and Invoke timers, all driven by FrameLoop.
+// Stand-in for Unity's MonoBehaviour (no engine here): lifecycle methods found by reflection
+// and coroutines, all driven by FrameLoop.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,8 +11,6 @@ namespace UnityEngine
     {
         internal static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
         internal bool m_awoken, m_live, m_started;
-
-        public static void print(object message) { Debug.Log(message); }
 
         internal void Call(MethodInfo m, object[] args = null)
         {
@@ -49,7 +47,7 @@ namespace UnityEngine
             if (r is IEnumerator e2) StartCoroutine(e2);
         }
 
-        internal void CancelAll() { StopAllCoroutines(); CancelInvoke(); }
+        internal void CancelAll() { StopAllCoroutines(); }
 
         internal override void DestroyComponent()
         {
@@ -87,51 +85,9 @@ namespace UnityEngine
             if (c != null) c.m_method = methodName;
             return c;
         }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var c in Coroutine.s_running.ToArray()) if (c.m_owner == this && c.m_root == routine) c.Stop();
-        }
-        public void StopCoroutine(Coroutine routine) { if (routine != null && routine.m_owner == this) routine.Stop(); }
-        public void StopCoroutine(string methodName)
-        {
-            foreach (var c in Coroutine.s_running.ToArray()) if (c.m_owner == this && c.m_method == methodName) c.Stop();
-        }
         public void StopAllCoroutines()
         {
             foreach (var c in Coroutine.s_running.ToArray()) if (c.m_owner == this) c.Stop();
-        }
-
-        // ---- invoke ----
-        internal sealed class Timer { public MonoBehaviour owner; public string name; public MethodInfo method; public float due, rate; public bool dead; }
-        internal static readonly List<Timer> s_timers = new List<Timer>();
-
-        public void Invoke(string methodName, float time) { AddTimer(methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { AddTimer(methodName, time, repeatRate); }
-        void AddTimer(string methodName, float time, float rate)
-        {
-            var m = Lifecycle.FindMethod(GetType(), methodName, 0);
-            if (m == null) { Debug.LogError("Trying to Invoke method: " + GetType().Name + "." + methodName + " couldn't be called."); return; }
-            s_timers.Add(new Timer { owner = this, name = methodName, method = m, due = Time.time + Math.Max(0f, time), rate = rate });
-        }
-        public void CancelInvoke() { foreach (var t in s_timers) if (t.owner == this) t.dead = true; s_timers.RemoveAll(t => t.dead); }
-        public void CancelInvoke(string methodName)
-        {
-            foreach (var t in s_timers) if (t.owner == this && t.name == methodName) t.dead = true;
-            s_timers.RemoveAll(t => t.dead);
-        }
-        public bool IsInvoking() { return s_timers.Exists(t => t.owner == this && !t.dead); }
-        public bool IsInvoking(string methodName) { return s_timers.Exists(t => t.owner == this && t.name == methodName && !t.dead); }
-
-        internal static void RunTimers()
-        {
-            foreach (var t in s_timers.ToArray())
-            {
-                if (t.dead || Time.time < t.due) continue;
-                if (t.owner.m_destroyed) { t.dead = true; continue; }
-                if (t.rate > 0) t.due += t.rate; else t.dead = true;
-                t.owner.Call(t.method);
-            }
-            s_timers.RemoveAll(t => t.dead);
         }
     }
 

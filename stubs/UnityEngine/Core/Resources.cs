@@ -15,7 +15,6 @@ namespace UnityEngine
         public TextAsset(string text) { m_text = text ?? ""; }
         internal TextAsset(string text, byte[] bytes) { m_text = text; m_bytes = bytes; }
         public string text { get { return m_text; } }
-        public byte[] bytes { get { return m_bytes ?? Encoding.UTF8.GetBytes(m_text); } }
         public override string ToString() { return m_text; }
     }
 
@@ -96,8 +95,6 @@ namespace UnityEngine
                 return go.GetComponent(type) ?? (type.IsAbstract ? null : go.AddComponent(type));
             return ph;
         }
-
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
         public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
         public static Object[] LoadAll(string path, Type type)
         {
@@ -118,7 +115,6 @@ namespace UnityEngine
         }
 
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1f }; }
-        public static void UnloadAsset(Object assetToUnload) { }
 
         internal static void ResetAll() { s_registered.Clear(); s_placeholders.Clear(); s_texts.Clear(); }
     }

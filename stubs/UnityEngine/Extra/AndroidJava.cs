@@ -52,13 +52,9 @@ namespace UnityEngine
         }
 
         public void Call(string methodName, params object[] args) { Record("Call", methodName, args); }
-        public T Call<T>(string methodName, params object[] args) { Record("Call", methodName, args); return Answer<T>(methodName); }
         public void CallStatic(string methodName, params object[] args) { Record("CallStatic", methodName, args); }
         public T CallStatic<T>(string methodName, params object[] args) { Record("CallStatic", methodName, args); return Answer<T>(methodName); }
-        public T Get<T>(string fieldName) { Record("Get", fieldName, null); return Answer<T>(fieldName); }
-        public void Set<T>(string fieldName, T val) { Record("Set", fieldName, new object[] { val }); }
         public T GetStatic<T>(string fieldName) { Record("GetStatic", fieldName, null); return Answer<T>(fieldName); }
-        public void SetStatic<T>(string fieldName, T val) { Record("SetStatic", fieldName, new object[] { val }); }
         public void Dispose() { }
     }
 

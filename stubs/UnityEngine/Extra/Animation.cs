@@ -1,5 +1,5 @@
 // Stand-in for Unity's Animator, AnimationCurve and Keyframe (no animation engine here): the
-// animator holds its parameters and the last state played; curves evaluate with Hermite splines.
+// animator holds its parameters; curves evaluate with Hermite splines.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,30 +7,19 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public float speed { get; set; } = 1f;
-        // Parameters by name (bool, float or int; a trigger is a bool, true until reset). Lists, not a
+        // Parameters by name (a trigger is a bool). Lists, not a
         // dictionary, so Instantiate gives each clone its own copy.
         readonly List<string> names = new List<string>();
         readonly List<object> values = new List<object>();
-        // Stand-in only: the states asked for with Play, in order.
-        public readonly List<string> playedStates = new List<string>();
 
         void Set(string name, object value) { int i = names.IndexOf(name); if (i < 0) { names.Add(name); values.Add(value); } else values[i] = value; }
-        T Get<T>(string name) { int i = names.IndexOf(name); return i >= 0 && values[i] is T ? (T)values[i] : default(T); }
-        public void SetBool(string name, bool value) { Set(name, value); }
-        public bool GetBool(string name) { return Get<bool>(name); }
         public void SetFloat(string name, float value) { Set(name, value); }
-        public float GetFloat(string name) { return Get<float>(name); }
-        public void SetInteger(string name, int value) { Set(name, value); }
-        public int GetInteger(string name) { return Get<int>(name); }
         public void SetTrigger(string name) { Set(name, true); }
-        public void ResetTrigger(string name) { Set(name, false); }
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { playedStates.Add(stateName); }
     }
 
     public struct Keyframe
     {
         public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
             this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
@@ -42,7 +31,6 @@ namespace UnityEngine
     {
         public Keyframe[] keys;
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys == null ? new Keyframe[0] : (Keyframe[])keys.Clone(); System.Array.Sort(this.keys, (a, b) => a.time.CompareTo(b.time)); }
-        public int length { get { return keys.Length; } }
 
         // Clamped outside the keys; cubic Hermite between two keys (outTangent of the left, inTangent of the right).
         public float Evaluate(float time)

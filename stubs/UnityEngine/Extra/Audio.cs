@@ -14,11 +14,9 @@ namespace UnityEngine
     {
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public float minDistance { get; set; } = 1f;
-        public float maxDistance { get; set; } = 500f;
         public bool playOnAwake { get; set; } = true;
         public float dopplerLevel { get; set; } = 1f;
 
@@ -39,10 +37,8 @@ namespace UnityEngine
                 return (Time.realtimeSinceStartup - startedAt) * Mathf.Max(Mathf.Abs(pitch), 0.01f) < sounding.length;
             }
         }
-        public float time { get { return playing ? Time.realtimeSinceStartup - startedAt : 0f; } }
 
         public void Play() { Begin(clip, false); }
-        public void Play(ulong delay) { Play(); }
         public void Stop() { playing = false; }
         public void Pause() { playing = false; }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { oneShots.Add(clip); Begin(clip, true); }

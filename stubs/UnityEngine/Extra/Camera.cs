@@ -34,40 +34,11 @@ namespace UnityEngine
             hh = orthographic ? orthographicSize : z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
             hw = hh * aspect;
         }
-
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            Vector3 local = transform.InverseTransformPoint(position);
-            float hw, hh;
-            HalfExtents(local.z, out hw, out hh);
-            if (hw == 0f || hh == 0f) return new Vector3(0.5f, 0.5f, local.z);
-            return new Vector3(0.5f + local.x / (2f * hw), 0.5f + local.y / (2f * hh), local.z);
-        }
         public Vector3 ViewportToWorldPoint(Vector3 position)
         {
             float hw, hh;
             HalfExtents(position.z, out hw, out hh);
             return transform.TransformPoint(new Vector3((position.x - 0.5f) * 2f * hw, (position.y - 0.5f) * 2f * hh, position.z));
         }
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Vector3 v = WorldToViewportPoint(position);
-            return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
-        }
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            return ViewportToWorldPoint(new Vector3(position.x / Screen.width, position.y / Screen.height, position.z));
-        }
-        public Vector3 ScreenToViewportPoint(Vector3 position) { return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z); }
-        public Vector3 ViewportToScreenPoint(Vector3 position) { return new Vector3(position.x * Screen.width, position.y * Screen.height, position.z); }
-
-        // From the near plane through the screen point.
-        public Ray ViewportPointToRay(Vector3 position)
-        {
-            Vector3 a = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-            Vector3 b = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane + 1f));
-            return new Ray(a, b - a);
-        }
-        public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
     }
 }

@@ -9,11 +9,6 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
         public PhysicMaterial sharedMaterial { get; set; }
-        public PhysicMaterial material
-        {
-            get { if (sharedMaterial == null) sharedMaterial = new PhysicMaterial(name + " (Instance)"); return sharedMaterial; }
-            set { sharedMaterial = value; }
-        }
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 
         // World-space axis-aligned box around the collider (rotation and scale applied to its corners).
@@ -21,7 +16,6 @@ namespace UnityEngine
 
         internal virtual Vector3 LocalCenter() { return Vector3.zero; }
         internal virtual Vector3 LocalSize() { return Vector3.one; }
-        internal virtual bool IsSphere(out Vector3 centre, out float radius) { centre = Vector3.zero; radius = 0f; return false; }
 
         internal Bounds BoxAround(Vector3 c, Vector3 size)
         {
@@ -41,38 +35,8 @@ namespace UnityEngine
         internal override Vector3 LocalSize() { return size; }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        internal override Vector3 LocalCenter() { return center; }
-        internal override Vector3 LocalSize() { return Vector3.one * (2f * radius); }
-        internal override bool IsSphere(out Vector3 c, out float r)
-        {
-            Vector3 s = transform.lossyScale;
-            c = transform.TransformPoint(center);
-            r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
-            return true;
-        }
-    }
-
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        public int direction { get; set; } = 1; // 0 x, 1 y, 2 z
-        internal override Vector3 LocalCenter() { return center; }
-        internal override Vector3 LocalSize()
-        {
-            float d = 2f * radius, h = Mathf.Max(height, d);
-            return new Vector3(direction == 0 ? h : d, direction == 1 ? h : d, direction == 2 ? h : d);
-        }
-    }
-
     public class MeshCollider : Collider
     {
-        public bool convex { get; set; }
         // Stand-in only: the mesh's local bounds (there are no meshes here); a unit box by default.
         public Bounds localBounds = new Bounds(Vector3.zero, Vector3.one);
         internal override Vector3 LocalCenter() { return localBounds.center; }
@@ -82,7 +46,6 @@ namespace UnityEngine
     public class Collider2D : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
     }
 
     public class Rigidbody : Component
@@ -90,20 +53,17 @@ namespace UnityEngine
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
         public bool isKinematic { get; set; }
-        bool sleeping;
 
         // Stand-in only: every force asked for, in order (nothing moves).
         public readonly List<AppliedForce> forces = new List<AppliedForce>();
         public struct AppliedForce { public Vector3 force, position; public bool atPosition; public ForceMode mode; }
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { forces.Add(new AppliedForce { force = force, mode = mode }); sleeping = false; }
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { forces.Add(new AppliedForce { force = force, mode = mode }); }
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force)
         {
             forces.Add(new AppliedForce { force = force, position = position, atPosition = true, mode = mode });
-            sleeping = false;
         }
-        public void Sleep() { sleeping = true; }
-        public bool IsSleeping() { return sleeping; }
+        public void Sleep() { }
     }
 
     public class Rigidbody2D : Component
@@ -117,6 +77,4 @@ namespace UnityEngine
     {
         public Rigidbody connectedBody { get; set; }
     }
-
-    public class CharacterJoint : Joint { }
 }

@@ -1,5 +1,5 @@
-// Stand-in for Unity's Input, Touch, KeyCode, Screen, QualitySettings and Handheld (no device here):
-// a test sets the input state with the Set* methods; down/up edges last for the frame being run
+// Stand-in for Unity's Input, KeyCode, Screen, QualitySettings and Handheld (no device here):
+// a test sets the input state with SetKey; down/up edges last for the frame being run
 // (or the next frame to run, when set between frames).
 using System.Collections.Generic;
 
@@ -15,39 +15,16 @@ namespace UnityEngine
         Menu = 319, Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
-    public struct Touch
-    {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
-        public TouchPhase phase { get; set; }
-    }
-
     public static class Input
     {
         class Pressed { public bool held; public int downFrame = int.MinValue, upFrame = int.MinValue; }
         static readonly Dictionary<string, Pressed> keys = new Dictionary<string, Pressed>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        static Touch[] touchList = new Touch[0];
         static Input() { FrameLoop.resetting += () => { ResetInputAxes(); mousePosition = Vector3.zero; }; }
 
         public static Vector3 mousePosition { get; set; }
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
-        public static int touchCount { get { return touchList.Length; } }
-        public static Touch GetTouch(int index) { return touchList[index]; }
-
-        // Stand-in only: the state a test sets.
-        public static void SetTouches(params Touch[] list) { touchList = list ?? new Touch[0]; }
-        public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
         public static void SetKey(KeyCode key, bool held) { Set("key:" + key, held); }
-        public static void SetButton(string buttonName, bool held) { Set("button:" + buttonName, held); }
-        public static void SetMouseButton(int button, bool held) { Set("mouse:" + button, held); }
-        public static void ResetInputAxes() { keys.Clear(); axes.Clear(); touchList = new Touch[0]; }
+        public static void ResetInputAxes() { keys.Clear(); axes.Clear(); }
 
         static void Set(string id, bool held)
         {
@@ -58,23 +35,13 @@ namespace UnityEngine
             p.held = held;
         }
         static Pressed Get(string id) { Pressed p; return keys.TryGetValue(id, out p) ? p : null; }
-        static bool Held(string id) { Pressed p = Get(id); return p != null && p.held; }
         // An edge set during frame N, or between frames N and N+1, counts until frame N+1 ends.
         static bool Edge(int frame) { return frame != int.MinValue && Time.frameCount <= frame + 1; }
-        static bool Down(string id) { Pressed p = Get(id); return p != null && Edge(p.downFrame); }
         static bool Up(string id) { Pressed p = Get(id); return p != null && Edge(p.upFrame); }
 
         public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
         public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-        public static bool GetKey(KeyCode key) { return Held("key:" + key); }
-        public static bool GetKeyDown(KeyCode key) { return Down("key:" + key); }
         public static bool GetKeyUp(KeyCode key) { return Up("key:" + key); }
-        public static bool GetButton(string buttonName) { return Held("button:" + buttonName); }
-        public static bool GetButtonDown(string buttonName) { return Down("button:" + buttonName); }
-        public static bool GetButtonUp(string buttonName) { return Up("button:" + buttonName); }
-        public static bool GetMouseButton(int button) { return Held("mouse:" + button); }
-        public static bool GetMouseButtonDown(int button) { return Down("mouse:" + button); }
-        public static bool GetMouseButtonUp(int button) { return Up("mouse:" + button); }
     }
 
     public static class Screen
@@ -109,10 +76,6 @@ namespace UnityEngine
         {
             FrameLoop.resetting += () => { vibrations = 0; activityIndicatorStyle = AndroidActivityIndicatorStyle.DontShow; activityIndicatorShown = false; };
         }
-
-        public static void Vibrate() { vibrations++; }
         public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) { activityIndicatorStyle = style; }
-        public static void StartActivityIndicator() { activityIndicatorShown = true; }
-        public static void StopActivityIndicator() { activityIndicatorShown = false; }
     }
 }

@@ -15,8 +15,6 @@ namespace UnityEngine
         public float playbackSpeed { get { return speed; } set { Advance(); speed = value; } }
         public float time { get { Advance(); return simulated; } }
         public bool isPlaying { get { return playing && !paused && IsAliveSelf(); } }
-        public bool isPaused { get { return paused; } }
-        public bool isStopped { get { return !paused && !IsAliveSelf(); } }
 
         void Advance()
         {
@@ -34,8 +32,6 @@ namespace UnityEngine
         }
 
         ParticleSystem[] Systems(bool withChildren) { return withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this }; }
-
-        public void Play() { Play(true); }
         public void Play(bool withChildren)
         {
             foreach (ParticleSystem p in Systems(withChildren))
@@ -66,7 +62,6 @@ namespace UnityEngine
         {
             foreach (ParticleSystem p in Systems(withChildren)) { p.Advance(); if (!p.playing) p.played = false; }
         }
-        public bool IsAlive() { return IsAlive(true); }
         public bool IsAlive(bool withChildren)
         {
             foreach (ParticleSystem p in Systems(withChildren)) if (p.IsAliveSelf()) return true;

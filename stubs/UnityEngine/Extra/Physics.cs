@@ -11,7 +11,6 @@ namespace UnityEngine
         public Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
         public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
         public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-        public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
         public override string ToString() { return "Origin: " + m_Origin + ", Dir: " + m_Direction; }
     }
 
@@ -22,7 +21,6 @@ namespace UnityEngine
         public float distance { get; set; }
         public Vector2 textureCoord { get; set; }
         public Collider collider { get; set; }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
         public Transform transform
         {
             get
@@ -41,11 +39,6 @@ namespace UnityEngine
         public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
         public Vector3 min { get { return center - extents; } }
         public Vector3 max { get { return center + extents; } }
-        public bool Contains(Vector3 p)
-        {
-            Vector3 a = min, b = max;
-            return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z;
-        }
         public void Encapsulate(Vector3 p)
         {
             Vector3 a = Vector3.Min(min, p), b = Vector3.Max(max, p);
@@ -58,7 +51,6 @@ namespace UnityEngine
     public class PhysicMaterial : Object
     {
         public PhysicMaterial() { }
-        public PhysicMaterial(string name) { this.name = name; }
     }
 
     public struct LayerMask
@@ -74,7 +66,6 @@ namespace UnityEngine
         }
 
         int m_Mask;
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
         public static implicit operator LayerMask(int mask) { LayerMask m; m.m_Mask = mask; return m; }
 
@@ -84,20 +75,12 @@ namespace UnityEngine
                 if (layerNames[i] != null && layerNames[i] == layerName) return i;
             return -1;
         }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? layerNames[layer] ?? "" : ""; }
-        public static int GetMask(params string[] names)
-        {
-            int mask = 0;
-            foreach (string s in names) { int l = NameToLayer(s); if (l >= 0) mask |= 1 << l; }
-            return mask;
-        }
     }
 
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
         public const int AllLayers = -1;
-        public const int IgnoreRaycastLayer = 1 << 2;
         static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
         static Physics() { FrameLoop.resetting += ignored.Clear; }
 
@@ -106,46 +89,32 @@ namespace UnityEngine
         {
             return First(Cast(new Ray(origin, direction), 0f, maxDistance, layerMask, false), out hitInfo);
         }
-        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { RaycastHit h; return Raycast(ray.origin, ray.direction, out h, maxDistance, layerMask); }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask); }
 
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             return Cast(new Ray(origin, direction), 0f, maxDistance, layerMask, false).ToArray();
         }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return RaycastAll(ray.origin, ray.direction, maxDistance, layerMask); }
 
         public static bool SphereCast(Ray ray, float radius, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { RaycastHit h; return SphereCast(ray, radius, out h, maxDistance, layerMask); }
         public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             return First(Cast(ray, radius, maxDistance, layerMask, false), out hitInfo);
         }
-        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            return SphereCast(new Ray(origin, direction), radius, out hitInfo, maxDistance, layerMask);
-        }
         // Like Unity, the "All" form also reports colliders overlapping the start sphere (distance 0, point zero).
         public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             return Cast(new Ray(origin, direction), radius, maxDistance, layerMask, true).ToArray();
         }
-        public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return SphereCastAll(ray.origin, radius, ray.direction, maxDistance, layerMask); }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
         {
             var result = new List<Collider>();
             foreach (Collider c in Live(layerMask))
             {
-                if (c.IsSphere(out Vector3 sc, out float sr))
-                {
-                    if ((sc - position).sqrMagnitude <= (sr + radius) * (sr + radius)) result.Add(c);
-                }
-                else
-                {
-                    Bounds b = c.bounds;
-                    Vector3 q = Vector3.Max(b.min, Vector3.Min(b.max, position));
-                    if ((q - position).sqrMagnitude <= radius * radius) result.Add(c);
-                }
+                Bounds b = c.bounds;
+                Vector3 q = Vector3.Max(b.min, Vector3.Min(b.max, position));
+                if ((q - position).sqrMagnitude <= radius * radius) result.Add(c);
             }
             return result.ToArray();
         }
@@ -156,10 +125,6 @@ namespace UnityEngine
             if (collider1 == null || collider2 == null) return;
             var key = Key(collider1, collider2);
             if (ignore) ignored.Add(key); else ignored.Remove(key);
-        }
-        public static bool GetIgnoreCollision(Collider collider1, Collider collider2)
-        {
-            return collider1 != null && collider2 != null && ignored.Contains(Key(collider1, collider2));
         }
         static (int, int) Key(Collider a, Collider b)
         {
@@ -188,9 +153,8 @@ namespace UnityEngine
             foreach (Collider c in Live(layerMask))
             {
                 float t; Vector3 n;
-                bool hit;
-                if (c.IsSphere(out Vector3 sc, out float sr)) hit = RaySphere(o, d, sc, sr + radius, out t, out n);
-                else { Bounds b = c.bounds; Vector3 r = new Vector3(radius, radius, radius); hit = RayBox(o, d, b.min - r, b.max + r, out t, out n); }
+                Bounds b = c.bounds; Vector3 r = new Vector3(radius, radius, radius);
+                bool hit = RayBox(o, d, b.min - r, b.max + r, out t, out n);
                 if (!hit || t > maxDistance) continue;
                 if (t < 0f)
                 {
@@ -228,19 +192,6 @@ namespace UnityEngine
             }
             t = tNear;
             if (t < 0f) n = -d;
-            return true;
-        }
-
-        static bool RaySphere(Vector3 o, Vector3 d, Vector3 c, float r, out float t, out Vector3 n)
-        {
-            Vector3 m = o - c;
-            float b = Vector3.Dot(m, d), cc = Vector3.Dot(m, m) - r * r;
-            t = 0f; n = -d;
-            if (cc > 0f && b > 0f) return false;
-            float disc = b * b - cc;
-            if (disc < 0f) return false;
-            t = -b - Mathf.Sqrt(disc);
-            if (t >= 0f) n = ((o + d * t) - c).normalized;
             return true;
         }
     }

@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public class Shader : Object
     {
-        public static Shader Find(string name) { return new Shader { name = name }; }
     }
 
     public class Material : Object
@@ -22,7 +21,6 @@ namespace UnityEngine
         }
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
         public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
@@ -32,9 +30,6 @@ namespace UnityEngine
         public void SetVector(string name, Vector4 value) { props[name] = value; }
         public Vector4 GetVector(string name) { return Get(name, new Vector4(0f, 0f, 0f, 0f)); }
         public void SetFloat(string name, float value) { props[name] = value; }
-        public float GetFloat(string name) { return Get(name, 0f); }
-        public void SetTexture(string name, Texture value) { props[name] = value; }
-        public Texture GetTexture(string name) { return Get<Texture>(name, null); }
         public void SetTextureOffset(string name, Vector2 value) { props[name + "_ST.offset"] = value; }
         public Vector2 GetTextureOffset(string name) { return Get(name + "_ST.offset", new Vector2(0f, 0f)); }
         public void SetTextureScale(string name, Vector2 value) { props[name + "_ST.scale"] = value; }
@@ -78,7 +73,6 @@ namespace UnityEngine
     }
 
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { }
 
     public class LineRenderer : Renderer
     {
@@ -130,7 +124,6 @@ namespace UnityEngine
 
     public class GUIText : Behaviour
     {
-        public string text { get; set; } = "";
         Material m;
         public Material material { get { return m ?? (m = new Material((Shader)null) { name = "Font Material" }); } set { m = value; } }
     }

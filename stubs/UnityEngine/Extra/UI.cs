@@ -6,7 +6,6 @@ namespace UnityEngine.UI
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
-        public float fillAmount { get; set; } = 1f;
         // No rect transforms here: nothing to resize.
         public void SetNativeSize() { }
     }

@@ -14,10 +14,7 @@ namespace UnityEngine
 
         public string url { get; private set; }
         public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
         public string error { get { return "Could not resolve host: no network in this stand-in"; } }
-        public string text { get { return ""; } }
-        public byte[] bytes { get { return new byte[0]; } }
         public Dictionary<string, string> responseHeaders { get { return new Dictionary<string, string>(); } }
         public Texture2D texture { get { return new Texture2D(8, 8); } }
         public override bool keepWaiting { get { return false; } }
