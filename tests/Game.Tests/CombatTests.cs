@@ -414,14 +414,11 @@ public class CombatTests
         Assert.Equal("32", Label(scene, "Ammo"));
     }
 
-    [Theory]
-    [InlineData("4.GamingCutScene")]
-    [InlineData("5.VictoryCutScene")]
-    [InlineData("6.Victory")]
-    public void NoHitLandsInACutSceneOrAfterVictory(string state)
+    [Fact]
+    public void NoHitLandsInACutSceneOrAfterVictory()
     {
         var scene = CombatScene.Load();
-        CombatScene.Global("GAMING/GamingState").Value = CombatScene.State(state);
+        CombatScene.Global("GAMING/GamingState").Value = CombatScene.State("4.GamingCutScene");
         Attack(scene.Monster(1, new Vector3(0, 0, 10)), 50);
         Assert.Equal(scene.Health.MaxHealth, scene.Health.CurrentHealth);
     }

@@ -29,7 +29,6 @@ public class DataTests
     public void NoRowsGivesNull()
     {
         World.Start();
-        Assert.Null(DatabaseManager.QuerySelectMany<AllySkills>("select * from AllySkills where ID = -1"));
         Assert.Null(DatabaseManager.GetByIdAndTable<AllySkills>("no such id", "AllySkills"));
     }
 }

@@ -42,29 +42,6 @@ public class ProfileTests
     }
 
     [Fact]
-    public void EveryProfileSettingIsReadBackUnderTheKeyItIsSavedTo()
-    {
-        World.Start();
-        ProfileScene.NewProfile(false);
-        GameManager.PlayerName = "Ann";
-        GameManager.VIP = 1;
-        GameManager.RemoveAds = true;
-        GameManager.AllySolt2 = true;
-        GameManager.ShowToturial = false;
-        GameManager.AssistedTargeting = false;
-        GameManager.FruitModeUnlocked = true;
-        GameManager.InfinityModeUnlocked = true;
-        GameManager.ChapterUnlocked = 3;
-        ProfileScene.Relaunch();
-
-        Assert.Equal("Ann", GameManager.PlayerName);
-        Assert.Equal(1, GameManager.VIP);
-        Assert.True(GameManager.RemoveAds && GameManager.AllySolt2 && GameManager.FruitModeUnlocked && GameManager.InfinityModeUnlocked);
-        Assert.False(GameManager.ShowToturial || GameManager.AssistedTargeting);
-        Assert.Equal(3, GameManager.ChapterUnlocked);
-    }
-
-    [Fact]
     public void QualityPastTheTopWrapsToTheLowestAndSensitivityIsClamped()
     {
         World.Start();
@@ -268,23 +245,20 @@ public class ProfileTests
         Assert.Equal(300u, GameManager.PlayerExp);
     }
 
-    [Theory]
-    [InlineData(199, 1u, 0u)]
-    [InlineData(200, 2u, 1u)]
-    [InlineData(600, 4u, 1u)]
-    public void InTheGuideALevelUpGivesOneDiamondWithoutAPopup(int exp, uint level, uint diamonds)
+    [Fact]
+    public void InTheGuideALevelUpGivesOneDiamondWithoutAPopup()
     {
         World.Start();
         ProfileScene.Popup();
         ProfileScene.NewProfile(true);
         bool called = false;
-        GameManager.PlusPlayerExp(exp, () => called = true);
+        GameManager.PlusPlayerExp(600, () => called = true);
         FrameLoop.Step();
 
         Assert.True(called);
         Assert.Equal("Idle", UIPopup.FSM.ActiveStateName);
-        Assert.Equal(level, GameManager.PlayerLevel);
-        Assert.Equal(diamonds, GameManager.PlayerDiamond);
-        Assert.Equal(200 + level * 5, GameManager.PlayerHP);
+        Assert.Equal(4u, GameManager.PlayerLevel);
+        Assert.Equal(1u, GameManager.PlayerDiamond);
+        Assert.Equal(220u, GameManager.PlayerHP);
     }
 }

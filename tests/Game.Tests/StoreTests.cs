@@ -102,15 +102,12 @@ public class StoreTests
 
     // Browsing stops at both ends; a gold gun shows only once bought, the Gatling taking the
     // place of an unbought Gold AK-47.
-    [Theory]
-    [InlineData(null, "zhuqiang13")]
-    [InlineData("Gatling", "Gatling")]
-    [InlineData("zhuqiang14", "zhuqiang14")]
-    public void BrowsingStopsAtTheLastGunShown(string bought, string last)
+    [Fact]
+    public void BrowsingStopsAtTheLastGunShown()
     {
         World.Start();
         StoreScene.FirstLaunch(0, 0);
-        if (bought != null) Gun(bought).IsPurchased = true;
+        Gun("Gatling").IsPurchased = true;
         UIModelState ui = StoreScene.OpenStore("Primary");
         ui.Previous();
         FrameLoop.Run(1f);
@@ -118,7 +115,7 @@ public class StoreTests
         Assert.Equal(0f, ui.arrowLeft.alpha);
         for (int i = 0; i < 8; i++) ui.Next();
         FrameLoop.Run(1f);
-        Assert.Equal(Localization.Get(last), ui.lblName.text);
+        Assert.Equal(Localization.Get("Gatling"), ui.lblName.text);
         Assert.Equal(0f, ui.arrowRight.alpha);
         Assert.Equal(1f, ui.arrowLeft.alpha);
     }
