@@ -21,11 +21,6 @@ public static class NGUIExtension
         finish(TweenScale.Begin(go, duration, show ? Vector3.one : Vector3.zero), duration, onFinished);
     }
 
-    public static void _TweenScale(this Component c, bool show, float duration = 0.25f, EventDelegate.Callback onFinished = null)
-    {
-        c.gameObject._TweenScale(show, duration, onFinished);
-    }
-
     static void finish(UITweener tween, float duration, EventDelegate.Callback onFinished)
     {
         if (onFinished == null) return;

@@ -14,7 +14,6 @@ public class UIHealthBarEnemy : MonoBehaviour
 
     public MonsterInfo Target
     {
-        get { return target; }
         set
         {
             target = value;

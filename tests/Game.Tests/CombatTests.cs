@@ -511,7 +511,6 @@ public class CombatTests
         UICamera.Click(UI(scene, "C4"));
         FrameLoop.Step();
         Assert.Equal(1, c4.ItemsStock);
-        Assert.Equal("1", Label(scene, "C4/Stock"));
         Assert.Equal(100f - 3000f, CombatScene.HP(soldier));
         Assert.Equal(300f - 3000f, CombatScene.HP(truck, "CurrentCarrierHP"));
         Assert.Equal(60f, CombatScene.HP(truck));

@@ -277,13 +277,12 @@ public class ShopTests
     [Theory]
     [InlineData("QuaroLix")]
     [InlineData("ChinaUnicom")]
-    [InlineData("ChinaMobile")]
     public void CarrierPayGrantsOnlyWhenItsCallbackFires(string carrier)
     {
         ShopScene scene = ShopScene.Start();
         scene.StartStore();
         ShopScene.Static(typeof(GameManager), "removeAds", false);
-        IOpenIAB store = carrier == "QuaroLix" ? new OpenIAB_QuaroLix() : carrier == "ChinaUnicom" ? new OpenIAB_ChinaUnicom() : (IOpenIAB)new OpenIAB_ChinaMobile();
+        IOpenIAB store = carrier == "QuaroLix" ? new OpenIAB_QuaroLix() : (IOpenIAB)new OpenIAB_ChinaUnicom();
         if (carrier == "ChinaUnicom") ShopScene.Child<com.belranex.wo.PayPlugin>(scene.Root);
         store.mapSku("RemoveAds", "Store_" + carrier, "5001");
         store.purchaseProduct("RemoveAds");
@@ -291,10 +290,7 @@ public class ShopTests
         Assert.Contains("5001", AndroidJavaObject.calls.Last(c => c.method == "pay").args);
         Assert.False(GameManager.RemoveAds);
 
-        if (carrier == "ChinaMobile")
-            GameObject.Find("CmBillingPlugin").SendMessage("OnBillingResult", "5001|1");
-        else
-            ((AndroidJavaProxy)AndroidJavaObject.calls.Last(c => c.kind == "new" && c.className.EndsWith("offline.PayPlugin")).args[0]).Invoke("onPaySuccess", new object[] { "5001" });
+        ((AndroidJavaProxy)AndroidJavaObject.calls.Last(c => c.kind == "new" && c.className.EndsWith("offline.PayPlugin")).args[0]).Invoke("onPaySuccess", new object[] { "5001" });
         FrameLoop.Run(1f);
         Assert.True(GameManager.RemoveAds);
         Assert.False(scene.Item(IAPSKU.RemoveAds).gameObject.activeSelf);

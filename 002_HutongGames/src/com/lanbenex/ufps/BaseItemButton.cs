@@ -3,13 +3,10 @@ using UnityEngine;
 namespace com.lanbenex.ufps {
     /// <summary>
     /// Battle item button. A click uses one of Item (ItemModel.Use spends the stock, or diamonds
-    /// when none is left); only when that succeeds does done() run the item's effect. The stock is
-    /// shown on StockLabel when one is set.
+    /// when none is left); only when that succeeds does done() run the item's effect.
     /// </summary>
     public class BaseItemButton : NGUIControl {
         public ItemModel.ItemName Item;
-
-        public UILabel StockLabel;
 
         private ItemModel m_ItemModel;
 
@@ -23,9 +20,6 @@ namespace com.lanbenex.ufps {
         }
 
         protected virtual void Update() {
-            if (StockLabel != null) {
-                StockLabel.text = Model.ItemsStock.ToString();
-            }
         }
 
         protected virtual void OnClick() {

@@ -11,7 +11,7 @@ namespace com.lanbenex.ufps {
 
         public delegate float AxisCallback(string axis);
 
-        static readonly string[] Actions = { "Attack", "Zoom", "Reload", "Jump", "Crouch", "Run", "SetNextWeapon", "SetPrevWeapon" };
+        static readonly string[] Actions = { "Attack", "Zoom", "Reload" };
 
         public static readonly Dictionary<string, ButtonCallback> ButtonHoldCallbacks = Table();
         public static readonly Dictionary<string, ButtonCallback> ButtonDownCallbacks = Table();
@@ -33,10 +33,6 @@ namespace com.lanbenex.ufps {
 
         public static bool GetButtonDown(string action) {
             return Ask(ButtonDownCallbacks, action, false);
-        }
-
-        public static bool GetButtonUp(string action) {
-            return Ask(ButtonUpCallbacks, action, false);
         }
 
         /// <summary>
