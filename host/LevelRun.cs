@@ -48,26 +48,16 @@ public static class LevelRun
 
     public static float GamingTime { get { return FsmVariables.GlobalVariables.GetFsmFloat("GAMING/Statistics/GamingTime").Value; } }
 
-    /// <summary>A map of the game data: chapter "2" (story), "fruit1" or "infinity1"; null when there is none.</summary>
-    public static GameMapModel FindMap(string chapter, int level, int branch = 0)
-    {
-        string c = chapter.ToLowerInvariant();
-        Dictionary<string, List<GameMapModel>> maps = c.StartsWith("fruit") ? GameMapDataBase.Instance.fruitChapterMaps
-            : c.StartsWith("infinity") ? GameMapDataBase.Instance.infinityChapterMaps : GameMapDataBase.Instance.chapterMaps;
-        string key = "Chapter" + new string(c.Where(char.IsDigit).ToArray());
-        return maps.ContainsKey(key) ? maps[key].Find(m => m.UnLockIndex == level && m.Branch == branch) : null;
-    }
-
     /// <summary>
     /// Starts the map as the game does after LoadGame: it is the playing map, its scene is asked
-    /// for, and the frame that loads it builds the scene. fitPlayer may add parts to the player,
-    /// and fitPrefab to every prefab the level loads, before they wake.
+    /// for, and the frame that loads it builds the scene. fitPrefab may add parts to every prefab
+    /// the level loads, before they wake.
     /// </summary>
-    public static GameController Start(GameMapModel map, Action<GameObject> fitPlayer = null, Action<GameObject> fitPrefab = null)
+    public static GameController Start(GameMapModel map, Action<GameObject> fitPrefab = null)
     {
         GameManager.CurrentPlayingGameMap = map;
         FSMs.GameScene.Value = map.Scene;
-        Application.sceneBuilders[map.Scene] = () => BuildScene(fitPlayer, fitPrefab);
+        Application.sceneBuilders[map.Scene] = () => BuildScene(fitPrefab);
         Application.LoadLevel(map.Scene);
         FrameLoop.Step();
         return GameController.Instance;
@@ -81,7 +71,7 @@ public static class LevelRun
     }
 
     /// <summary>A level scene: managers, HUD, player (unless one lives on), level root and GAMING FSM.</summary>
-    public static void BuildScene(Action<GameObject> fitPlayer = null, Action<GameObject> fitPrefab = null)
+    public static void BuildScene(Action<GameObject> fitPrefab = null)
     {
         GameMapModel map = ElevatorLevelManager.Instance != null ? ElevatorLevelManager.Instance.CurrentMap : GameManager.CurrentPlayingGameMap;
         bool fruit = (map.LevelMode & (LevelMode.FruitTime | LevelMode.FruitHP)) != 0;
@@ -103,7 +93,7 @@ public static class LevelRun
         new GameObject("AlliesController").AddComponent<AlliesController>();
         if (FPSEventHandler.PlayerEventHandler == null)
         {
-            SpawnPlayer(fitPlayer);
+            SpawnPlayer();
         }
         BuildLevel(map).PlayerMaxHealth = FPSEventHandler.PlayerEventHandler.GetComponent<PlayerDamageHandler>().MaxHealth;
         if (fruit)
@@ -395,7 +385,12 @@ public static class LevelRun
         }
         GameFiles.Prepare(System.IO.Path.Combine(System.IO.Directory.GetCurrentDirectory(), "host-data"));
         FrameLoop.Reset();
-        GameMapModel map = FindMap(rest[0], level, branch);
+        string chapter = rest[0].ToLowerInvariant();
+        Dictionary<string, List<GameMapModel>> maps = chapter.StartsWith("fruit") ? GameMapDataBase.Instance.fruitChapterMaps
+            : chapter.StartsWith("infinity") ? GameMapDataBase.Instance.infinityChapterMaps : GameMapDataBase.Instance.chapterMaps;
+        int number;
+        GameMapModel map = int.TryParse(new string(chapter.Where(char.IsDigit).ToArray()), out number) && maps.ContainsKey(number.ToChapterString())
+            ? maps.GetMap(number, level, branch) : null;
         if (map == null)
         {
             Console.WriteLine("No map " + rest[0] + " " + level + " " + branch + " in the game data.");
@@ -480,37 +475,6 @@ public static class LevelRun
         }
     }
 
-    /// <summary>Scene-graph glue (PlayMaker's stock compare): sends yes when value &lt;= limit, else no.</summary>
-    public class FloatAtMost : FsmStateAction
-    {
-        public FsmFloat value;
-        public float limit;
-        public string yes, no;
-        public override void OnEnter() { Fsm.Event(value.Value <= limit ? yes : no); Finish(); }
-    }
-
-    public class IntAtMost : FsmStateAction
-    {
-        public FsmInt value;
-        public int limit;
-        public string yes, no;
-        public override void OnEnter() { Fsm.Event(value.Value <= limit ? yes : no); Finish(); }
-    }
-
-    /// <summary>Scene-graph glue (PlayMaker's stock string switch): sends the value as the event.</summary>
-    public class SendValue : FsmStateAction
-    {
-        public FsmString value;
-        public override void OnEnter() { Fsm.Event(value.Value); Finish(); }
-    }
-
-    /// <summary>Scene-graph glue (PlayMaker's stock send-event): sends an event to another FSM of the owner.</summary>
-    public class SendToFsm : FsmStateAction
-    {
-        public string fsmName, eventName;
-        public override void OnEnter() { Fsm.SendEventToFsmOnGameObject(Owner, fsmName, eventName); Finish(); }
-    }
-
     /// <summary>Scene-graph glue (PlayMaker's destroy-self, PoolManager's despawn): a rope a helicopter lowered is destroyed, a wave's goes back to the pool.</summary>
     public class RemoveRope : FsmStateAction
     {
@@ -521,11 +485,5 @@ public static class LevelRun
             else PoolManager.Pools[GlobalKeys.POOL_MONSTERS].Despawn(Owner.transform);
             Finish();
         }
-    }
-
-    /// <summary>Scene-graph glue (PoolManager's despawn action): the owner goes back to the monster pool.</summary>
-    public class Despawn : FsmStateAction
-    {
-        public override void OnEnter() { PoolManager.Pools[GlobalKeys.POOL_MONSTERS].Despawn(Owner.transform); Finish(); }
     }
 }

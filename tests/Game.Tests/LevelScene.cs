@@ -9,11 +9,12 @@ using UnityEngine;
 /// </summary>
 public static class LevelScene
 {
-    /// <summary>A fresh world with the map started as after LoadGame (chapter "1", "fruit1", ...).</summary>
+    /// <summary>A fresh world with the map started as after LoadGame (a story chapter "1", ... or a fruit chapter "fruit1", ...).</summary>
     public static GameController Play(string chapter, int level)
     {
         World.Start();
-        LevelRun.Start(LevelRun.FindMap(chapter, level));
+        Dictionary<string, List<GameMapModel>> maps = chapter.StartsWith("fruit") ? GameMapDataBase.Instance.fruitChapterMaps : GameMapDataBase.Instance.chapterMaps;
+        LevelRun.Start(maps.GetMap(int.Parse(chapter.Replace("fruit", "")), level, 0));
         return GameController.Instance;
     }
 
@@ -50,7 +51,7 @@ public static class LevelScene
         FsmFloat hp = main.Fsm.Variables.GetFsmFloat("CurrentHP"), carrier = main.Fsm.Variables.GetFsmFloat("CurrentCarrierHP");
         main.Fsm.AddState("Init", new MonsterMainInit { CurrentHP = hp, CurrentCarrierHP = carrier }).AddTransition("FINISHED", "Driving");
         main.Fsm.AddState("Driving").AddTransition("GetHurt", "Hurt");
-        main.Fsm.AddState("Hurt", new LevelRun.FloatAtMost { value = hp, limit = 0f, yes = "DOWN" }).AddTransition("DOWN", "Down").AddTransition("FINISHED", "Driving");
+        main.Fsm.AddState("Hurt", new HutongGames.PlayMaker.Actions.FloatAtMost { value = hp, limit = 0f, yes = "DOWN" }).AddTransition("DOWN", "Down").AddTransition("FINISHED", "Driving");
         main.Fsm.AddState("Down", new ProcessOnDead { currentHP = hp, currentCarrierHP = carrier }).AddTransition("GetHurt", "Down");
         main.Fsm.AddState("Gone");
         prefab.AddComponent<PlayMakerFSM>().FsmName = "Truck Move";

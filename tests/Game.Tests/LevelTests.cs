@@ -196,7 +196,7 @@ public class LevelTests
     public void TheElevatorStacksItsMapsAndPlaysThemFloorByFloor()
     {
         World.Start();
-        GameManager.CurrentPlayingGameMap = LevelRun.FindMap("infinity1", 1);
+        GameManager.CurrentPlayingGameMap = GameMapDataBase.Instance.infinityChapterMaps.GetMap(1, 1, 0);
         GameObject elevator = new GameObject("Elevator"), stand = new GameObject("PlayerPoint");
         stand.transform.parent = elevator.transform;
         stand.transform.localPosition = new Vector3(0f, 0.5f, 0f);
@@ -265,7 +265,7 @@ public class LevelTests
     public void FruitLockHidesItsObjectsOnFruitMapsOnly(string chapter, bool shown)
     {
         World.Start();
-        GameManager.CurrentPlayingGameMap = LevelRun.FindMap(chapter, 1);
+        GameManager.CurrentPlayingGameMap = (chapter == "fruit1" ? GameMapDataBase.Instance.fruitChapterMaps : GameMapDataBase.Instance.chapterMaps).GetMap(1, 1, 0);
         GameObject button = new GameObject("C4Button");
         new GameObject("UI").AddComponent<PlayMakerFSM>().Fsm.AddState("Lock", new HutongGames.PlayMaker.Actions.FruitLock { gos = new[] { button } });
         FrameLoop.Step();

@@ -85,7 +85,7 @@ public class RopeTests
     static MonsterInfo RopeHelicopter()
     {
         World.Start();
-        GameController game = LevelRun.Start(LevelRun.FindMap("2", 7), fitPrefab: RopeInsteadOfGliding);
+        GameController game = LevelRun.Start(GameMapDataBase.Instance.chapterMaps.GetMap(2, 7, 0), fitPrefab: RopeInsteadOfGliding);
         game.IsPlayerInvincible = true;
         ClearFirstWaves(game);
         MonsterInfo helicopter = null;
