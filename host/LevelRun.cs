@@ -245,7 +245,7 @@ public static class LevelRun
         m.AddState("Alive").AddTransition("GetHurt", "Hurt");
         m.AddState("Hurt", new FloatAtMost { value = hp, limit = 0f, yes = "DEAD", no = "ALIVE" }).AddTransition("DEAD", "Dead").AddTransition("ALIVE", "Move");
         m.AddState("Dead", new ProcessOnDead { currentHP = hp, currentCarrierHP = carrierHP }, new TimeManagerWait { time = 1f }).AddTransition("FINISHED", "Gone");
-        m.AddState("Gone", new Despawn());
+        m.AddState("Gone", new Despawn { poolName = GlobalKeys.POOL_MONSTERS });
 
         PlayMakerFSM move = monster.AddComponent<PlayMakerFSM>();
         move.FsmName = MoveFsm;
@@ -265,7 +265,7 @@ public static class LevelRun
             m.AddState("Drop", new PointAttack { isMoving = false, isOrientToPath = orient }, new GlideMonster { waitTime = dropping },
                 new TimeManagerWait { time = dropping, finishEvent = FsmEvent.GetFsmEvent("DROPPED") }).AddTransition("DROPPED", "Leave");
             m.AddState("Leave", new FPSDOTweenMoveTo { vectorPosition = leave, speed = speed, orientToPath = true, stopOnExit = true }).AddTransition("FINISHED", "Gone");
-            m.AddState("Gone", new Despawn());
+            m.AddState("Gone", new Despawn { poolName = GlobalKeys.POOL_MONSTERS });
             return AttackFsmOf(monster);
         }
         m.AddState("Init", new MonsterMoveInit { AttackPosition = destination, WalkSpeed = speed }).AddTransition("FINISHED", "Walk");
