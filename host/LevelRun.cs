@@ -48,6 +48,14 @@ public static class LevelRun
 
     public static float GamingTime { get { return FsmVariables.GlobalVariables.GetFsmFloat("GAMING/Statistics/GamingTime").Value; } }
 
+    /// <summary>The maps of a chapter text: "2" (story), "fruit1" or "infinity1".</summary>
+    public static Dictionary<string, List<GameMapModel>> Maps(string chapter)
+    {
+        string c = chapter.ToLowerInvariant();
+        return c.StartsWith("fruit") ? GameMapDataBase.Instance.fruitChapterMaps
+            : c.StartsWith("infinity") ? GameMapDataBase.Instance.infinityChapterMaps : GameMapDataBase.Instance.chapterMaps;
+    }
+
     /// <summary>
     /// Starts the map as the game does after LoadGame: it is the playing map, its scene is asked
     /// for, and the frame that loads it builds the scene. fitPrefab may add parts to every prefab
@@ -385,11 +393,9 @@ public static class LevelRun
         }
         GameFiles.Prepare(System.IO.Path.Combine(System.IO.Directory.GetCurrentDirectory(), "host-data"));
         FrameLoop.Reset();
-        string chapter = rest[0].ToLowerInvariant();
-        Dictionary<string, List<GameMapModel>> maps = chapter.StartsWith("fruit") ? GameMapDataBase.Instance.fruitChapterMaps
-            : chapter.StartsWith("infinity") ? GameMapDataBase.Instance.infinityChapterMaps : GameMapDataBase.Instance.chapterMaps;
+        Dictionary<string, List<GameMapModel>> maps = Maps(rest[0]);
         int number;
-        GameMapModel map = int.TryParse(new string(chapter.Where(char.IsDigit).ToArray()), out number) && maps.ContainsKey(number.ToChapterString())
+        GameMapModel map = int.TryParse(new string(rest[0].Where(char.IsDigit).ToArray()), out number) && maps.ContainsKey(number.ToChapterString())
             ? maps.GetMap(number, level, branch) : null;
         if (map == null)
         {

@@ -13,8 +13,7 @@ public static class LevelScene
     public static GameController Play(string chapter, int level)
     {
         World.Start();
-        Dictionary<string, List<GameMapModel>> maps = chapter.StartsWith("fruit") ? GameMapDataBase.Instance.fruitChapterMaps : GameMapDataBase.Instance.chapterMaps;
-        LevelRun.Start(maps.GetMap(int.Parse(chapter.Replace("fruit", "")), level, 0));
+        LevelRun.Start(LevelRun.Maps(chapter).GetMap(int.Parse(chapter.Replace("fruit", "")), level, 0));
         return GameController.Instance;
     }
 

@@ -265,7 +265,7 @@ public class LevelTests
     public void FruitLockHidesItsObjectsOnFruitMapsOnly(string chapter, bool shown)
     {
         World.Start();
-        GameManager.CurrentPlayingGameMap = (chapter == "fruit1" ? GameMapDataBase.Instance.fruitChapterMaps : GameMapDataBase.Instance.chapterMaps).GetMap(1, 1, 0);
+        GameManager.CurrentPlayingGameMap = LevelRun.Maps(chapter).GetMap(1, 1, 0);
         GameObject button = new GameObject("C4Button");
         new GameObject("UI").AddComponent<PlayMakerFSM>().Fsm.AddState("Lock", new HutongGames.PlayMaker.Actions.FruitLock { gos = new[] { button } });
         FrameLoop.Step();
