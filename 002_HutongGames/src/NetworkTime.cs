@@ -237,8 +237,9 @@ public class NetworkTime : MonoBehaviour
                 {
                     d(UtcNow);
                 }
-                catch
+                catch (Exception e)
                 {
+                    DEBUG.LogErrorWithTag("NetworkTime", e);
                 }
                 finally
                 {

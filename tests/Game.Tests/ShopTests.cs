@@ -170,6 +170,20 @@ public class ShopTests
         Assert.Equal(diamonds + 60, GameManager.PlayerDiamond);
     }
 
+    // A consumable paid for but not consumed before the game last quit is consumed at the start;
+    // the store is then asked again and billing becomes ready, each product listed once.
+    [Fact]
+    public void AnUnconsumedPurchaseIsConsumedAtStartAndBillingBecomesReady()
+    {
+        ShopScene scene = ShopScene.Start();
+        ShopScene.Static(typeof(IAPInitialize), "isReady", false);
+        OpenIAB.TestMakeNextPurchaseSucceed("Diamond_1");
+        OpenIAB.purchaseProduct("Diamond_1");
+        scene.StartStore();
+        Assert.True(IAPInitialize.IsReady);
+        Assert.Equal(ShopScene.Catalogue.Length, IAPInitialize.all.Count);
+    }
+
     [Theory]
     [InlineData(IAPSKU.VIP)]
     [InlineData(IAPSKU.GoldPack)]

@@ -228,6 +228,7 @@ namespace IAP {
         Execute(testRestore,1.0f);
       };
       DEBUG.LogWithTag(item: iapHead, log: "Restore do nothing on this platform.");
+      isRestoring = false;
       return true;
     }
 
@@ -374,6 +375,7 @@ namespace IAP {
         isQuering=false;
         return;
       }
+      all.Clear();
       skusDetailsList.ForEach((SkuDetails skuDetails)=>{
         int index=iapList.FindIndex((IAPObject obj) => { return obj.Available && obj.Sku==skuDetails.Sku; });
         if (index != -1) {
@@ -396,6 +398,7 @@ namespace IAP {
       });
       if (unconsumed.Count>0) {
         hasUnconsumed=true;
+        isQuering=false;
         checkUnconsumed();
       } else {
         IsReady=true;

@@ -224,7 +224,7 @@ namespace IAP
         /// <param name="routine">Unity协程</param>
         private void TryStartCoroutine(IEnumerator routine)
         {
-            if (gameObject.activeSelf)
+            if (gameObject.activeInHierarchy)
                 StartCoroutine(routine);
             else
             {

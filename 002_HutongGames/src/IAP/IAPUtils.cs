@@ -41,7 +41,7 @@ namespace IAP
         /// <returns>保留的字符串</returns>
         public static string WithoutBrackets(this string s)
         {
-            return new Regex(@"(\(.*\))", RegexOptions.Singleline | RegexOptions.IgnoreCase).Replace(s, string.Empty).Trim();
+            return new Regex(@"(\(.*?\))", RegexOptions.Singleline | RegexOptions.IgnoreCase).Replace(s, string.Empty).Trim();
         }
 
         /// <summary>

@@ -54,8 +54,7 @@ namespace com.belranex.mm.smspay
 			aDict.Add(268, "支付功能已关闭");
 			aDict.Add(269, "业务规则（应用下载来源不可靠）");
 			aDict.Add(270, "用户号码超出日限额阀值");
-			// Entry order does not affect lookup, so 202 can sit among the 270s.
-			aDict.Add(202, "用户号码超出月限额阀值");
+			aDict.Add(271, "用户号码超出月限额阀值");
 			aDict.Add(500, "业务规则（查询结果：用户已购买，但订购关系暂停）");
 			aDict.Add(501, "业务规则（用户未购买，允许购买）");
 			aDict.Add(502, "业务规则/应用（计费点代码错误）");
