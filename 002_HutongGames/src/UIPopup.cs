@@ -215,6 +215,7 @@ public class UIPopup : FsmStateAction
         special_sale.Purge();
         sale_package.Purge();
         sale_items.Purge();
+        sale_goldpack.Purge();
         sale_vip.Purge();
     }
 
@@ -246,6 +247,16 @@ public class UIPopup : FsmStateAction
             task = null;
             clear();
         }
+    }
+
+
+    /// <summary>
+    /// A popup whose view cannot draw is not shown: it is closed as if the player cancelled it.
+    /// </summary>
+    private void drop()
+    {
+        this.storeResult.Value = (int)UIPopupResult.Cancel;
+        OnEnter();
     }
 
 
@@ -361,46 +372,46 @@ public class UIPopup : FsmStateAction
 
                 case Type.Trial:
                 case Type.TrialSale:
-                    // If the sale view cannot draw, the method returns without sending an event,
-                    // so the popup never opens though the task stays current.
-                    if (!normal_sale.DrawGun(GameManager.CurrentPlayingGameMap.RecommendGun)) return;
+                    // If the sale view cannot draw, the popup never opens and its caller is
+                    // answered Cancel at once.
+                    if (!normal_sale.DrawGun(GameManager.CurrentPlayingGameMap.RecommendGun)) { drop(); return; }
                     break;
 
                 case Type.NormalSale:
-                    if (!normal_sale.DrawGun(GameManager.NormalSaleGun)) return;
+                    if (!normal_sale.DrawGun(GameManager.NormalSaleGun)) { drop(); return; }
                     break;
 
                 case Type.SpecialSale:
                     // For sale types task.msg carries the price text.
                     price_SpecialSale.text = task.msg;
-                    if (!special_sale.DrawGun(SaleManager.GunID)) return;
+                    if (!special_sale.DrawGun(SaleManager.GunID)) { drop(); return; }
                     break;
 
                 case Type.SalePackage:
                     price_SalePackage.text = task.msg;
-                    if (!sale_package.DrawGun(SaleManager.GunID)) return;
+                    if (!sale_package.DrawGun(SaleManager.GunID)) { drop(); return; }
                     break;
 
                 case Type.SaleItems:
                     price_SaleItems.text = task.msg;
-                    if (!sale_items.Draw()) return;
+                    if (!sale_items.Draw()) { drop(); return; }
                     break;
 
                 case Type.SaleGoldPack:
                     price_SaleGoldPack.text = task.msg;
-                    if (!sale_goldpack.Draw()) return;
+                    if (!sale_goldpack.Draw()) { drop(); return; }
                     break;
                 case Type.SaleVIP:
                     price_SaleVIP.text = task.msg;
-                    if (!sale_vip.Draw()) return;
+                    if (!sale_vip.Draw()) { drop(); return; }
                     break;
 
                 case Type.Horizontal:
-                    if (!view_3d.Draw()) return;
+                    if (!view_3d.Draw()) { drop(); return; }
                     break;
 
                 case Type.Vertical:
-                    if (!view_3d.Draw()) return;
+                    if (!view_3d.Draw()) { drop(); return; }
                     break;
             }
 
@@ -521,11 +532,12 @@ public class UIPopup : FsmStateAction
 
     public static void ShowMessage(string msg, Action<UIPopupResult> callback = null, string title = null)
     {
-        // With no popup FSM the callback is answered OK at once, yet the task is still queued, so
-        // it may run again if the FSM appears later.
+        // With no popup FSM the callback is answered OK at once and the task is not queued; one
+        // without a callback is queued and shows once the FSM appears.
         if (!FSM && callback != null)
         {
             callback(UIPopupResult.OK);
+            return;
         }
 
         taskQueue.Enqueue(new Task
@@ -543,6 +555,7 @@ public class UIPopup : FsmStateAction
         if (!FSM && callback != null)
         {
             callback(UIPopupResult.OK);
+            return;
         }
 
         taskQueue.Enqueue(new Task
@@ -563,6 +576,7 @@ public class UIPopup : FsmStateAction
         if (!FSM && callback != null)
         {
             callback(UIPopupResult.OK);
+            return;
         }
 
         switch (type)

@@ -31,6 +31,17 @@ public class ShopTests
         Assert.Equal(string.Empty, scene.Popup.msg_bottom.text);
     }
 
+    [Fact]
+    public void APopupWhoseViewCannotDrawIsAnsweredCancelAndTheNextShows()
+    {
+        ShopScene scene = ShopScene.Start();
+        var answers = new List<string>();
+        UIPopup.ShowCustomized(UIPopup.Type.Horizontal, "msg-got-gatling", r => answers.Add("3d " + r));
+        UIPopup.ShowMessage("msg-purchase-succeed", r => answers.Add("message " + r));
+        scene.Answer("Message", UIPopupResult.OK);
+        Assert.Equal(new[] { "3d Cancel", "message OK" }, answers);
+    }
+
     static readonly string[] goods = { "C4", "Decelerate", "Epinephrine", "Health", "Invincible" };
     static int[] Stock() { return goods.Select(id => ItemsDataBase.Instance.GetItem(id).ItemsStock).ToArray(); }
 
@@ -300,11 +311,16 @@ public class ShopTests
     [Fact]
     public void WithoutThePopupUiTheCallerIsAnsweredOkAtOnce()
     {
-        World.Start();
+        ShopScene scene = ShopScene.Start();
+        FsmGameObject ui = FsmVariables.GlobalVariables.GetFsmGameObject("UI_FSM/Popup");
+        GameObject popup = ui.Value;
+        ui.Value = null;
         var answers = new List<UIPopupResult>();
         UIPopup.ShowMessage("msg-purchase-failed", answers.Add);
         UIPopup.ShowCustomized(UIPopup.Type.SaleVIP, "$1.99", answers.Add);
         Assert.Equal(new[] { UIPopupResult.OK, UIPopupResult.OK }, answers);
+        ui.Value = popup;
+        Assert.False(scene.Shows("Message"));
     }
 
     [Fact]

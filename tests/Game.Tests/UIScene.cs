@@ -101,8 +101,8 @@ public static class UIScene
     }
 
     /// <summary>
-    /// Drops the popups a test left queued (with no popup FSM the game answers OK at once but
-    /// still queues them), closing a shown one on a bare popup FSM.
+    /// Drops the popups a test left queued (with no popup FSM the game still queues those
+    /// without a callback), closing a shown one on a bare popup FSM.
     /// </summary>
     public static void ClearPopups()
     {
