@@ -35,7 +35,7 @@ public class ItemsSlider : MonoBehaviour
 	public EventDelegate onCenter = new EventDelegate();
 	
 	/// <summary>
-	/// -1 makes the first real index always count as a change.
+	/// -1 until Show records the index it sets, which later drags are compared with.
 	/// </summary>
 	private int lastIndex = -1;
 	
@@ -92,6 +92,9 @@ public class ItemsSlider : MonoBehaviour
 		slider.numberOfSteps 	= length;
 		// Maps the index to 0..1, e.g. current 2 of 5 gives 0.5.
 		slider.value = (float) current / (length - 1);
+		// The index set here counts as reported, so a drag back to the one reported before is a
+		// change.
+		lastIndex = index;
 		
 		onChangeEvent = true;
 	}

@@ -217,6 +217,9 @@ public class UITests
         items.slider.value = 0.74f;
         items.slider.value = 0f;
         Assert.Equal(new[] { 3, 0 }, shown);
+        items.Show(2, 5);
+        items.slider.value = 0f;
+        Assert.Equal(new[] { 3, 0, 0 }, shown);
 
         items.Show(0, 3);
         Assert.False(items.grid.transform.GetChild(4).gameObject.activeSelf);
