@@ -43,7 +43,7 @@ public class ProgressGrid : MonoBehaviour
 		if (allTicks.ContainsKey (this))
 		{
 			ticks = allTicks [this];
-			if (step == ticks.Count)	// 不需要修改
+			if (step == mStep)	// 不需要修改
 				return;
 		}
 		else
@@ -57,9 +57,9 @@ public class ProgressGrid : MonoBehaviour
 		var tp = tickTemplate.transform.localPosition;
 		var tr = tickTemplate.transform.localRotation;
 		var ts = tickTemplate.transform.localScale;
-		// Only ticks from the previous count upward are created; when shrinking, extra ticks are
-		// just hidden.
-		for (int i = mStep; i < step; ++i)
+		// Only ticks past those already made are created; when shrinking, extra ticks are just
+		// hidden.
+		for (int i = ticks.Count; i < step; ++i)
 		{
 			ProgressGridTick tick	= Instantiate (tickTemplate) as ProgressGridTick;
 			tick.name				= (i + 1).ToString ();

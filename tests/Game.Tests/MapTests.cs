@@ -348,6 +348,15 @@ public class MapTests
         FrameLoop.Run(0.1f);
         Assert.Equal(5, filled());
         Assert.Equal("5", grid.transform.parent.Find("Stamina").GetComponent<UILabel>().text);
+
+        Func<int> shown = () => grid.GetComponentsInChildren<ProgressGridTick>().Length;
+        grid.Initialize(3);
+        grid.Initialize(10);
+        Assert.Equal(10, shown());
+        grid.Initialize(3);
+        grid.Initialize(4);
+        Assert.Equal(4, shown());
+        Assert.Equal(11, grid.transform.childCount);
     }
 
     // ---- J14 level result
