@@ -47,7 +47,7 @@ public class AllyModelState : AbstractModelState
         var prefab = Resources.Load<GameObject>(string.Format("Prefabs/ui_ally{0}", Current.ID.PadLeft(2, '0')));
         // The prefab is deactivated before cloning so the copy starts inactive and is only
         // activated after it is placed; the prefab is then switched back on.
-        prefab.SetActive(false);
+        if (prefab) prefab.SetActive(false);
         CurrentModel = prefab ? GameObjectUtils.Instantiate(prefab) : null;
 
 	    if ( CurrentModel )
@@ -58,7 +58,7 @@ public class AllyModelState : AbstractModelState
 		    CurrentModel.transform.localPosition = new Vector3(0f, -130f, 0f);
 		    CurrentModel.SetActive(true);
 	    }
-        prefab.SetActive(true);
+        if (prefab) prefab.SetActive(true);
     }
 
     protected override void OnShow()

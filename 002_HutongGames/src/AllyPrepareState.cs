@@ -17,7 +17,7 @@ public class AllyPrepareState : AbstractNotGunPrepareState
         if (ally != null)
         {
             var prefab = Resources.Load<GameObject>(string.Format("Prefabs/ui_ally{0}", ally.ID.PadLeft(2, '0')));
-            prefab.SetActive(false);
+            if (prefab) prefab.SetActive(false);
             Model = prefab ? GameObjectUtils.Instantiate(prefab) : null;
             
             if (Model)
@@ -31,7 +31,7 @@ public class AllyPrepareState : AbstractNotGunPrepareState
                 Model.SetActive(true);
                 vp_Layer.Set(Model, UIMapState.UIModelLayer, true);
             }
-            prefab.SetActive(true);
+            if (prefab) prefab.SetActive(true);
             
         }
     }

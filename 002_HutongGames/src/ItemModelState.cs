@@ -51,8 +51,8 @@ public class ItemModelState : AbstractModelState
             CurrentModel.transform.Rotate(0f, 180f, 0f);
             CurrentModel.transform.localScale = Vector3.one * (float)Current.Scale;
             CurrentModel.transform.localPosition = Vector3.zero;
+            CurrentModel.SetActive(true);
         }
-        prefab.SetActive(true);
     }
 
     protected override void OnShow()

@@ -320,8 +320,13 @@ public class StoreTests
         World.Start();
         StoreScene.FirstLaunch(0, 0);
         FsmVariables.GlobalVariables.GetFsmInt("LinkToStore/Index").Value = 5;
+        GameObject prefab = GameObject.CreatePrefab("Invincible");
+        prefab.SetActive(false);
+        Resources.Register("Prefabs/Invincible", prefab);
         UIModelState ui = StoreScene.OpenStore("Item");
         Assert.Equal(Localization.Get("Invincible"), ui.lblName.text);
+        Assert.True(ui.transform.parent.Find("Model").GetChild(0).gameObject.activeSelf);
+        Assert.False(prefab.activeSelf);
         ui.Next();
         ui.Next();
         FrameLoop.Run(1f);
