@@ -41,9 +41,9 @@ public class SaleItem : MonoBehaviour
         {
             this.gameObject.SetActive(SaleManager.GetSale(promotion) == null ? false : true);
             // Re-lays the grid and scroll view so a hidden entry leaves no gap; both must exist in
-            // the parents.
-            this.GetComponentInParent<UIGrid>().Reposition();
-            this.GetComponentInParent<UIScrollView>().ResetPosition();
+            // the parents, looked up from the parent as a hidden entry finds no component.
+            this.transform.parent.GetComponentInParent<UIGrid>().Reposition();
+            this.transform.parent.GetComponentInParent<UIScrollView>().ResetPosition();
         }
     }
 
