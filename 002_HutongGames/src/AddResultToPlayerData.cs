@@ -19,6 +19,7 @@ public class AddResultToPlayerData : FsmStateAction
     public override void OnEnter()
     {
         int rate = 0;
+        bool gatlingPopup = false;
         GameMapModel mapModel = GameManager.CurrentPlayingGameMap;
         // A win is worth 1 star, plus one for each completed mission, so rate is always 1 to 3.
         if (isVictory)
@@ -55,7 +56,7 @@ public class AddResultToPlayerData : FsmStateAction
             mapModel.PlayerMap.MapValue = rate;
 
             // At 174 total stars the Gatling is granted only once, because the IsPurchased check
-            // stops the popup from repeating. The popup callback also calls Finish.
+            // stops the popup from repeating. The popup callback then calls Finish instead.
             if (GameMapDataBase.Instance.Stars >= 174)
             {
                 GunModel gun = ItemsDataBase.Instance.GetGunByID("Gatling");
@@ -66,6 +67,7 @@ public class AddResultToPlayerData : FsmStateAction
                         gun.IsPurchased = true;
                         //直接生成Gatling
                         GameManager.View3DMsg = new GameManager.View3DMessage() { GunID = gun.ID };
+                        gatlingPopup = true;
                         UIPopup.ShowCustomized(UIPopup.Type.Horizontal, "msg-got-gatling", delegate (UIPopupResult result)
                         {
                             Finish();
@@ -116,7 +118,7 @@ public class AddResultToPlayerData : FsmStateAction
 			GameManager.ChapterUnlocked = 3;
 		}
 
-        Finish();
+        if (!gatlingPopup) Finish();
     }
 
 }

@@ -142,9 +142,12 @@ public abstract class UIDOTweener : MonoBehaviour
         {
             try
             {
-                action();
+                if (action != null) action();
             }
-            catch { }
+            catch (Exception e)
+            {
+                DEBUG.LogError(e.ToString());
+            }
         }
         actions.Clear();
     }
