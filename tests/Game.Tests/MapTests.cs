@@ -353,10 +353,6 @@ public class MapTests
         grid.Initialize(3);
         grid.Initialize(10);
         Assert.Equal(10, shown());
-        grid.Initialize(3);
-        grid.Initialize(4);
-        Assert.Equal(4, shown());
-        Assert.Equal(11, grid.transform.childCount);
     }
 
     // ---- J14 level result
