@@ -116,6 +116,9 @@ public class TimeManager : MonoBehaviour
         {
             Instance.m_IsPaused = false;
             vp_TimeUtility.Paused = false;
+            // Changes made while paused were dropped, so the target is set back to the scale in
+            // use and the next Update applies the wanted scale again.
+            Instance.m_Target_TimeScale = Instance.m_TimeScale;
         }
     }
 

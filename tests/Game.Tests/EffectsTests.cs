@@ -56,6 +56,20 @@ public class EffectsTests
     }
 
     [Fact]
+    public void APauseWhileTheScaleEasesBackStillEndsAtFullSpeed()
+    {
+        World.Start();
+        EffectsScene.Make<TimeManager>("TimeManager");
+        TimeManager.SlowTime(0.5f, 0.1f);
+        FrameLoop.Run(0.5f);
+        EffectsScene.Run(new TimeManagerPause { pause = true });
+        FrameLoop.Run(1.5f);
+        EffectsScene.Run(new TimeManagerPause { pause = false });
+        FrameLoop.Run(1.1f);
+        Assert.Equal(1f, TimeManager.TimeScale, 4);
+    }
+
+    [Fact]
     public void TheSlowestLiveRequestWinsAndForceClearingEndsThemAll()
     {
         World.Start();
