@@ -21,6 +21,8 @@ public class TimeManagerTimedGameObject : MonoBehaviour
     private TrailRenderer trailRenderer;
     private float savedTrailTime;
 
+    private float lastTimeScale = 1;								// The non-zero time scale the bodies' motion was last set for
+
 	// Use this for initialization
 	void Awake () 
     {
@@ -39,10 +41,14 @@ public class TimeManagerTimedGameObject : MonoBehaviour
         // Call the first slow down function with all the values from the time manager - cheeky huh?
         // Although there is a bit more too this than first appears
         OnTimeScaleChange();
-        // Subscribes to the static event, so the event keeps a reference to this object after it
-        // is destroyed.
+        // Subscribes to the static event; OnDestroy takes this object off it again.
         TimeManager.Callback += OnTimeScaleChange;
 	}
+
+    void OnDestroy()
+    {
+        TimeManager.Callback -= OnTimeScaleChange;
+    }
 
     /// OnTimeScaleChange
     /// This function is called by the Time Manager when a timescale change has taken place
@@ -76,7 +82,8 @@ public class TimeManagerTimedGameObject : MonoBehaviour
         if (rbRigidbody != null)
         {
             // At zero scale the current motion is saved and the body is made kinematic; on resume
-            // the saved motion is put back.
+            // the saved motion is put back, and a moving body keeps its own. Either is rescaled
+            // from the time scale it was last set for.
             if (_timeScale == 0)
             {
                 vecSavedSpeed = rbRigidbody.velocity;
@@ -85,17 +92,15 @@ public class TimeManagerTimedGameObject : MonoBehaviour
             }
             else if (_timeScale != 1)
             {
+                rbRigidbody.velocity = (rbRigidbody.isKinematic ? vecSavedSpeed : rbRigidbody.velocity) * (_timeScale / lastTimeScale);
+                rbRigidbody.angularVelocity = (rbRigidbody.isKinematic ? vecSavedSpin : rbRigidbody.angularVelocity) * (_timeScale / lastTimeScale);
                 rbRigidbody.isKinematic = (false);
-                // The saved velocity is restored exactly as stored, not multiplied by the time
-                // scale, and it is all zero until a pause has first stored it.
-                rbRigidbody.velocity = (vecSavedSpeed);
-                rbRigidbody.angularVelocity = (vecSavedSpin);
             }
             else
             {
+                rbRigidbody.velocity = (rbRigidbody.isKinematic ? vecSavedSpeed : rbRigidbody.velocity) * (_timeScale / lastTimeScale);
+                rbRigidbody.angularVelocity = (rbRigidbody.isKinematic ? vecSavedSpin : rbRigidbody.angularVelocity) * (_timeScale / lastTimeScale);
                 rbRigidbody.isKinematic = (false);
-                rbRigidbody.velocity = (vecSavedSpeed);
-                rbRigidbody.angularVelocity = (vecSavedSpin);
             }
         }
 
@@ -111,15 +116,15 @@ public class TimeManagerTimedGameObject : MonoBehaviour
                 }
                 else if (_timeScale != 1)
                 {
+                    rbRigidbody2D.velocity = (rbRigidbody2D.isKinematic ? vecSavedSpeed2D : rbRigidbody2D.velocity) * (_timeScale / lastTimeScale);
+                    rbRigidbody2D.angularVelocity = (rbRigidbody2D.isKinematic ? vecSavedSpin2D : rbRigidbody2D.angularVelocity) * (_timeScale / lastTimeScale);
                     rbRigidbody2D.isKinematic = (false);
-                    rbRigidbody2D.velocity = (vecSavedSpeed2D);
-                    rbRigidbody2D.angularVelocity = (vecSavedSpin2D);
                 }
                 else
                 {
+                    rbRigidbody2D.velocity = (rbRigidbody2D.isKinematic ? vecSavedSpeed2D : rbRigidbody2D.velocity) * (_timeScale / lastTimeScale);
+                    rbRigidbody2D.angularVelocity = (rbRigidbody2D.isKinematic ? vecSavedSpin2D : rbRigidbody2D.angularVelocity) * (_timeScale / lastTimeScale);
                     rbRigidbody2D.isKinematic = (false);
-                    rbRigidbody2D.velocity = (vecSavedSpeed2D);
-                    rbRigidbody2D.angularVelocity = (vecSavedSpin2D);
                 }
         }
 
@@ -135,6 +140,11 @@ public class TimeManagerTimedGameObject : MonoBehaviour
             // Scaling the trail's lifetime with time keeps its length on screen roughly steady; at
             // scale 0 its lifetime is zero.
             trailRenderer.time = savedTrailTime * _timeScale;
+        }
+
+        if (_timeScale != 0)
+        {
+            lastTimeScale = _timeScale;
         }
 	}
 }

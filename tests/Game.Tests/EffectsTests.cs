@@ -36,6 +36,19 @@ public class EffectsTests
     }
 
     [Fact]
+    public void ADestroyedTimedObjectNoLongerFollowsTheScale()
+    {
+        World.Start();
+        EffectsScene.Make<TimeManager>("TimeManager");
+        TimeManagerTimedGameObject timed = EffectsScene.Make<TimeManagerTimedGameObject>("Enemy", null, typeof(Animator));
+        Animator anim = timed.GetComponent<Animator>();
+        Object.Destroy(timed);
+        FrameLoop.Step();
+        TimeManager.SlowTime(0.5f, 1f);
+        Assert.Equal(1f, anim.speed);
+    }
+
+    [Fact]
     public void APausedManagerStopsItsClockAndWaitsUntilUnpaused()
     {
         World.Start();
@@ -107,6 +120,27 @@ public class EffectsTests
         Assert.Equal(new Vector3(0f, 0f, 3f), body.velocity);
         Assert.Equal(1f, timed.GetComponent<AudioSource>().pitch, 4);
         Assert.Equal(2f, timed.GetComponent<TrailRenderer>().time, 4);
+    }
+
+    [Fact]
+    public void AMovingTimedBodyKeepsItsMotionAndIsSlowedWithTheScale()
+    {
+        World.Start();
+        EffectsScene.Make<TimeManager>("TimeManager");
+        TimeManagerTimedGameObject timed = EffectsScene.Make<TimeManagerTimedGameObject>("Crate", t =>
+        {
+            t.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, 4f);
+            t.GetComponent<Rigidbody2D>().velocity = new Vector2(4f, 0f);
+        }, typeof(Rigidbody), typeof(Rigidbody2D));
+        Rigidbody body = timed.GetComponent<Rigidbody>();
+        Rigidbody2D body2D = timed.GetComponent<Rigidbody2D>();
+        Assert.Equal(new Vector3(0f, 0f, 4f), body.velocity);
+        TimeManager.SlowTime(0.5f, 0.5f);
+        Assert.Equal(new Vector3(0f, 0f, 2f), body.velocity);
+        Assert.Equal(new Vector2(2f, 0f), body2D.velocity);
+        FrameLoop.Run(2.5f);
+        Assert.Equal(4f, body.velocity.z, 4);
+        Assert.Equal(4f, body2D.velocity.x, 4);
     }
 
     [Fact]
