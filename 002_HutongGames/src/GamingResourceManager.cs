@@ -8,8 +8,8 @@ using System.Collections.Generic;
 public class GamingResourceManager : MonoBehaviour {
 
 	/// <summary>
-	/// Caches results by path, including null results, so a missing resource is looked up only
-	/// once.
+	/// Caches results by type and path, including null results, so a missing resource is looked
+	/// up only once.
 	/// </summary>
 	Dictionary<string, System.Object> resources = new Dictionary<string, System.Object>();
 	
@@ -41,10 +41,11 @@ public class GamingResourceManager : MonoBehaviour {
 		if(Instance == null)
 			return null;
 		System.Object res = null; 
-		if(!Instance.resources.TryGetValue(resourcePath, out res))
+		string key = typeof(T) + ":" + resourcePath;
+		if(!Instance.resources.TryGetValue(key, out res))
 		{
 			res = Resources.Load<T>(resourcePath);
-			Instance.resources.Add(resourcePath, res);
+			Instance.resources.Add(key, res);
 		}
 		return res as T;
 	}
@@ -60,13 +61,14 @@ public class GamingResourceManager : MonoBehaviour {
 		if(Instance == null)
 			return null;
 		System.Object res = null; 
-		if(!Instance.resources.TryGetValue(resourcePath, out res))
+		string key = typeof(T[]) + ":" + resourcePath;
+		if(!Instance.resources.TryGetValue(key, out res))
 		{
 			T[] arr = Resources.LoadAll<T>(resourcePath);
 			// An empty result is cached as null, so callers get null rather than an empty array.
 			if(arr != null && arr.Length >0)
 				res = arr;
-			Instance.resources.Add(resourcePath, res);
+			Instance.resources.Add(key, res);
 		}
 		return res as T[];
 	}

@@ -66,6 +66,17 @@ public class LevelTests
         Assert.False(game.AllLiveMonsters.ContainsKey(monster.gameObject));
     }
 
+    // J27: a prefab loaded once as its GameObject still loads as its Transform, as a drop spawns it.
+    [Fact]
+    public void APrefabLoadedAsAGameObjectStillLoadsAsItsTransform()
+    {
+        World.Start();
+        GameObject prefab = GameObject.CreatePrefab("C4");
+        Resources.Register("Prefabs/C4", prefab);
+        Assert.Same(prefab, GamingResourceManager.Load<GameObject>("Prefabs/C4"));
+        Assert.Same(prefab.transform, GamingResourceManager.Load<Transform>("Prefabs/C4"));
+    }
+
     // J28: the throwers throw on the FruitWave schedule; a fruit shot scores its points and coins;
     // the time-mode round ends when its time is up, the clocks showing none left.
     [Fact]
