@@ -40,6 +40,7 @@ public class DOTweenScaleTo : FsmStateAction
     public override void OnExit()
     {
         base.OnExit();
+        TimeManager.Callback -= OnTimeScaleChange;
 
         GameObject go = Fsm.GetOwnerDefaultTarget(gameObject);
         if (go == null) { return; }
@@ -52,7 +53,6 @@ public class DOTweenScaleTo : FsmStateAction
         {
             go.transform.DOKill(false);
         }
-        TimeManager.Callback -= OnTimeScaleChange;
     }
 
     void DoTween()

@@ -39,6 +39,9 @@ public class DisplayItem : MonoBehaviour
 	{
         if (GameController.Instance)
         {
+            // The pool calls OnSpawned before Start on the first spawn, so the target is looked up
+            // here first.
+            Start();
             DoRotateTween();
             SpawnEffect();
         }

@@ -37,15 +37,16 @@ public class FPSDOTweenMoveTo : FsmStateAction
     public override void OnEnter()
     {
         base.OnEnter();
+        animator = Fsm.GetOwnerDefaultTarget(gameObject).GetComponent<Animator>();
         DoTween();
         OnTimeScaleChange();
-        animator = Fsm.GetOwnerDefaultTarget(gameObject).GetComponent<Animator>();
         TimeManager.Callback += OnTimeScaleChange;
     }
 
     public override void OnExit()
     {
         base.OnExit();
+        TimeManager.Callback -= OnTimeScaleChange;
 
         GameObject go = Fsm.GetOwnerDefaultTarget(gameObject);
         if (go == null) { return; }
@@ -58,7 +59,6 @@ public class FPSDOTweenMoveTo : FsmStateAction
         {
             go.transform.DOKill(false);
         }
-        TimeManager.Callback -= OnTimeScaleChange;
     }
 
     void DoTween()

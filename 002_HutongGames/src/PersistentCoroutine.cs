@@ -106,6 +106,8 @@ public class PersistentCoroutine : MonoBehaviour
         {
             DEBUG.Log("Fetch remote image failed: " + www.error);
         }
+
+        www.Dispose();
     }
     #endregion
 }

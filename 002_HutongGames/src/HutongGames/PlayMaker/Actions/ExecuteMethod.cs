@@ -141,7 +141,8 @@ namespace HutongGames.PlayMaker.Actions
 
         bool DoCache()
         {
-            cachedBehaviour = Fsm.GetOwnerDefaultTarget(gameObject).GetComponent(behaviour.Value) as MonoBehaviour;
+            GameObject go = Fsm.GetOwnerDefaultTarget(gameObject);
+            cachedBehaviour = go != null ? go.GetComponent(behaviour.Value) as MonoBehaviour : null;
             if (cachedBehaviour == null)
             {
                 errorString += "Behaviour is invalid!\n";
