@@ -178,8 +178,8 @@ public class AgentEnemy : Agent, IHitZoneOwner
 			Point.x = Position.x + Dir.x * Scale;
 			Point.z = Position.z + Dir.z * Scale;
 		}
-		// Height is clamped between the agent's feet and the absolute height 2.
-		Point.y = Mathf.Clamp(Point.y, Position.y, 2.0f);
+		// Height is clamped between the agent's feet and 2 above them.
+		Point.y = Mathf.Clamp(Point.y, Position.y, Position.y + 2.0f);
         return Point;
 	}
 

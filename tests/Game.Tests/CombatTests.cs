@@ -284,6 +284,19 @@ public class CombatTests
         Assert.Equal(100f, CombatScene.HP(shooter));
     }
 
+    [Fact]
+    public void ABlastReachesAMonsterOnALedgeByItsBody()
+    {
+        var scene = CombatScene.Load();
+        CombatScene.Make("Wall", typeof(BoxCollider)).transform.position = new Vector3(0, 6, 2);
+        MonsterInfo monster = scene.Monster(1, new Vector3(1.5f, 5, 2.5f));
+        var shot = new ProjectileInitSettings { Agent = scene.Player.GetComponent<Agent>(), Damage = 40, MaxRange = 100, EffectiveRange = 100, Speed = 300, ProjectileBulletName = "ProjectileGrenade" };
+        ProjectileManager.Instance.SpawnProjectile(new Vector3(0, 6, 8), Vector3.back, shot);
+        FrameLoop.Run(0.3f);
+        // the blast is at (0, 6, 2.5), 1 m from the body's nearest point (1, 6, 2.5)
+        Assert.Equal(100f - 40 * (1 - 1f / 4), CombatScene.HP(monster), 3);
+    }
+
     // ---- J26 allies in combat ----
 
     static T Action<T>(AllyInfo ally) where T : FsmStateAction
