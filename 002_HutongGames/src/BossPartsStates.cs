@@ -97,11 +97,11 @@ public class BossPartsStates : MonoBehaviour {
             // Clamped to the array length, not length minus one, so a value past the last state
             // lands on "no state": nothing new starts and the HP/duration getters return 0.
             currentStateSequenceIndex = Mathf.Clamp(value, 0, partStateSequence.Length);
-            if(deactivePartState >= 0 && deactivePartState < partStateSequence.Length) {
+            if(deactivePartState >= 0 && deactivePartState < partStateSequence.Length && partStateSequence[deactivePartState].randomPart.Length > 0) {
                 DoEndPartState(partStateSequence[deactivePartState].randomPart[partStateSequence[deactivePartState].currentPartIndex]);
             }
-            // A state with an empty randomPart starts nothing, but its takeDownDuration still
-            // applies in TakeDown.
+            // A state with an empty randomPart starts and ends nothing, but its takeDownDuration
+            // still applies in TakeDown.
             if(currentStateSequenceIndex < partStateSequence.Length && partStateSequence[currentStateSequenceIndex].randomPart.Length > 0) {
                 // The chosen index is stored on the state so the matching DoEndPartState later
                 // ends the same part that was started.
@@ -145,6 +145,12 @@ public class BossPartsStates : MonoBehaviour {
                 Material[] mats = renderer.materials;
 
                 pcm.currentMaterialRimColor = defaultMaterialRimColor;
+
+                if(pcm.tweenSequence != null) {
+                    // The previous state may have picked this part too and still tween it back; its
+                    // kill callback would later drop the reference to the new sequence.
+                    pcm.tweenSequence.Kill(false);
+                }
 
                 pcm.tweenSequence = DOTween.Sequence();
                 pcm.tweenSequence
@@ -293,10 +299,10 @@ public class BossPartsStates : MonoBehaviour {
 
     /// <summary>
     /// Skips everything when the current state's takeDownDuration is 0 or less, so the boss keeps
-    /// moving and attacking.
+    /// moving and attacking, or when the boss is already down.
     /// </summary>
     public void TakeDown() {
-        if(partStateSequence[CurrentStateSequenceIndex].takeDownDuration > 0) {
+        if(!isTakeDown && partStateSequence[CurrentStateSequenceIndex].takeDownDuration > 0) {
             // The FSM enabled flags are saved before they are cleared so ResumeFromTakeDown
             // restores them as they were and doesn't just turn them on.
             cachedMoveState = monsterInfo.FSMMoveCompo.enabled;

@@ -219,13 +219,14 @@ public class CombatTests
         var scene = CombatScene.Load();
         MonsterInfo boss = scene.Monster(1, new Vector3(0, 0, 10), "boss01");
         var arm = (BossHitZone)CombatScene.Zone(boss, "Arm", typeof(BossHitZone));
+        var claw = (BossHitZone)CombatScene.Zone(CombatScene.Child(boss.gameObject, "Claw"), vp_Layer.Enemy, new Vector3(0, 4, 0), new Vector3(0.4f, 0.4f, 0.4f), typeof(BossHitZone));
         PlayMakerFSM move = boss.gameObject.AddComponent<PlayMakerFSM>(), attack = boss.gameObject.AddComponent<PlayMakerFSM>();
         move.FsmName = "Move";
         attack.FsmName = "Attack";
         boss.gameObject.AddComponent<Animator>();
         var parts = boss.gameObject.AddComponent<BossPartsStates>();
         CombatScene.Set(parts, "partStateSequence", new[] { new BossPartsStates.PartState { randomPart = new[] { 1 } }, new BossPartsStates.PartState { randomPart = new int[0] } });
-        CombatScene.Set(parts, "partColliderMaterials", new[] { new BossPartsStates.PartColliderMaterial { part = 1, damageAbleParts = new[] { arm }, highLightMaterialsIndex = new int[0] } });
+        CombatScene.Set(parts, "partColliderMaterials", new[] { new BossPartsStates.PartColliderMaterial { part = 1, damageAbleParts = new[] { arm, claw }, highLightMaterialsIndex = new int[0] } });
         CombatScene.Set(parts, "monsterInfo", boss);
         FrameLoop.Step();
         parts.CurrentStateSequenceIndex = 0;           // the boss FSM opens the arm
@@ -237,9 +238,11 @@ public class CombatTests
         Assert.False(move.enabled || attack.enabled);
         Assert.Equal(3f, parts.TakeDownDuration);
         Shoot(new Vector3(0, 3, 0), shot);              // taken down once only
+        Shoot(new Vector3(0, 4, 0), shot);              // the same part's other zone while down
         parts.CurrentStateSequenceIndex = 1;            // the next part: the arm is done
         Assert.Equal(0.5f, arm.DamageModifier);
         Assert.True(move.enabled && attack.enabled);
+        parts.CurrentStateSequenceIndex = 2;            // past the state with no part: nothing to end
     }
 
     [Fact]
