@@ -427,7 +427,7 @@ public class MonsterInfo : MonoBehaviour
 		// missing.
 		HutongGames.PlayMaker.FsmFloat hp          = new HutongGames.PlayMaker.FsmFloat();
 		if (fsmMainCompo != null)
-		   hp     = fsmMainCompo.Fsm.Variables.FindFsmFloat("CurrentHP");
+		   hp     = fsmMainCompo.Fsm.Variables.FindFsmFloat("CurrentHP") ?? hp;
 		
 		if (monsterProp != null && hp.Value > 0f) 
 		{
@@ -617,7 +617,11 @@ public class MonsterInfo : MonoBehaviour
 				// entries.
 				while(--lastIndex >= 0)
 				{
-					Monsters[lastIndex].FSMMainCompo.SendEvent("GetHurt");
+					// A monster spawned this frame has no main FSM until its Start.
+					if(Monsters[lastIndex].FSMMainCompo != null)
+					{
+						Monsters[lastIndex].FSMMainCompo.SendEvent("GetHurt");
+					}
 				}
 				
 				GameController.Instance.DoMonsterWave();
