@@ -44,7 +44,7 @@ public class TurnToTarget : FsmStateAction
 
 	void DoTurnTo()
 	{
-		// With no target set nothing tweens, and the action never finishes.
+		// With no target set nothing tweens, and the action finishes at once.
 		if (!targetPosition.IsNone)
 		{
 			rotateToPosition = targetPosition.Value;
@@ -85,6 +85,10 @@ public class TurnToTarget : FsmStateAction
 				.OnKill(() => turnToTween = null)
 				.OnComplete(OnFinish);
 		}
+		else
+		{
+			Finish();
+		}
 
 	}
 
@@ -98,5 +102,8 @@ public class TurnToTarget : FsmStateAction
 		base.OnExit();
 		// Unsubscribe, or the handler would keep retiming later tweens.
 		TimeManager.Callback -= OnTimeScaleChange;
+		// A turn still running must not finish a later run of this state.
+		if (turnToTween != null)
+			turnToTween.Kill();
 	}
 }
