@@ -18,8 +18,7 @@ namespace HutongGames.PlayMaker.Actions
 		FPSCamera camera;
 		
 		/// <summary>
-		/// An active lock is released and the action finished, but the code below still runs and
-		/// picks a new target.
+		/// An active lock is released and the action finished; otherwise a target is picked.
 		/// </summary>
 		public override void OnEnter()
 		{
@@ -27,6 +26,7 @@ namespace HutongGames.PlayMaker.Actions
 			{
 				FPSCameraLockTarget.Instance.Unlock();
 				Finish();
+				return;
 			}
 			camera = Player.Value.GetComponentInChildren<FPSCamera>();
 			DoTrackingTargetMonster();
