@@ -144,9 +144,8 @@ public class ElevatorLevelManager : MonoBehaviour
 			UnityEngine.Random.seed = DateTime.Now.Millisecond;
 			for (int j = temp.Count - 1, counter = 0; j >= 0 && counter < levelLength[ChapterValue - 1]; j--, counter++) 
 			{
-				// The upper bound is exclusive, so the last remaining map is never picked in a
-				// given round.
-				int index = UnityEngine.Random.Range(0, j);
+				// The upper bound is exclusive, so j + 1 lets any remaining map be picked.
+				int index = UnityEngine.Random.Range(0, j + 1);
 				list.Add(temp[index]);
 				temp.RemoveAt(index);
 			}

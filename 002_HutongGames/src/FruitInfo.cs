@@ -106,7 +106,7 @@ public class FruitInfo : MonoBehaviour
 	{
 		path = movePath;
 		this.damage = attack;
-		isSlow = isSlowCamera;
+		isSlow = isSlowCamera && path != null;
 		if (path == null)
 		{
 			return;

@@ -89,9 +89,9 @@ public class FruitMode : MonoBehaviour
             for (int j = 0; j < tempLength; ++j)
             {
                 // Random.Range with int bounds excludes the upper bound, so segment picks are
-                // drawn from keys 1 to Count-1. Wave keys run consecutively from 1 across all wave
+                // drawn from keys 1 to Count. Wave keys run consecutively from 1 across all wave
                 // rows.
-                fruitWaveDic.Add(tempDicCount + j + 1, fruitSegmentBySegment[UnityEngine.Random.Range(1, fruitSegmentBySegment.Count)]);
+                fruitWaveDic.Add(tempDicCount + j + 1, fruitSegmentBySegment[UnityEngine.Random.Range(1, fruitSegmentBySegment.Count + 1)]);
             }
             tempDicCount = fruitWaveDic.Count;
         }
@@ -168,7 +168,7 @@ public class FruitMode : MonoBehaviour
         {
             // After all prebuilt waves are used, waves are drawn at random from the last built
             // segment set.
-            currentFruitWaveData = fruitSegmentBySegment[UnityEngine.Random.Range(1, fruitSegmentBySegment.Count)];
+            currentFruitWaveData = fruitSegmentBySegment[UnityEngine.Random.Range(1, fruitSegmentBySegment.Count + 1)];
             waveDataIndex = 0;
         }
         waveIndex += 1;

@@ -19,10 +19,12 @@ public class GenerateRope : FsmStateAction
         var go = gameObject.OwnerOption == OwnerDefaultOption.UseOwner ? Owner : gameObject.GameObject.Value;
         if (go == null) 
         {
+            Finish();
             return;
         }
         if (isRopeExist.Value) 
         {
+            Finish();
             return;
         }
         monsterInfo = GameController.Instance.AllLiveMonsters[go];

@@ -26,6 +26,10 @@ public class GlideMonster : FsmStateAction
         scale.Value = value;
         gameTime = FsmVariables.GlobalVariables.GetFsmFloat("GAMING/Statistics/GamingTime");
         spawnPos = Owner.transform.position + new Vector3(0, -0.5f, 0);
+        // A new wave (a pooled owner spawned again) drops from its first glider; the same wave,
+        // entered again, goes on with the gliders still to come.
+        if (currentWaveData != GameController.Instance.AllLiveMonsters[Owner].CurrentWaveData)
+            waveDataIndex = 1;
         currentWaveData = GameController.Instance.AllLiveMonsters[Owner].CurrentWaveData;
         glideStartPos = currentWaveData[0].AttackPositionNames[0];
         // Requires at least two wave entries, e.g. 4 entries with SubInterval 2 at height 9 gives
@@ -38,9 +42,8 @@ public class GlideMonster : FsmStateAction
     {
         if (gameTime != null && currentWaveData != null && currentWaveData.Length > 0)
         {
-            // A spawn fires only in the first 0.1 seconds after each scheduled time; a frame
-            // longer than that skips the spawn for good.
-            if (gameTime.Value - tempTime > 0 && gameTime.Value - tempTime < 0.1f && waveDataIndex < currentWaveData.Length)
+            // A spawn fires once its scheduled time has passed, however late the frame.
+            if (gameTime.Value - tempTime > 0 && waveDataIndex < currentWaveData.Length)
             {
                 currentWave = currentWaveData[waveDataIndex];
                 GameController.Instance.InstantiateMonster(currentWave, spawnPos, glideStartPos);

@@ -62,6 +62,10 @@ public class GrenadeInfo : MonoBehaviour {
 		{
 			pathTween.Kill(false);
 		}
+		if(rotateTween != null)
+		{
+			rotateTween.Kill(false);
+		}
 		// Every despawn plays the explosion and counts a grenade, including despawns from paths
 		// that never ran.
 		PoolManager.Pools[GlobalKeys.POOL_WEAPON_EFFECTS].Spawn(ExplosionPrefab, m_Transform.position, m_Transform.rotation);
@@ -88,7 +92,7 @@ public class GrenadeInfo : MonoBehaviour {
 	{
 		path = movePath;
 		damage = attack;
-		isSlow = grenadeMode == MonsterInfo.AttackMode.GrenadeSlow ? true : false;
+		isSlow = grenadeMode == MonsterInfo.AttackMode.GrenadeSlow && path != null;
 		if(grenadeMode == MonsterInfo.AttackMode.GrenadeHighLight)
 		{
 			ShowHightAt(transform);
@@ -174,6 +178,7 @@ public class GrenadeInfo : MonoBehaviour {
 		if(highLight != null)
 		{
 			PoolManager.Pools[GlobalKeys.POOL_UI_HUD].Despawn(highLight);
+			highLight = null;
 		}
 	}
 }

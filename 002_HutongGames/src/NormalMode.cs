@@ -173,9 +173,9 @@ public class NormalMode : MonoBehaviour
             if (waveDataIndex < currentWaveData.Length && totalDelayTime != null)
             {
                 gameTimePoint = gameTime.Value - currentWaveTime - totalDelayTime[waveDataIndex];
-                // Each entry gets a one-second window. GenerateMonster advances waveDataIndex, so
-                // entries with equal offsets fire on consecutive frames.
-                if (gameTimePoint > 0 && gameTimePoint < 1)
+                // An entry fires once its offset has passed, however late the frame. GenerateMonster
+                // advances waveDataIndex, so entries with equal offsets fire on consecutive frames.
+                if (gameTimePoint > 0)
                     GenerateMonster();
             }
         }

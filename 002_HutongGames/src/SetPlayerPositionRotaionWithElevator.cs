@@ -44,9 +44,9 @@ public class SetPlayerPositionRotaionWithElevator : SetPlayerPositionRotaion
         elevator.eulerAngles = elevatorDefaultEulerAngles + eulerAngles;
 
         Player.Position.Set(playerPoint.position);
-        // Only the x and y of playerPoint's euler angles are added to the player's current
-        // rotation; the roll is dropped by the Vector2 cast.
-        Player.Rotation.Set(Player.Rotation.Get() + (Vector2)playerPoint.eulerAngles);
+        // The player takes the x and y of playerPoint's euler angles; the roll is dropped by the
+        // Vector2 cast.
+        Player.Rotation.Set((Vector2)playerPoint.eulerAngles);
 
         AlliesController.Instance.SetAlliesPositions(alliesPoints);
     }
