@@ -34,6 +34,15 @@ public static class LevelScene
         return fruit.GetComponent<ObjectDamageHandler>();
     }
 
+    /// <summary>One frame that runs long (a hitch, as on a slow device), the frames after it as before.</summary>
+    public static void LongFrame(float seconds)
+    {
+        float step = FrameLoop.step;
+        FrameLoop.step = seconds;
+        FrameLoop.Step();
+        FrameLoop.step = step;
+    }
+
     public static PlayerDamageHandler PlayerHealth { get { return FPSEventHandler.PlayerEventHandler.GetComponent<PlayerDamageHandler>(); } }
 
     /// <summary>

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Info = GameController.StatisticalInfoType;
 using com.lanbenex.ufps;
@@ -24,6 +25,17 @@ public class LevelTests
         Assert.True(game.IsLastMonster);
         LevelScene.Live("monster02")[0].TakeDamage(1000f);
         Assert.Equal("5.VictoryCutScene", LevelRun.StepUntilEnd(10f));
+    }
+
+    // A frame that runs long (here 6 s, past both entries of Map1-1's first wave) holds no wave
+    // back: the entries whose time passed come in on the next frames.
+    [Fact]
+    public void WaveEntriesWhoseTimePassedInALongFrameStillComeIn()
+    {
+        GameController game = LevelScene.Play("1", 1);
+        FrameLoop.Step();
+        LevelScene.LongFrame(6f);
+        Assert.True(FrameLoop.RunUntil(() => game.AllLiveMonsterCount == 2, 0.2f));
     }
 
     // J21: a monster walks the waypoint graph (Spawn01, Patrol01, Cross) to its post Attack01,
@@ -84,6 +96,27 @@ public class LevelTests
         FrameLoop.Run(0.2f);
         Assert.Equal("0:00", FruitUIManager.Instance.TimeLabel.text);
         Assert.Equal("0.0", Object.FindObjectOfType<GamingTimeUI>().GetComponent<UILabel>().text);
+    }
+
+    // The fruit waves draw from every segment of their grade: those FruitWave builds (54 s here)
+    // and those drawn after them from the last grade. Played in HP mode, which no miss ends.
+    [Fact]
+    public void FruitWavesDrawFromEverySegmentOfTheirGrade()
+    {
+        World.Start();
+        GameController game = LevelRun.Start(new GameMapModel { ID = "FruitHP1-1", Chapter = "Chapter1", Infinity = MapMode.Fruit, LevelMode = LevelMode.FruitHP, Scene = "Fruit1", UnLockIndex = 1 });
+        Dictionary<MonsterInfo, FruitData> given = new Dictionary<MonsterInfo, FruitData>();
+        HashSet<int> built = new HashSet<int>(), drawn = new HashSet<int>();
+        LevelRun.StepUntilEnd(150f, () =>
+        {
+            foreach (MonsterInfo thrower in game.AllFruitMonsters.Values.Where(t => t.CurrentFruitData != null && (!given.ContainsKey(t) || given[t] != t.CurrentFruitData)))
+            {
+                given[thrower] = thrower.CurrentFruitData;
+                (LevelRun.GamingTime < 54f ? built : drawn).Add(thrower.CurrentFruitData.SegmentID);
+            }
+        });
+        Assert.Contains(3, built);
+        Assert.Contains(3, drawn);
     }
 
     // A truck dies twice: its gun (the truck drives off, still a live target for the C4, the

@@ -42,7 +42,7 @@ public class RopeTests
     }
 
     // Hurt but not down, the helicopter flies its round again: back at its post it lowers no
-    // second rope.
+    // second rope and goes on to its drop state.
     [Fact]
     public void AHurtHelicopterLowersNoSecondRope()
     {
@@ -53,6 +53,30 @@ public class RopeTests
         Assert.Equal("Drop", helicopter.FSMMoveCompo.ActiveStateName);
         Assert.Same(rope, helicopter.RelatedMonster);
         Assert.Single(Object.FindObjectsOfType<MonsterInfo>(), m => m.name.StartsWith("rope"));
+    }
+
+    // Map2-7's helicopter drops both paratroopers though a frame runs long between them; sent
+    // again by a later wave when the pool comes round to it, it drops that wave's two too.
+    [Fact]
+    public void AHelicopterDropsEveryGliderOfEachWaveItBrings()
+    {
+        GameController game = LevelScene.Play("2", 7);
+        game.IsPlayerInvincible = true;
+        ClearFirstWaves(game);
+        MonsterInfo helicopter = null;
+        Assert.True(FrameLoop.RunUntil(() => (helicopter = LevelScene.Live("monster99").FirstOrDefault()) != null, 6f));
+        Assert.True(FrameLoop.RunUntil(() => LevelScene.Live("monster04").Count == 1, 15f));
+        LevelScene.LongFrame(2.5f);
+        Assert.True(FrameLoop.RunUntil(() => LevelScene.Live("monster04").Count == 2, 0.2f));
+        Assert.True(FrameLoop.RunUntil(() => !helicopter.gameObject.activeSelf, 15f));
+        PathologicalGames.SpawnPool pool = PathologicalGames.PoolManager.Pools[GlobalKeys.POOL_MONSTERS];
+        Transform again;
+        while ((again = pool.Spawn("monster99", LevelRun.Points["Spawn03"], Quaternion.identity)) != helicopter.transform) pool.Despawn(again);
+        helicopter.FSMMainCompo.enabled = false;
+        game.AllLiveMonsters.Add(helicopter.gameObject, helicopter);
+        helicopter.CurrentWaveData = DatabaseManager.GetManyByTable<MonsterWaves>("2", "7", "0", "MonsterWaves").Where(w => w.WaveID == 3).ToArray();
+        helicopter.FSMMainCompo.enabled = true;
+        Assert.True(FrameLoop.RunUntil(() => LevelScene.Live("monster04").Count == 4, 20f));
     }
 
     // Map2-3 holds a hostage at Cross: no one's target, it holds no wave back, and a hit only
@@ -95,12 +119,16 @@ public class RopeTests
         return helicopter;
     }
 
-    // The helicopter's drop state lowers a rope instead of dropping gliders, and stays 8 s.
+    // At its post the helicopter lowers a rope in a state of its own; its drop state then drops
+    // no gliders, and stays 8 s.
     static void RopeInsteadOfGliding(GameObject prefab)
     {
         if (prefab.name != "monster99") return;
-        FsmState drop = prefab.GetComponents<PlayMakerFSM>().Single(f => f.FsmName == LevelRun.MoveFsm).Fsm.States.Single(s => s.Name == "Drop");
-        drop.Actions[1] = new GenerateRope();
-        drop.Actions[2] = new HutongGames.PlayMaker.Actions.TimeManagerWait { time = 8f, finishEvent = FsmEvent.GetFsmEvent("DROPPED") };
+        Fsm move = prefab.GetComponents<PlayMakerFSM>().Single(f => f.FsmName == LevelRun.MoveFsm).Fsm;
+        move.States.Single(s => s.Name == "Fly").Transitions[0] = new FsmTransition("FINISHED", "Rope");
+        move.AddState("Rope", new GenerateRope()).AddTransition("FINISHED", "Drop");
+        FsmState drop = move.States.Single(s => s.Name == "Drop");
+        drop.Actions[1] = new HutongGames.PlayMaker.Actions.TimeManagerWait { time = 8f, finishEvent = FsmEvent.GetFsmEvent("DROPPED") };
+        drop.Actions.RemoveAt(2);
     }
 }
