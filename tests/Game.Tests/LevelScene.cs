@@ -39,8 +39,8 @@ public static class LevelScene
     {
         float step = FrameLoop.step;
         FrameLoop.step = seconds;
-        FrameLoop.Step();
-        FrameLoop.step = step;
+        try { FrameLoop.Step(); }
+        finally { FrameLoop.step = step; }
     }
 
     public static PlayerDamageHandler PlayerHealth { get { return FPSEventHandler.PlayerEventHandler.GetComponent<PlayerDamageHandler>(); } }
