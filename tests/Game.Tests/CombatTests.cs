@@ -200,6 +200,16 @@ public class CombatTests
     }
 
     [Fact]
+    public void ARocketThatHitsNothingGoesBackToItsCachePastItsRange()
+    {
+        var scene = CombatScene.Load();
+        var shot = new ProjectileInitSettings { Agent = scene.Player.GetComponent<Agent>(), Damage = 10, MaxRange = 100, EffectiveRange = 100, Speed = 60, ProjectileBulletName = "ProjectileRocketBullet" };
+        Projectile rocket = ProjectileManager.Instance.SpawnProjectile(new Vector3(0, 1, 0), Vector3.forward, shot);
+        FrameLoop.Run(3f);      // 60 m in a second, then 0.7 s to fade
+        Assert.False(rocket.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void AShotMarksAWallButNoBody()
     {
         var scene = CombatScene.Load();

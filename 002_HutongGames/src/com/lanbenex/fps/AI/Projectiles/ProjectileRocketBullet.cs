@@ -271,9 +271,9 @@ namespace com.lanbenex.fps.AI.Projectiles {
 				}
 
 				float distance = (Transform.position - StartPos).magnitude;
-				// Projectile finished
+				// Projectile finished: a stopping hit, or the autodestroy distance passed
 				if (Hit || distance > m_AutodestroyDistance ) {
-					if (FinalHit) {
+					if (FinalHit || distance > m_AutodestroyDistance) {
 						if (m_ProjectileTrail != null) {
 							m_ProjectileTrail.FadeOut ();
 						}
