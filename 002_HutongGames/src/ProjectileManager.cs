@@ -15,18 +15,18 @@ public class ProjectileManager : MonoBehaviour
     public event Action<Projectile> OnProjectileFinished;
 
     /// <summary>
-    /// Only the first manager initializes. Later instances keep null lists and do not take over
+    /// Every manager gets its lists, so a later one updates an empty list. Only the first takes
     /// Instance.
     /// </summary>
     private void Awake()
     {
+        m_Active = new List<Projectile>(8);
+        m_Caches = new Dictionary<string, ProjectileCache>();
         if (!(Instance == null))
         {
             return;
         }
         Instance = this;
-        m_Active = new List<Projectile>(8);
-        m_Caches = new Dictionary<string, ProjectileCache>();
     }
 
     /// <summary>
