@@ -75,13 +75,13 @@ public class PlayerDamageHandler : vp_FPPlayerDamageHandler
             FsmVariables.GlobalVariables.GetFsmInt("GAMING/GamingState").Value = FsmVariables.GlobalVariables.GetFsmInt("GAMING/GamingState/Enum/5.Reviving").Value;
         }
 
-        // Regeneration adds RestoreHPBuff every RestoreHPFrequency seconds of gaming time. For
-        // example, a frequency of 5 and a buff of 2 give +2 every 5 seconds. The change goes
-        // through the setter, so listeners are told.
-        if (m_Last_RestoreHP_GamingTime + AlliesController.Instance.RestoreHPFrequency <= GamingTime.Value)
+        // Regeneration adds RestoreHPBuff every RestoreHPFrequency seconds of gaming time, up to
+        // MaxHealth and never to a dead player. For example, a frequency of 5 and a buff of 2 give
+        // +2 every 5 seconds. The change goes through the setter, so listeners are told.
+        if (CurrentHealth > 0 && m_Last_RestoreHP_GamingTime + AlliesController.Instance.RestoreHPFrequency <= GamingTime.Value)
         {
 
-            CurrentHealth += AlliesController.Instance.RestoreHPBuff;
+            CurrentHealth = Mathf.Min(CurrentHealth + AlliesController.Instance.RestoreHPBuff, MaxHealth);
 
             m_Last_RestoreHP_GamingTime = GamingTime.Value;
         }

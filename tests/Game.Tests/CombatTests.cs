@@ -471,7 +471,8 @@ public class CombatTests
     public void AMedicAllyRestoresHealthEveryTenSecondsOfPlay()
     {
         var scene = CombatScene.Load("Map1-1", "2");    // Anna: 20 every 10 s
-        Attack(scene.Monster(1, new Vector3(0, 0, 10)), 50);
+        MonsterInfo monster = scene.Monster(1, new Vector3(0, 0, 10));
+        Attack(monster, 50);
         FsmFloat time = FsmVariables.GlobalVariables.GetFsmFloat("GAMING/Statistics/GamingTime");
         time.Value = 9;
         FrameLoop.Step();
@@ -482,6 +483,16 @@ public class CombatTests
         time.Value = 19;
         FrameLoop.Step();
         Assert.Equal(175f, scene.Health.CurrentHealth);
+        foreach (int t in new[] { 20, 30 })             // 195, then full health and no more
+        {
+            time.Value = t;
+            FrameLoop.Step();
+        }
+        Assert.Equal(scene.Health.MaxHealth, scene.Health.CurrentHealth);
+        Attack(monster, scene.Health.MaxHealth);
+        time.Value = 40;                                 // the dead are not healed
+        FrameLoop.Step();
+        Assert.Equal(0f, scene.Health.CurrentHealth);
     }
 
     [Fact]
