@@ -55,7 +55,15 @@ public class HUDManager : MonoBehaviour {
                 ht.Manager.SetSprite(message);
             }
             ht.Add(message, color, 0f, size);
+            // Once the text has faded, it goes back to the pool and its follower is forgotten.
+            while (ht.isVisible)
+                yield return null;
+            UIFollowTarget target = ht.GetComponent<UIFollowTarget>();
+            followList.Remove(target);
+            followDic.Remove(target);
+            PathologicalGames.PoolManager.Pools["POOL_NGUI_HUD"].Despawn(ht.transform);
         }
+        PathologicalGames.PoolManager.Pools["POOL_NGUI_HUD"].Despawn(atTarget);
     }
 
     private static HUDText GetHUDText(Transform atTarget) {

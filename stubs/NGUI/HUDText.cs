@@ -22,6 +22,9 @@ public class HUDText : MonoBehaviour
 	public HUDText Manager { get { return this; } }
 	public void SetSprite(object sprite) { spriteName = sprite != null ? sprite.ToString() : null; }
 
+	// As with HUDText's default curves, a text shows for its stay and then 3 s of rising and fading.
+	public bool isVisible { get { return added.Exists(e => Time.time < e.time + e.stayDuration + 3f); } }
+
 	public void Add(object obj, Color c, float stayDuration, int fontSize)
 	{
 		added.Add(new Entry { value = obj, color = c, stayDuration = stayDuration, fontSize = fontSize, sprite = spriteName, time = Time.time });

@@ -158,6 +158,9 @@ public class CombatTests
         Assert.Equal(1, headShots.Value);
         Assert.Equal(new object[] { 2 * shot.Damage, shot.Damage }, Numbers().Select(e => e.value));
         Assert.All(Numbers(), e => Assert.Equal(Color.yellow.r, e.color.r));
+        FrameLoop.Run(4f);                              // faded numbers and their anchors go back to the pool
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<HUDText>());
+        Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("3DAnchor0"));
     }
 
     [Theory]
