@@ -521,6 +521,17 @@ public class CombatTests
     }
 
     [Fact]
+    public void AHiddenDamageFlashFollowsNoHits()
+    {
+        var scene = CombatScene.Load();
+        var flash = UI(scene, "DamagedFlash").GetComponent<UIWidget>();
+        flash.gameObject.SetActive(false);
+        Attack(scene.Monster(1, new Vector3(0, 0, 10)), 10);
+        FrameLoop.Run(0.1f);
+        Assert.Equal(0f, flash.alpha);
+    }
+
+    [Fact]
     public void ControlsDimWhenThePlayerIsDead()
     {
         var scene = CombatScene.Load();

@@ -21,7 +21,9 @@ namespace com.lanbenex.ufps {
 		protected override void OnEnable() {
 			base.OnEnable();
 			widget.alpha = 0;
-			PlayerDamageHandler.OnPlayerHealthChange += OnPlayerHealthChange;
+			// Start runs this again on the first enable, so the handler is added once initialized.
+			if (m_Initialized)
+				PlayerDamageHandler.OnPlayerHealthChange += OnPlayerHealthChange;
 		}
 
 		protected override void OnDisable() {
