@@ -535,12 +535,16 @@ public class CombatTests
     public void ControlsDimWhenThePlayerIsDead()
     {
         var scene = CombatScene.Load();
+        UIButton pad = CombatScene.Add<UIButton>(CombatScene.Child(scene.UI, "Pad"));     // its controls leave the other buttons unassigned
+        CombatScene.Make("PadControls", go => CombatScene.Add<NGUIContextualControls>(go).RotateCameraButton = pad.gameObject);
         FrameLoop.Step();
         Assert.Equal(UIButtonColor.State.Normal, UI(scene, "Look").GetComponent<UIButton>().state);
+        Assert.Equal(UIButtonColor.State.Normal, UI(scene, "Reload").GetComponent<UIButton>().state);   // a loaded gun, no shield
         Attack(scene.Monster(1, new Vector3(0, 0, 10)), 500);
         Assert.Equal(UIButtonColor.State.Disabled, UI(scene, "Look").GetComponent<UIButton>().state);
         Assert.Equal(UIButtonColor.State.Disabled, UI(scene, "NextWeapon").GetComponent<UIButton>().state);
         Assert.Equal(UIButtonColor.State.Normal, UI(scene, "Attack").GetComponent<UIButton>().state);
+        Assert.Equal(UIButtonColor.State.Disabled, pad.state);
     }
 
     // ---- J25 battle items ----

@@ -95,16 +95,16 @@ namespace com.lanbenex.ufps
 		protected virtual void SetupButtons()
 		{
 			// Guards against adding the buttons twice, since Dictionary.Add throws on a duplicate
-			// key; it would also throw if two button fields were null.
+			// key.
 			if (m_Buttons.Count != 0)
 				return;
 
-			// add these buttons to the list
-			m_Buttons.Add(AttackButton, new NGUIContextualControl(AttackButton));
-			m_Buttons.Add(ReloadButton, new NGUIContextualControl(ReloadButton));
-			m_Buttons.Add(ZoomButton, new NGUIContextualControl(ZoomButton));
-			m_Buttons.Add(ChangeWeaponButton, new NGUIContextualControl(ChangeWeaponButton));
-			m_Buttons.Add(RotateCameraButton, new NGUIContextualControl(RotateCameraButton));
+			// add the assigned buttons to the list (a null key would throw)
+			if (AttackButton != null) m_Buttons.Add(AttackButton, new NGUIContextualControl(AttackButton));
+			if (ReloadButton != null) m_Buttons.Add(ReloadButton, new NGUIContextualControl(ReloadButton));
+			if (ZoomButton != null) m_Buttons.Add(ZoomButton, new NGUIContextualControl(ZoomButton));
+			if (ChangeWeaponButton != null) m_Buttons.Add(ChangeWeaponButton, new NGUIContextualControl(ChangeWeaponButton));
+			if (RotateCameraButton != null) m_Buttons.Add(RotateCameraButton, new NGUIContextualControl(RotateCameraButton));
 		}
 
 		/// <summary>
@@ -133,7 +133,7 @@ namespace com.lanbenex.ufps
 				attackControlVisible = false;
 			}
 
-			// A reload button state is worked out but never applied below.
+			// Reload is shown only while no shield is up.
 			if (reloadControlVisible)
 				reloadControlVisible = !FPSShield.Shield.isActived;
 
@@ -149,6 +149,7 @@ namespace com.lanbenex.ufps
 			}
 
 			TweenColor(m_Buttons, AttackButton, attackControlVisible);
+			TweenColor(m_Buttons, ReloadButton, reloadControlVisible);
 			TweenColor(m_Buttons, ZoomButton, zoomControlVisible);
 			TweenColor(m_Buttons, ChangeWeaponButton, weaponControlVisible);
 			TweenColor(m_Buttons, RotateCameraButton, rotateControlVisible);
