@@ -373,6 +373,12 @@ public class CombatTests
     {
         var scene = CombatScene.Load("Map1-1", "3");    // Viktor: ammo +20%
         Assert.Equal((int)(32 * 1.2f), scene.Player.CurrentWeaponMaxAmmoCount.Get());
+        var clip = ScriptableObject.CreateInstance<vp_UnitBankType>();     // a gun that comes after the load
+        CombatScene.Make("LateGun", go => CombatScene.Add<FPSItemIdentifier>(go).Type = clip).GetComponent<FPSItemIdentifier>()
+            .SetWeaponSetting(scene.Camera.transform.Find("1").GetComponent<FPSWeaponSetting>());
+        AlliesController.Instance.AllAllies[0].TakeDamage(1000);                // Viktor falls: the clips shrink back
+        FrameLoop.Step();
+        Assert.Equal(32, clip.Capacity);
     }
 
     [Fact]

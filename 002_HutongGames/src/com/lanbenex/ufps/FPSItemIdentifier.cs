@@ -8,12 +8,11 @@ namespace com.lanbenex.ufps {
 		
 		private void Awake()
 		{
-			
+			AlliesController.OnAlliesEffectChange += OnAlliesEffectChange;
 		}
 		
 		public void OnLevelWasLoaded(int level)
 		{
-			AlliesController.OnAlliesEffectChange += OnAlliesEffectChange;
 			OnAlliesEffectChange();
 		}
 		
