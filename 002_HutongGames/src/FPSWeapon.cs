@@ -96,11 +96,11 @@ public class FPSWeapon : vp_FPWeapon, IFPSWeaponSetting {
 		// Drops any delayed start still pending, so releasing zoom before ScopeDelay passes
 		// doesn't start the scope late.
 		scopeHanlder.Cancel();
-		// Clamping writes back to currentScope. A gun with no scopes ends up at 0, which matches
-		// no case, so zoom does nothing. With one scope, the toggle to 2 falls back to 1.
-		currentScope = Mathf.Clamp(currentScope, 0, Scopes);
+		// Clamped for this call only. A gun with no scopes gets 0, which matches no case, so zoom
+		// does nothing. With one scope, the toggle to 2 falls back to 1.
+		int scope = Mathf.Clamp(currentScope, 0, Scopes);
 		vp_Timer.Callback cback = null;
-		switch (currentScope) {
+		switch (scope) {
 			case 1:
 				if (start)
 					cback = () => { Player.Scope1.Start (); };

@@ -97,6 +97,21 @@ public class CombatTests
     }
 
     [Fact]
+    public void AGunGivenAScopeAfterAZoomWithoutOneShowsIt()
+    {
+        var scene = CombatScene.Load();
+        var gun = (FPSWeapon)scene.Weapons.CurrentWeapon;   // the M4A1: no scope
+        Tap(scene, "Zoom");
+        FrameLoop.Run(0.5f);
+        Tap(scene, "Zoom");
+        FrameLoop.Run(0.5f);
+        gun.SetWeaponSetting(scene.Camera.transform.Find("2").GetComponent<FPSWeaponSetting>());    // the M24's one scope
+        Tap(scene, "Zoom");
+        FrameLoop.Run(0.5f);
+        Assert.True(scene.Player.Scope1.Active);
+    }
+
+    [Fact]
     public void TouchLookTurnsTheCameraAndReleasesTheLock()
     {
         var scene = CombatScene.Load();
