@@ -638,6 +638,17 @@ public class CombatTests
         Assert.Equal(damage, scene.Shot(1).Damage, 3);
     }
 
+    [Fact]
+    public void EpinephrineLeavesTheShotsOfAnEarlierLevelAlone()
+    {
+        ProjectileInitSettings before = CombatScene.Load().Shot(1);
+        float damage = before.Damage;
+        var scene = CombatScene.Load();
+        ItemsDataBase.Instance.GetItem("Epinephrine").ItemsStock = 1;
+        UICamera.Click(UI(scene, "Epinephrine"));
+        Assert.Equal(damage, before.Damage);
+    }
+
     [Theory]
     [InlineData(0, true)]
     [InlineData(-1, false)]

@@ -136,6 +136,15 @@ namespace com.lanbenex.ufps
             this.projectileInitSetting.CriticalRating = Gun.CriticalRating;
             this.projectileInitSetting.Impuls = Gun.Impuls;
         }
+
+        /// <summary>
+        /// Takes the projectile settings off the buff events.
+        /// </summary>
+        protected virtual void OnDestroy()
+        {
+            if (this.projectileInitSetting != null)
+                this.projectileInitSetting.Release();
+        }
         #endregion
     }
 }

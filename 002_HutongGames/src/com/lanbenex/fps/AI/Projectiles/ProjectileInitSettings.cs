@@ -37,7 +37,7 @@ public class ProjectileInitSettings
     public float CriticalRating;
 
     /// <summary>
-    /// Subscribes to static buff events for the life of the object.
+    /// Subscribes to static buff events until Release.
     /// </summary>
     public ProjectileInitSettings()
     {
@@ -67,9 +67,10 @@ public class ProjectileInitSettings
     }
 
     /// <summary>
-    /// Detaches from the static events subscribed in the constructor.
+    /// Detaches from the static events subscribed in the constructor. They hold the object, so its
+    /// owner calls this when it goes.
     /// </summary>
-    ~ProjectileInitSettings()
+    public void Release()
     {
         AlliesController.OnAlliesEffectChange -= OnAlliesEffectChange;
         NGUIEpinephrineButton.OnEpinephrineChange -= OnEpinephrineChange;
