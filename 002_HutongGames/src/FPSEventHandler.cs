@@ -105,8 +105,9 @@ public class FPSEventHandler : vp_FPPlayerEventHandler
 	protected virtual void OnDestroy() {
 		
 		// cancel all Timer instances so nothing will happen when re-loading
-		// a level
-		vp_Timer.CancelAll();
+		// a level (a destroyed duplicate leaves the live player's timers running)
+		if (m_FPSEventHandler == this)
+			vp_Timer.CancelAll();
 		
 	}
 	

@@ -8,7 +8,7 @@ namespace com.lanbenex.ufps
         public UIProgressBar progress;
 		
 		/// <summary>
-		/// Real-time start of the running reload; 0 means no reload.
+		/// Game-time start of the running reload; 0 means no reload.
 		/// </summary>
 		private float start;
 
@@ -51,15 +51,15 @@ namespace com.lanbenex.ufps
 		{
 			if(start > 0) {
 				// Shows the elapsed fraction of AutoDuration, so 0.75 s into a 1.5 s reload shows
-				// 0.5. Real time keeps it independent of Time.timeScale.
-				progress.value = (Time.realtimeSinceStartup - start)/player.Reload.AutoDuration;
+				// 0.5. Game time, as the reload's own timer counts it.
+				progress.value = (Time.time - start)/player.Reload.AutoDuration;
 			}
 			
 		}
 
 
 		void OnStart_Reload() {
-			start = Time.realtimeSinceStartup;
+			start = Time.time;
 			
 			progress.gameObject.SetActive(true);
 			
