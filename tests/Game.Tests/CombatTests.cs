@@ -97,6 +97,21 @@ public class CombatTests
     }
 
     [Fact]
+    public void AGunGivenAScopeAfterAZoomWithoutOneShowsIt()
+    {
+        var scene = CombatScene.Load();
+        var gun = (FPSWeapon)scene.Weapons.CurrentWeapon;   // the M4A1: no scope
+        Tap(scene, "Zoom");
+        FrameLoop.Run(0.5f);
+        Tap(scene, "Zoom");
+        FrameLoop.Run(0.5f);
+        gun.SetWeaponSetting(scene.Camera.transform.Find("2").GetComponent<FPSWeaponSetting>());    // the M24's one scope
+        Tap(scene, "Zoom");
+        FrameLoop.Run(0.5f);
+        Assert.True(scene.Player.Scope1.Active);
+    }
+
+    [Fact]
     public void TouchLookTurnsTheCameraAndReleasesTheLock()
     {
         var scene = CombatScene.Load();
@@ -158,6 +173,9 @@ public class CombatTests
         Assert.Equal(1, headShots.Value);
         Assert.Equal(new object[] { 2 * shot.Damage, shot.Damage }, Numbers().Select(e => e.value));
         Assert.All(Numbers(), e => Assert.Equal(Color.yellow.r, e.color.r));
+        FrameLoop.Run(4f);                              // faded numbers and their anchors go back to the pool
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<HUDText>());
+        Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("3DAnchor0"));
     }
 
     [Theory]
@@ -197,6 +215,28 @@ public class CombatTests
         Assert.Equal(outAfterHalfASecond, projectile.gameObject.activeSelf);
         FrameLoop.Run(10f);
         Assert.False(projectile.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ARocketThatHitsNothingGoesBackToItsCachePastItsRange()
+    {
+        var scene = CombatScene.Load();
+        var shot = new ProjectileInitSettings { Agent = scene.Player.GetComponent<Agent>(), Damage = 10, MaxRange = 100, EffectiveRange = 100, Speed = 60, ProjectileBulletName = "ProjectileRocketBullet" };
+        Projectile rocket = ProjectileManager.Instance.SpawnProjectile(new Vector3(0, 1, 0), Vector3.forward, shot);
+        FrameLoop.Run(3f);      // 60 m in a second, then 0.7 s to fade
+        Assert.False(rocket.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ASecondProjectileManagerRunsWithoutErrorsBesideTheFirst()
+    {
+        CombatScene.Load();
+        CombatScene.Make("ProjectileManager2", typeof(ProjectileManager));
+        var log = new System.IO.StringWriter();
+        System.IO.TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try { FrameLoop.Step(); } finally { Console.SetOut(console); }
+        Assert.DoesNotContain("[Error]", log.ToString());
     }
 
     [Fact]
@@ -364,6 +404,12 @@ public class CombatTests
     {
         var scene = CombatScene.Load("Map1-1", "3");    // Viktor: ammo +20%
         Assert.Equal((int)(32 * 1.2f), scene.Player.CurrentWeaponMaxAmmoCount.Get());
+        var clip = ScriptableObject.CreateInstance<vp_UnitBankType>();     // a gun that comes after the load
+        CombatScene.Make("LateGun", go => CombatScene.Add<FPSItemIdentifier>(go).Type = clip).GetComponent<FPSItemIdentifier>()
+            .SetWeaponSetting(scene.Camera.transform.Find("1").GetComponent<FPSWeaponSetting>());
+        AlliesController.Instance.AllAllies[0].TakeDamage(1000);                // Viktor falls: the clips shrink back
+        FrameLoop.Step();
+        Assert.Equal(32, clip.Capacity);
     }
 
     [Fact]
@@ -465,7 +511,8 @@ public class CombatTests
     public void AMedicAllyRestoresHealthEveryTenSecondsOfPlay()
     {
         var scene = CombatScene.Load("Map1-1", "2");    // Anna: 20 every 10 s
-        Attack(scene.Monster(1, new Vector3(0, 0, 10)), 50);
+        MonsterInfo monster = scene.Monster(1, new Vector3(0, 0, 10));
+        Attack(monster, 50);
         FsmFloat time = FsmVariables.GlobalVariables.GetFsmFloat("GAMING/Statistics/GamingTime");
         time.Value = 9;
         FrameLoop.Step();
@@ -476,6 +523,16 @@ public class CombatTests
         time.Value = 19;
         FrameLoop.Step();
         Assert.Equal(175f, scene.Health.CurrentHealth);
+        foreach (int t in new[] { 20, 30 })             // 195, then full health and no more
+        {
+            time.Value = t;
+            FrameLoop.Step();
+        }
+        Assert.Equal(scene.Health.MaxHealth, scene.Health.CurrentHealth);
+        Attack(monster, scene.Health.MaxHealth);
+        time.Value = 40;                                 // the dead are not healed
+        FrameLoop.Step();
+        Assert.Equal(0f, scene.Health.CurrentHealth);
     }
 
     [Fact]
@@ -501,15 +558,30 @@ public class CombatTests
     }
 
     [Fact]
+    public void AHiddenDamageFlashFollowsNoHits()
+    {
+        var scene = CombatScene.Load();
+        var flash = UI(scene, "DamagedFlash").GetComponent<UIWidget>();
+        flash.gameObject.SetActive(false);
+        Attack(scene.Monster(1, new Vector3(0, 0, 10)), 10);
+        FrameLoop.Run(0.1f);
+        Assert.Equal(0f, flash.alpha);
+    }
+
+    [Fact]
     public void ControlsDimWhenThePlayerIsDead()
     {
         var scene = CombatScene.Load();
+        UIButton pad = CombatScene.Add<UIButton>(CombatScene.Child(scene.UI, "Pad"));     // its controls leave the other buttons unassigned
+        CombatScene.Make("PadControls", go => CombatScene.Add<NGUIContextualControls>(go).RotateCameraButton = pad.gameObject);
         FrameLoop.Step();
         Assert.Equal(UIButtonColor.State.Normal, UI(scene, "Look").GetComponent<UIButton>().state);
+        Assert.Equal(UIButtonColor.State.Normal, UI(scene, "Reload").GetComponent<UIButton>().state);   // a loaded gun, no shield
         Attack(scene.Monster(1, new Vector3(0, 0, 10)), 500);
         Assert.Equal(UIButtonColor.State.Disabled, UI(scene, "Look").GetComponent<UIButton>().state);
         Assert.Equal(UIButtonColor.State.Disabled, UI(scene, "NextWeapon").GetComponent<UIButton>().state);
         Assert.Equal(UIButtonColor.State.Normal, UI(scene, "Attack").GetComponent<UIButton>().state);
+        Assert.Equal(UIButtonColor.State.Disabled, pad.state);
     }
 
     // ---- J25 battle items ----
@@ -580,6 +652,17 @@ public class CombatTests
         FrameLoop.Run(10f);
         Assert.False(GameController.Instance.IsEpinephrineActive);
         Assert.Equal(damage, scene.Shot(1).Damage, 3);
+    }
+
+    [Fact]
+    public void EpinephrineLeavesTheShotsOfAnEarlierLevelAlone()
+    {
+        ProjectileInitSettings before = CombatScene.Load().Shot(1);
+        float damage = before.Damage;
+        var scene = CombatScene.Load();
+        ItemsDataBase.Instance.GetItem("Epinephrine").ItemsStock = 1;
+        UICamera.Click(UI(scene, "Epinephrine"));
+        Assert.Equal(damage, before.Damage);
     }
 
     [Theory]
