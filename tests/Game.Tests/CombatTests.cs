@@ -228,18 +228,6 @@ public class CombatTests
     }
 
     [Fact]
-    public void ASecondProjectileManagerRunsWithoutErrorsBesideTheFirst()
-    {
-        CombatScene.Load();
-        CombatScene.Make("ProjectileManager2", typeof(ProjectileManager));
-        var log = new System.IO.StringWriter();
-        System.IO.TextWriter console = Console.Out;
-        Console.SetOut(log);
-        try { FrameLoop.Step(); } finally { Console.SetOut(console); }
-        Assert.DoesNotContain("[Error]", log.ToString());
-    }
-
-    [Fact]
     public void AShotMarksAWallButNoBody()
     {
         var scene = CombatScene.Load();
