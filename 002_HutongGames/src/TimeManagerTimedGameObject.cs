@@ -78,6 +78,9 @@ public class TimeManagerTimedGameObject : MonoBehaviour
 	        psShuriken.playbackSpeed = _timeScale;
         }
 
+        // Moving bodies are rescaled from the time scale their motion was last set for.
+        float rescale = _timeScale / lastTimeScale;
+
         // 3D Physics & Rigidbody
         if (rbRigidbody != null)
         {
@@ -92,14 +95,14 @@ public class TimeManagerTimedGameObject : MonoBehaviour
             }
             else if (_timeScale != 1)
             {
-                rbRigidbody.velocity = (rbRigidbody.isKinematic ? vecSavedSpeed : rbRigidbody.velocity) * (_timeScale / lastTimeScale);
-                rbRigidbody.angularVelocity = (rbRigidbody.isKinematic ? vecSavedSpin : rbRigidbody.angularVelocity) * (_timeScale / lastTimeScale);
+                rbRigidbody.velocity = (rbRigidbody.isKinematic ? vecSavedSpeed : rbRigidbody.velocity) * rescale;
+                rbRigidbody.angularVelocity = (rbRigidbody.isKinematic ? vecSavedSpin : rbRigidbody.angularVelocity) * rescale;
                 rbRigidbody.isKinematic = (false);
             }
             else
             {
-                rbRigidbody.velocity = (rbRigidbody.isKinematic ? vecSavedSpeed : rbRigidbody.velocity) * (_timeScale / lastTimeScale);
-                rbRigidbody.angularVelocity = (rbRigidbody.isKinematic ? vecSavedSpin : rbRigidbody.angularVelocity) * (_timeScale / lastTimeScale);
+                rbRigidbody.velocity = (rbRigidbody.isKinematic ? vecSavedSpeed : rbRigidbody.velocity) * rescale;
+                rbRigidbody.angularVelocity = (rbRigidbody.isKinematic ? vecSavedSpin : rbRigidbody.angularVelocity) * rescale;
                 rbRigidbody.isKinematic = (false);
             }
         }
@@ -116,14 +119,14 @@ public class TimeManagerTimedGameObject : MonoBehaviour
                 }
                 else if (_timeScale != 1)
                 {
-                    rbRigidbody2D.velocity = (rbRigidbody2D.isKinematic ? vecSavedSpeed2D : rbRigidbody2D.velocity) * (_timeScale / lastTimeScale);
-                    rbRigidbody2D.angularVelocity = (rbRigidbody2D.isKinematic ? vecSavedSpin2D : rbRigidbody2D.angularVelocity) * (_timeScale / lastTimeScale);
+                    rbRigidbody2D.velocity = (rbRigidbody2D.isKinematic ? vecSavedSpeed2D : rbRigidbody2D.velocity) * rescale;
+                    rbRigidbody2D.angularVelocity = (rbRigidbody2D.isKinematic ? vecSavedSpin2D : rbRigidbody2D.angularVelocity) * rescale;
                     rbRigidbody2D.isKinematic = (false);
                 }
                 else
                 {
-                    rbRigidbody2D.velocity = (rbRigidbody2D.isKinematic ? vecSavedSpeed2D : rbRigidbody2D.velocity) * (_timeScale / lastTimeScale);
-                    rbRigidbody2D.angularVelocity = (rbRigidbody2D.isKinematic ? vecSavedSpin2D : rbRigidbody2D.angularVelocity) * (_timeScale / lastTimeScale);
+                    rbRigidbody2D.velocity = (rbRigidbody2D.isKinematic ? vecSavedSpeed2D : rbRigidbody2D.velocity) * rescale;
+                    rbRigidbody2D.angularVelocity = (rbRigidbody2D.isKinematic ? vecSavedSpin2D : rbRigidbody2D.angularVelocity) * rescale;
                     rbRigidbody2D.isKinematic = (false);
                 }
         }
