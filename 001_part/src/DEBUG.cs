@@ -44,9 +44,9 @@ public class DEBUG
 		}
 	}
 
-	public static void LogWithTag(string item, object log, Object context = null)
+	public static void LogWithTag(string tag, object message, Object context = null)
 	{
-		doLog(LogLevel.Undefined, item, log, context);
+		doLog(LogLevel.Undefined, tag, message, context);
 	}
 	
 	public static void Log(object message, Object context = null)
@@ -65,9 +65,9 @@ public class DEBUG
 		LogWarningWithTag(null, message, context);
 	}
 	
-	public static void LogErrorWithTag(string item, object log, Object context = null)
+	public static void LogErrorWithTag(string tag, object message, Object context = null)
 	{
-		doLog(LogLevel.Error, item, log, context);
+		doLog(LogLevel.Error, tag, message, context);
 	}
 	
 	public static void LogError(object message, Object context = null)

@@ -90,7 +90,7 @@ namespace IAP {
       if (IsReady) {
         IAPInfo info = all.Find(match:(IAPInfo _info)=>{ return _info.SKU==SKU; });
         if (info==null) {
-          DEBUG.LogErrorWithTag(item: iapHead, log: string.Format("Undefined IAPSKU: {0}",SKU));
+          DEBUG.LogErrorWithTag(tag: iapHead, message: string.Format("Undefined IAPSKU: {0}",SKU));
           return invalidSKU;
         } else return info;
       } else return invalidSKU;
@@ -208,26 +208,26 @@ namespace IAP {
     #region Restore
     bool isRestoring=false;
     private bool doRestore() {
-      DEBUG.LogWithTag(item: iapHead, log: "Restore...");
+      DEBUG.LogWithTag(tag: iapHead, message: "Restore...");
       if (!IsReady) {
-        DEBUG.LogErrorWithTag(item: iapHead, log: "Billing is not ready.");
+        DEBUG.LogErrorWithTag(tag: iapHead, message: "Billing is not ready.");
         return false;
       }
       if (isRestoring) {
-        DEBUG.LogErrorWithTag(item: iapHead, log: "Last restore is not finished yet!");
+        DEBUG.LogErrorWithTag(tag: iapHead, message: "Last restore is not finished yet!");
         return false;
       }
       isRestoring = true;
       Action action = () =>{
         all.ForEach(delegate(IAPInfo item) {
           if (item.IsOwned||item.IsPurchased) {
-            DEBUG.LogWithTag(item: iapHead, log: string.Format("Already owned IAPSKU:{0}",item.SKU));
+            DEBUG.LogWithTag(tag: iapHead, message: string.Format("Already owned IAPSKU:{0}",item.SKU));
             Execute(()=>{ testTransactionRestore(item.RealStoreSku); },0.25f);
           }
         });
         Execute(testRestore,1.0f);
       };
-      DEBUG.LogWithTag(item: iapHead, log: "Restore do nothing on this platform.");
+      DEBUG.LogWithTag(tag: iapHead, message: "Restore do nothing on this platform.");
       isRestoring = false;
       return true;
     }
@@ -248,10 +248,10 @@ namespace IAP {
     IAPTrigger iapTrigger;
     private void Initialize() {
       if (IAPStore.Undefined == Store) {
-        DEBUG.LogErrorWithTag(item: iapHead, log: "IAPStore Undefined!");
+        DEBUG.LogErrorWithTag(tag: iapHead, message: "IAPStore Undefined!");
         return;
       }
-      DEBUG.LogWithTag(item: iapHead, log: string.Format("[{0}] OpenIAB Initialize",StoreName));
+      DEBUG.LogWithTag(tag: iapHead, message: string.Format("[{0}] OpenIAB Initialize",StoreName));
       if (iapList.Count==0) {
         queryInventoryFailedEvent("Undefined IAP!");
         return;
@@ -262,17 +262,17 @@ namespace IAP {
       unconsumed = new Queue<Purchase>();
       iapList.ForEach((IAPObject obj)=>{
         if (obj.SKU == IAPSKU.Undefined) {
-          DEBUG.LogErrorWithTag(item: iapHead, log: string.Format("[Ignore] IAPSKU:{0}",obj.SKU));
+          DEBUG.LogErrorWithTag(tag: iapHead, message: string.Format("[Ignore] IAPSKU:{0}",obj.SKU));
           return;
         }
         if (string.IsNullOrEmpty(obj.RealStoreSku)) {
-          DEBUG.LogErrorWithTag(item: iapHead, log: string.Format("[Ignore] IAPSKU:{0} | RealStoreSku is null or empty!", obj.SKU));
+          DEBUG.LogErrorWithTag(tag: iapHead, message: string.Format("[Ignore] IAPSKU:{0} | RealStoreSku is null or empty!", obj.SKU));
           return;
         }
         if (obj.Available) {
-          DEBUG.LogWithTag(item: iapHead, log: string.Format("IAPSKU:{0}|{1}|{2}|{3}", obj.SKU, obj.RealStoreSku,obj.NonConsumable?"non-consumable":"consumable",obj.Invisible?"invisible":"visible"));
+          DEBUG.LogWithTag(tag: iapHead, message: string.Format("IAPSKU:{0}|{1}|{2}|{3}", obj.SKU, obj.RealStoreSku,obj.NonConsumable?"non-consumable":"consumable",obj.Invisible?"invisible":"visible"));
           OpenIAB.mapSku(obj.Sku,StoreName,obj.RealStoreSku);
-        } else DEBUG.LogErrorWithTag(item: iapHead, log: string.Format("[Ignore] IAPSKU:{0} | Not available on this platform [{1}].", obj.SKU,StoreName));
+        } else DEBUG.LogErrorWithTag(tag: iapHead, message: string.Format("[Ignore] IAPSKU:{0} | Not available on this platform [{1}].", obj.SKU,StoreName));
       });
 
       Options options = new Options();
@@ -353,16 +353,16 @@ namespace IAP {
 
     bool isQuering=false;
     private void billingSupportedEvent() {
-      DEBUG.LogWithTag(item: iapHead, log: "billingSupportedEvent");
+      DEBUG.LogWithTag(tag: iapHead, message: "billingSupportedEvent");
       queryInventory("Initialize");
     }
 
     private void billingNotSupportedEvent(string error) {
-      DEBUG.LogErrorWithTag(item: iapHead, log: "billingNotSupportedEvent: " + error);
+      DEBUG.LogErrorWithTag(tag: iapHead, message: "billingNotSupportedEvent: " + error);
     }
 
     private void queryInventorySucceededEvent(OnePF.Inventory inventory) {
-      DEBUG.LogWithTag(item: iapHead, log: "queryInventorySucceededEvent: " + inventory);
+      DEBUG.LogWithTag(tag: iapHead, message: "queryInventorySucceededEvent: " + inventory);
       List<SkuDetails> skusDetailsList;
       List<SkuDetails> cacheSkusDetailsList = IAPCacheExtra.GetAllAvailableSkus();
       if (cacheSkusDetailsList.Count==0) cacheSkusDetailsList=IAPCache.GetAllAvailableSkus();
@@ -408,16 +408,16 @@ namespace IAP {
     }
 
     private void queryInventoryFailedEvent(string error) {
-      DEBUG.LogErrorWithTag(item: iapHead, log: "queryInventoryFailedEvent: " + error);
+      DEBUG.LogErrorWithTag(tag: iapHead, message: "queryInventoryFailedEvent: " + error);
       IsReady=false;
       IEvents.ForEach((IIAPEvent ievent) => ievent.OnQueryInventoryFailed(error));
       isQuering=false;
     }
 
     private void purchaseSucceededEvent(Purchase purchase) {
-      DEBUG.LogWithTag(item: iapHead, log: "purchaseSucceededEvent: " + purchase);
+      DEBUG.LogWithTag(tag: iapHead, message: "purchaseSucceededEvent: " + purchase);
       if (iapList.Find(match:(IAPObject obj)=>{ return obj.Available && obj.Sku==purchase.Sku; }).NonConsumable) {
-        DEBUG.LogWithTag(item: iapHead, log: string.Format("Consume IAPSKU:{0}",purchase.Sku));
+        DEBUG.LogWithTag(tag: iapHead, message: string.Format("Consume IAPSKU:{0}",purchase.Sku));
         consumePurchaseSucceededEvent(purchase);
         return;
       }
@@ -426,7 +426,7 @@ namespace IAP {
     }
 
     private void purchaseFailedEvent(int errorCode, string errorMessage) {
-      DEBUG.LogErrorWithTag(item: iapHead, log: "purchaseFailedEvent: " + errorCode + " | " + errorMessage);
+      DEBUG.LogErrorWithTag(tag: iapHead, message: "purchaseFailedEvent: " + errorCode + " | " + errorMessage);
       IAPSKU purchasing = Purchasing;
       Purchasing = IAPSKU.Undefined;
       if (purchaseCallback != null) {
@@ -440,7 +440,7 @@ namespace IAP {
     }
 
     private void consumePurchaseSucceededEvent(Purchase purchase) {
-      DEBUG.LogWithTag(item: iapHead, log: "consumePurchaseSucceededEvent: " + purchase);
+      DEBUG.LogWithTag(tag: iapHead, message: "consumePurchaseSucceededEvent: " + purchase);
       if(IsReady && Enum.IsDefined(typeof(IAPSKU),purchase.Sku)) {
         var iapInfo = GetIAPInfo((IAPSKU)(int)Enum.Parse(typeof(IAPSKU),purchase.Sku));
         if(iapInfo != null && iapInfo.Details!=null)
@@ -497,7 +497,7 @@ namespace IAP {
     }
 
     private void consumePurchaseFailedEvent(string error) {
-      DEBUG.LogErrorWithTag(item: iapHead, log: "consumePurchaseFailedEvent: " + error);
+      DEBUG.LogErrorWithTag(tag: iapHead, message: "consumePurchaseFailedEvent: " + error);
       IAPSKU purchasing = Purchasing;
       Purchasing = IAPSKU.Undefined;
       if (purchaseCallback != null) {
@@ -512,19 +512,19 @@ namespace IAP {
     }
 
     private void transactionRestoredEvent(string storeSku) {
-      DEBUG.LogWithTag(item: iapHead, log: "transactionRestoredEvent: " + storeSku);
+      DEBUG.LogWithTag(tag: iapHead, message: "transactionRestoredEvent: " + storeSku);
       IAPInfo iap = all.Find(match:(IAPInfo info)=>{ if (info.RealStoreSku==storeSku) {info.IsOwned=true;return true;} return false; });
       if (iap!=null&&iap.SKU!=IAPSKU.Undefined) IEvents.ForEach((IIAPEvent ievent) => ievent.OnTransactionRestored(iap));
     }
 
     private void restoreFailedEvent(string error) {
-      DEBUG.LogErrorWithTag(item: iapHead, log: "restoreFailedEvent: " + error);
+      DEBUG.LogErrorWithTag(tag: iapHead, message: "restoreFailedEvent: " + error);
       IEvents.ForEach((IIAPEvent ievent) => ievent.OnRestoreFailed(error));
       isRestoring=false;
     }
 
     private void restoreSucceededEvent() {
-      DEBUG.LogWithTag(item: iapHead, log: "restoreSucceededEvent");
+      DEBUG.LogWithTag(tag: iapHead, message: "restoreSucceededEvent");
       IEvents.ForEach((IIAPEvent ievent) => ievent.OnRestoreSucceeded());
       isRestoring=false;
     }
