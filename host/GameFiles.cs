@@ -27,12 +27,12 @@ public static class GameFiles
         Directory.CreateDirectory(streaming);
         Application.persistentDataPath = dataFolder;
         Application.streamingAssetsPath = streaming;
-        string resources = Path.Combine(SourceRoot, "002_HutongGames", "Resources");
+        string resources = Path.Combine(SourceRoot, "Resources");
         if (!Resources.roots.Contains(resources))
         {
             Resources.roots.Add(resources);
         }
-        MakeDatabase(Path.Combine(SourceRoot, "002_HutongGames", "StreamingAssets", "FPS03.sql"), Path.Combine(streaming, "FPS03.db"));
+        MakeDatabase(Path.Combine(SourceRoot, "StreamingAssets", "FPS03.sql"), Path.Combine(streaming, "FPS03.db"));
     }
 
     public static void MakeDatabase(string sqlFile, string dbFile)
