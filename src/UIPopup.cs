@@ -8,7 +8,6 @@ using HutongGames.PlayMaker.Actions;
 
 using UnityEngine;
 
-using FsmHook = PlayMakerFSM;
 
 [ActionCategory("UI/UIPopup")]
 public class UIPopup : FsmStateAction

@@ -3,7 +3,6 @@ using HutongGames.PlayMaker.Actions;
 
 using UnityEngine;
 
-using FsmHook = PlayMakerFSM;
 
 [ActionCategory("UI")]
 public class UISwipe : FsmStateAction

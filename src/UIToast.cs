@@ -6,7 +6,6 @@ using HutongGames.PlayMaker.Actions;
 using UnityEngine;
 
 using Font = UnityEngine.Font;
-using FsmHook = PlayMakerFSM;
 
 [ActionCategory("UI")]
 public class UIToast : FsmStateAction

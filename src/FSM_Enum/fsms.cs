@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using DEBUG = UnityEngine.Debug;
 using HutongGames.PlayMaker;
 using Hashtable = System.Collections.Hashtable;
 
