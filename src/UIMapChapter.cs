@@ -57,9 +57,9 @@ public class UIMapChapter : MonoBehaviour
         goCondition.SetActive(false);
         lzCondition.gameObject.SetActive(false);
 
-        // Despite its name, this is true while the chapter is still locked, i.e. above the highest
-        // unlocked chapter; it drives the condition text and the background.
-        bool unlocked = GameManager.ChapterUnlocked < chapterIdx;
+        // True while the chapter is still locked, i.e. above the highest unlocked chapter; it
+        // drives the condition text and the background.
+        bool locked = GameManager.ChapterUnlocked < chapterIdx;
 
         switch(chapterIdx)
         {
@@ -70,7 +70,7 @@ public class UIMapChapter : MonoBehaviour
             case 2:
             case 3:
                 {
-                    SetLzConditionText(unlocked ?
+                    SetLzConditionText(locked ?
                         string.Format("lb-chapter-condition-{0}", chapterIdx) : "lb-Unlocked");
                 }
                 break;
@@ -83,7 +83,7 @@ public class UIMapChapter : MonoBehaviour
                     lbPrice.text = Infos[chapterIdx].Price.ToString("N0");
                     // Shows collected stars against the target, e.g. 70/85 for chapter 5.
                     lbStars.text = string.Format("{0}/{1}", GameMapDataBase.Instance.Stars, Infos[chapterIdx].Stars);
-                    if (unlocked)
+                    if (locked)
                     {
                         goCondition.SetActive(true);
                     }
@@ -96,7 +96,7 @@ public class UIMapChapter : MonoBehaviour
         }
 
         // The background is shown only while the chapter is still locked.
-        BG.SetActive(unlocked);
+        BG.SetActive(locked);
     }
 
     void SetLzConditionText(string key)
