@@ -60,9 +60,9 @@ public class UIToast : FsmStateAction
         // Depth is dropped so the toast sits on the UI plane.
         var goalPos = new Vector3(worldPos.x, worldPos.y, 0);
 
-        var temp = Fsm.GameObject.transform.parent.InverseTransformPoint(goalPos);
+        var localPos = Fsm.GameObject.transform.parent.InverseTransformPoint(goalPos);
 
-        return new Vector3(temp.x, temp.y);
+        return new Vector3(localPos.x, localPos.y);
     }
 
 
