@@ -51,8 +51,8 @@ public class TurnToTarget : FsmStateAction
 
 			var trans = go.transform;
 			// The aim is taken from 1.29 units above the pivot.
-			var fromV = rotateToPosition - (trans.position + new Vector3(0f, 1.29f, 0f));
-			var angle = Quaternion.LookRotation(fromV).eulerAngles;
+			var lookDirection = rotateToPosition - (trans.position + new Vector3(0f, 1.29f, 0f));
+			var angle = Quaternion.LookRotation(lookDirection).eulerAngles;
 
 			//只需要卡车绕y轴旋转到对应位置，避免出现翻转
 			if (!go.name.StartsWith(GameController.Instance.SpecialModelName["AttackComponent"]))
@@ -72,9 +72,9 @@ public class TurnToTarget : FsmStateAction
 			{
 				// A truck turns side-on, with the side chosen by which way it has moved from its
 				// spawn point.
-				var targetVector = trans.position - spawnPosition.Value;
+				var offsetFromSpawn = trans.position - spawnPosition.Value;
 
-				if (targetVector.x > 0)
+				if (offsetFromSpawn.x > 0)
 					angle.y -= 90f;
 
 				else
