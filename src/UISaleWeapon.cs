@@ -48,8 +48,7 @@ public class UISaleWeapon : MonoBehaviour
             // the price label is left as it was.
             if (Enum.IsDefined(typeof(IAPSKU), CName))
             {
-                string price= IAPInitialize.GetIAPInfo((IAPSKU)(Enum.Parse(typeof(IAPSKU), CName))).Details.Price;
-                lbGunPrice.text = price;
+                lbGunPrice.text = IAPInitialize.GetIAPInfo((IAPSKU)(Enum.Parse(typeof(IAPSKU), CName))).Details.Price;
             }
             else
             {
