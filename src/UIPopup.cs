@@ -156,11 +156,11 @@ public class UIPopup : FsmStateAction
         {
             // Returns null when the global object is unset, which the Show methods treat as having
             // no popup UI.
-            var obj = FsmVariables.GlobalVariables.GetFsmGameObject("UI_FSM/Popup").Value;
+            var popupObject = FsmVariables.GlobalVariables.GetFsmGameObject("UI_FSM/Popup").Value;
 
-            if (obj)
+            if (popupObject)
             {
-                return ActionHelpers.GetGameObjectFsm(obj, "UI_Popup");
+                return ActionHelpers.GetGameObjectFsm(popupObject, "UI_Popup");
             }
 
             return null;
@@ -171,11 +171,11 @@ public class UIPopup : FsmStateAction
     {
         get
         {
-            var obj = FsmVariables.GlobalVariables.GetFsmGameObject("ActiveUI/Popup").Value;
+            var popupObject = FsmVariables.GlobalVariables.GetFsmGameObject("ActiveUI/Popup").Value;
 
-            if (obj)
+            if (popupObject)
             {
-                return ActionHelpers.GetGameObjectFsm(obj, "UI_FSM_Host");
+                return ActionHelpers.GetGameObjectFsm(popupObject, "UI_FSM_Host");
             }
 
             return null;
