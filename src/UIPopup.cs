@@ -297,7 +297,7 @@ public class UIPopup : FsmStateAction
 
                         // Once stamina reaches 10 the popup closes and the stamina purchase is
                         // offered a second later.
-                        if (StaminaManager.Instance.Stamina == 10)
+                        if (StaminaManager.Instance.Stamina == StaminaManager.MAX_STAMINA)
                         {
                             // An empty one-second tween used only as a delay.
                             DOTween.To(() => 0, x => { }, 1, 1).OnComplete(() => StaminaManager.Instance.ShowPurchaseStamina());
