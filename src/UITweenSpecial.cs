@@ -13,17 +13,17 @@ public class UITweenSpecial : MonoBehaviour
 	public float Initialize() {
 		MaxDuration = 0;
 		allTweeners = new List<UIDOTweener>();
-		UIDOTweener[] arr = this.gameObject.GetComponentsInChildren<UIDOTweener>();
-        for (int i =0;i< arr.Length; i++)
+		UIDOTweener[] childTweeners = this.gameObject.GetComponentsInChildren<UIDOTweener>();
+        for (int i =0;i< childTweeners.Length; i++)
         {
-            UIDOTweener uidot = arr[i];
+            UIDOTweener tweener = childTweeners[i];
             // Only group 0 tweeners are managed here.
-            if (uidot.group == 0)
+            if (tweener.group == 0)
             {
-                uidot.ResetToClear();
-                if (uidot.duration <= 0)
-                    uidot.duration = DefaultDuration;
-                allTweeners.Add(uidot);
+                tweener.ResetToClear();
+                if (tweener.duration <= 0)
+                    tweener.duration = DefaultDuration;
+                allTweeners.Add(tweener);
             }
         }
 
