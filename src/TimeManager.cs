@@ -283,18 +283,18 @@ public class TimeManager : MonoBehaviour
 
     public static bool SlowTime(float timeScale, float duration,bool realTime=false) 
     {
-        TimeModel _model=new TimeModel();
+        TimeModel request=new TimeModel();
         if (realTime) {
             // Turns a real-time duration into slowed-clock time. For example, 2 real seconds at
             // scale 0.5 becomes 1, which then lasts 2 real seconds.
             duration *= timeScale;   
         }
-        _model.durationLeft = duration;
-        _model.timeScale = timeScale;
+        request.durationLeft = duration;
+        request.timeScale = timeScale;
         // The request is stored even when it is not slower than the current scale; it then only
         // takes effect once faster requests expire.
         SetTimeScale(timeScale);
-        m_Instance.timesList.Add(_model);
+        m_Instance.timesList.Add(request);
         return true;
     }
 
