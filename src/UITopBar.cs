@@ -122,9 +122,9 @@ public class UITopBar : FsmStateAction
     void Refresh(bool tween)
     {
         // Cash and diamond share one refresh, so a change to either one re-tweens both labels.
-        var interval = tween ? 10 : 0;
-        TweenLong.Begin(this.Cash, interval, this.CurrentCash);
-        TweenLong.Begin(this.Diamond, interval, this.CurrentDiamond);
+        var speedPerSecond = tween ? 10 : 0;
+        TweenLong.Begin(this.Cash, speedPerSecond, this.CurrentCash);
+        TweenLong.Begin(this.Diamond, speedPerSecond, this.CurrentDiamond);
     }
 
     void RefreshStamina(bool tween)
@@ -170,7 +170,7 @@ public class UITopBar : FsmStateAction
             }
             
             float interval = (tween ? 1 : 0);
-            TweenProgress t = TweenProgress.Begin(this.Exp, interval, start);
+            TweenProgress expTween = TweenProgress.Begin(this.Exp, interval, start);
 
             this.ExpLabel.SetActive(false);
 
@@ -180,17 +180,17 @@ public class UITopBar : FsmStateAction
                 {
                     // The final true makes the callback one-shot, so each finished tween chains
                     // exactly one next step.
-                    EventDelegate.Add(t.onFinished, () =>
+                    EventDelegate.Add(expTween.onFinished, () =>
                         {
                             this.CurrentLevel += 1;
-                            t.value = 0;
+                            expTween.value = 0;
                             RefreshExp(tween);
                         }, true);
                 }
                 else
                 {
                     this.CurrentLevel += 1;
-                    t.value = 0;
+                    expTween.value = 0;
                     this.RefreshExp(tween);
                 }
             }
@@ -198,24 +198,24 @@ public class UITopBar : FsmStateAction
             {
                 if (tween)
                 {
-                    EventDelegate.Add(t.onFinished, () =>
+                    EventDelegate.Add(expTween.onFinished, () =>
                         {
                             this.CurrentLevel -= 1;
-                            t.value = 1;
+                            expTween.value = 1;
                             RefreshExp(tween);
                         }, true);
                 }
                 else
                 {
                     this.CurrentLevel -= 1;
-                    t.value = 1;
+                    expTween.value = 1;
                     this.RefreshExp(tween);
                 }
             }
             else
             {
                 // At the target level nothing is chained, and any leftover callback is dropped.
-                t.onFinished.Clear();
+                expTween.onFinished.Clear();
             }
         }
     }
