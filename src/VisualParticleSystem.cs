@@ -19,11 +19,11 @@ public class ParticleEffect
     private static List<Attachment> m_Attachements = new List<Attachment>(8);
 
 
-    public ParticleEffect(GameObject obj)
+    public ParticleEffect(GameObject effectObject)
     {
-        m_Object = obj;
-        m_XForm = obj.transform;
-        m_Particles = obj.GetComponentsInChildren<ParticleSystem>();
+        m_Object = effectObject;
+        m_XForm = effectObject.transform;
+        m_Particles = effectObject.GetComponentsInChildren<ParticleSystem>();
         m_Object.SetActive(false);
     }
 
