@@ -17,7 +17,7 @@ public class GlideMonster : FsmStateAction
     Vector3 spawnPos;
     string glideStartPos;
     FsmFloat gameTime = 0;
-    float tempTime;
+    float nextSpawnTime;
     int waveDataIndex = 1;
     public override void OnEnter()
     {
@@ -35,7 +35,7 @@ public class GlideMonster : FsmStateAction
         // Requires at least two wave entries, e.g. 4 entries with SubInterval 2 at height 9 gives
         // 3*2 + 9/4.5 = 8.
         waitTime.Value = (currentWaveData.Length - 1) * currentWaveData[1].SubInterval + Owner.transform.position.y / 4.5f;
-        tempTime = gameTime.Value;
+        nextSpawnTime = gameTime.Value;
     }
 
     public override void OnUpdate()
@@ -43,11 +43,11 @@ public class GlideMonster : FsmStateAction
         if (gameTime != null && currentWaveData != null && currentWaveData.Length > 0)
         {
             // A spawn fires once its scheduled time has passed, however late the frame.
-            if (gameTime.Value - tempTime > 0 && waveDataIndex < currentWaveData.Length)
+            if (gameTime.Value - nextSpawnTime > 0 && waveDataIndex < currentWaveData.Length)
             {
                 currentWave = currentWaveData[waveDataIndex];
                 GameController.Instance.InstantiateMonster(currentWave, spawnPos, glideStartPos);
-                tempTime += currentWave.SubInterval;
+                nextSpawnTime += currentWave.SubInterval;
                 waveDataIndex++;
             }
         }
