@@ -22,8 +22,7 @@ public class GlideMonster : FsmStateAction
     public override void OnEnter()
     {
         // Flattens y of the scale to 0.1 while keeping x and z.
-        var value = new Vector3(scale.Value.x, 0.1f, scale.Value.z);
-        scale.Value = value;
+        scale.Value = new Vector3(scale.Value.x, 0.1f, scale.Value.z);
         gameTime = FsmVariables.GlobalVariables.GetFsmFloat("GAMING/Statistics/GamingTime");
         spawnPos = Owner.transform.position + new Vector3(0, -0.5f, 0);
         // A new wave (a pooled owner spawned again) drops from its first glider; the same wave,
