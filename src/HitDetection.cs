@@ -646,7 +646,7 @@ public static class HitDetection
 
     public static HitList RayCast(Vector3 pos, Vector3 dir, float dist, bool sortResult, int layers = DEFAULT_LAYERS)
     {
-        HitInfo tmp;
+        HitInfo Hit;
         var Result = GetPooledHitsList();
 
         // RaycastAll returns hits in no set order, hence the optional Sort.
@@ -656,10 +656,10 @@ public static class HitDetection
 
         for (int I = 0; I < Hits.Length; I++)
         {
-            tmp = GetPooledHit();
-            tmp.Set(Hits[I]);
+            Hit = GetPooledHit();
+            Hit.Set(Hits[I]);
 
-            Result.Add(tmp);
+            Result.Add(Hit);
         }
 
         if (sortResult == true && Result.Count > 1)
@@ -712,7 +712,7 @@ public static class HitDetection
 
     public static HitList SphereCast(Vector3 pos, Vector3 dir, float radius, float dist, bool sortResult, int layers = DEFAULT_LAYERS)
     {
-        HitInfo tmp;
+        HitInfo Hit;
         var Result = GetPooledHitsList();
 
         var Hits = Physics.SphereCastAll(pos, radius, dir, dist, layers);
@@ -721,10 +721,10 @@ public static class HitDetection
 
         for (int I = 0; I < Hits.Length; I++)
         {
-            tmp = GetPooledHit();
-            tmp.Set(Hits[I]);
+            Hit = GetPooledHit();
+            Hit.Set(Hits[I]);
 
-            Result.Add(tmp);
+            Result.Add(Hit);
         }
 
         if (sortResult == true && Result.Count > 1)
