@@ -54,11 +54,11 @@ namespace HutongGames.PlayMaker.Actions
 			if(target != null)
 			{
 				FPSCameraLockTarget.Instance.Lock(target);
-				Quaternion rot = Quaternion.LookRotation(target.ChestTransform.position - camera.Transform.position);
+				Quaternion chestRotation = Quaternion.LookRotation(target.ChestTransform.position - camera.Transform.position);
 				// The blend factor is deltaTime times 10, so it reaches 1 or more when a frame
 				// takes 0.1 s or longer.
-				Quaternion rot2 = Quaternion.Lerp(camera.Transform.rotation, rot, Time.deltaTime * 10);
-				camera.Angle = rot2.eulerAngles;
+				Quaternion newRotation = Quaternion.Lerp(camera.Transform.rotation, chestRotation, Time.deltaTime * 10);
+				camera.Angle = newRotation.eulerAngles;
 			}
 		}
 		
