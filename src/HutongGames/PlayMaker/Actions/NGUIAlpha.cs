@@ -36,12 +36,12 @@ namespace HutongGames.PlayMaker.Actions
 		{
 			if(!target.IsNone && !alpha.IsNone && target.Value)
 			{
-				var item = target.Value.GetComponent<UIRect>();
-				if(item)
+				var rect = target.Value.GetComponent<UIRect>();
+				if(rect)
 				{
 					if(duration.IsNone)
 					{
-						item.alpha = alpha.Value;
+						rect.alpha = alpha.Value;
 					}
 					else
 					{
