@@ -21,9 +21,9 @@ namespace HutongGames.PlayMaker.Actions
         {
             // Read before parenting, so each copy keeps the template's local pose under its new
             // parent.
-            var org = TopBar.localPosition;
-            var qua = TopBar.localRotation;
-            var scl = TopBar.localScale;
+            var position = TopBar.localPosition;
+            var rotation = TopBar.localRotation;
+            var scale = TopBar.localScale;
 
             for (int i = 0; i < Parents.Length; i++)
             {
@@ -36,9 +36,9 @@ namespace HutongGames.PlayMaker.Actions
 
                 topbar.parent = Parents[i];
 
-                topbar.localPosition = org;
-                topbar.localRotation = qua;
-                topbar.localScale = scl;
+                topbar.localPosition = position;
+                topbar.localRotation = rotation;
+                topbar.localScale = scale;
 
                 // Starts transparent before it is shown.
                 NGUIExtension._TweenAlpha(topbar, true, 0);
