@@ -29,11 +29,7 @@ public class GamingTimeUI : MonoBehaviour
         // Refreshes every fifth frame to limit string formatting and label rebuilds.
         if (Time.frameCount % 5 == 0)
         {
-            float t = 0;
-
-            t = fruitMode ? FruitManager.Instance.DurationLeft : gameTime.Value;
-
-            label.text = string.Format(format, t);
+            label.text = string.Format(format, fruitMode ? FruitManager.Instance.DurationLeft : gameTime.Value);
         }
     }
 }
