@@ -17,13 +17,12 @@ public class GlideMonster : FsmStateAction
     Vector3 spawnPos;
     string glideStartPos;
     FsmFloat gameTime = 0;
-    float tempTime;
+    float nextSpawnTime;
     int waveDataIndex = 1;
     public override void OnEnter()
     {
         // Flattens y of the scale to 0.1 while keeping x and z.
-        var value = new Vector3(scale.Value.x, 0.1f, scale.Value.z);
-        scale.Value = value;
+        scale.Value = new Vector3(scale.Value.x, 0.1f, scale.Value.z);
         gameTime = FsmVariables.GlobalVariables.GetFsmFloat("GAMING/Statistics/GamingTime");
         spawnPos = Owner.transform.position + new Vector3(0, -0.5f, 0);
         // A new wave (a pooled owner spawned again) drops from its first glider; the same wave,
@@ -35,7 +34,7 @@ public class GlideMonster : FsmStateAction
         // Requires at least two wave entries, e.g. 4 entries with SubInterval 2 at height 9 gives
         // 3*2 + 9/4.5 = 8.
         waitTime.Value = (currentWaveData.Length - 1) * currentWaveData[1].SubInterval + Owner.transform.position.y / 4.5f;
-        tempTime = gameTime.Value;
+        nextSpawnTime = gameTime.Value;
     }
 
     public override void OnUpdate()
@@ -43,11 +42,11 @@ public class GlideMonster : FsmStateAction
         if (gameTime != null && currentWaveData != null && currentWaveData.Length > 0)
         {
             // A spawn fires once its scheduled time has passed, however late the frame.
-            if (gameTime.Value - tempTime > 0 && waveDataIndex < currentWaveData.Length)
+            if (gameTime.Value - nextSpawnTime > 0 && waveDataIndex < currentWaveData.Length)
             {
                 currentWave = currentWaveData[waveDataIndex];
                 GameController.Instance.InstantiateMonster(currentWave, spawnPos, glideStartPos);
-                tempTime += currentWave.SubInterval;
+                nextSpawnTime += currentWave.SubInterval;
                 waveDataIndex++;
             }
         }
