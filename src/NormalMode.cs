@@ -191,29 +191,29 @@ public class NormalMode : MonoBehaviour
         if(monsterWaves.Count <= 0)
             return;
 
-        MonsterWaves temp = monsterWaves[0];
-        List<MonsterWaves> tempList = new List<MonsterWaves>();
-        tempList.Add(temp);
+        MonsterWaves firstRow = monsterWaves[0];
+        List<MonsterWaves> waveRows = new List<MonsterWaves>();
+        waveRows.Add(firstRow);
 
         tempLength = monsterWaves.Count;
         for (int j = 1; j < tempLength; ++j)
         {
-            if (temp.WaveID == monsterWaves[j].WaveID)
+            if (firstRow.WaveID == monsterWaves[j].WaveID)
             {
-                tempList.Add(monsterWaves[j]);
+                waveRows.Add(monsterWaves[j]);
             }
             else
             {
-                waveDic.Add(temp.WaveID, tempList.ToArray());
-                tempList.Clear();
+                waveDic.Add(firstRow.WaveID, waveRows.ToArray());
+                waveRows.Clear();
 
-                temp = monsterWaves[j];
-                tempList.Add(temp);
+                firstRow = monsterWaves[j];
+                waveRows.Add(firstRow);
             }
         }
 
-        waveDic.Add(temp.WaveID, tempList.ToArray());
-        tempList.Clear();
+        waveDic.Add(firstRow.WaveID, waveRows.ToArray());
+        waveRows.Clear();
 
         currentWaveTime = gameTime.Value;
         currentWaveData = waveDic[waveIndex];
