@@ -43,8 +43,8 @@ public class NormalMode : MonoBehaviour
     private int loopRange = 12;
     private List<int> loopList = new List<int>();
 
-    private int tempLength;
-    private int tempInt;
+    private int rowCount;
+    private int offsetIndex;
 
     void Awake()
     {
@@ -73,8 +73,8 @@ public class NormalMode : MonoBehaviour
         int monsterID = 0;
         string monsterModel = string.Empty;
 
-        tempLength = monsterWaveData.Length;
-        int len = tempLength;
+        rowCount = monsterWaveData.Length;
+        int len = rowCount;
         // MonsterID and SubID are 1-based into monsterProps, and a positive SubID takes priority,
         // so pools exist for every model a wave can spawn.
         while (len > 0)
@@ -95,8 +95,8 @@ public class NormalMode : MonoBehaviour
 	// Use this for initialization
 	void Start ()
     {
-        tempLength = monsterWaveData.Length;
-        for (int j = 0; j < tempLength; ++j)
+        rowCount = monsterWaveData.Length;
+        for (int j = 0; j < rowCount; ++j)
         {
             // Only rows with a positive WaveID are timed. The rest spawn at once at their first
             // named position and take that point's rotation.
@@ -195,8 +195,8 @@ public class NormalMode : MonoBehaviour
         List<MonsterWaves> waveRows = new List<MonsterWaves>();
         waveRows.Add(firstRow);
 
-        tempLength = monsterWaves.Count;
-        for (int j = 1; j < tempLength; ++j)
+        rowCount = monsterWaves.Count;
+        for (int j = 1; j < rowCount; ++j)
         {
             if (firstRow.WaveID == monsterWaves[j].WaveID)
             {
@@ -235,8 +235,8 @@ public class NormalMode : MonoBehaviour
             totalDelayTime = new int[currentWaveData.Length];
             restTime = (int)currentWaveData[0].FinishTime;
 
-            tempLength = totalDelayTime.Length;
-            for (int j = 0; j < tempLength; ++j)
+            rowCount = totalDelayTime.Length;
+            for (int j = 0; j < rowCount; ++j)
             {
                 delayTime = Random.Range(0, restTime);
                 restTime -= delayTime;
@@ -328,11 +328,11 @@ public class NormalMode : MonoBehaviour
                     {
                         // Offsets 0 to 11 that a loop may step back.
                         loopArr = new int[loopRange];
-                        tempInt = loopArr.Length - 1;
-                        while (tempInt >= 0)
+                        offsetIndex = loopArr.Length - 1;
+                        while (offsetIndex >= 0)
                         {
-                            loopArr[tempInt] = tempInt;
-                            --tempInt;
+                            loopArr[offsetIndex] = offsetIndex;
+                            --offsetIndex;
                         }
 
                         isWaveLoop = true;
@@ -406,9 +406,9 @@ public class NormalMode : MonoBehaviour
                 loopList.Remove(randomLibary[j]);
         }
 
-        tempInt = Random.Range(0, loopList.Count);
-        randomLibary[waveLoopCount % 2] = loopList[tempInt];
+        offsetIndex = Random.Range(0, loopList.Count);
+        randomLibary[waveLoopCount % 2] = loopList[offsetIndex];
 
-        return loopList[tempInt];
+        return loopList[offsetIndex];
     }
 }
