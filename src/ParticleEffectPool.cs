@@ -59,12 +59,12 @@ public class ParticleEffectPool
 		m_LastWithoutSlomo = -1;
 		// The raw resizeStep is used here, so -1 from an invalid step shrinks the starting
 		// capacity by one.
-		int num = initSize + resizeStep;
-		if (m_TotalLimit > 0 && num > m_TotalLimit)
+		int capacity = initSize + resizeStep;
+		if (m_TotalLimit > 0 && capacity > m_TotalLimit)
 		{
-			num = m_TotalLimit;
+			capacity = m_TotalLimit;
 		}
-		m_List = new List<ParticleEffect>(num);
+		m_List = new List<ParticleEffect>(capacity);
 		if (m_TotalLimit > 0 && initSize > m_TotalLimit)
 		{
 			initSize = m_TotalLimit;
@@ -83,18 +83,18 @@ public class ParticleEffectPool
 		{
 			count = Mathf.Min(count, m_TotalLimit - m_List.Count);
 		}
-		int num = 0;
+		int created = 0;
 		for (int i = 0; i < count; i++)
 		{
 			GameObject gameObject = (GameObject)Object.Instantiate(m_Prefab);
 			if (gameObject == null)
 			{
-				return num;
+				return created;
 			}
 			m_List.Add(new ParticleEffect(gameObject));
-			num++;
+			created++;
 		}
-		return num;
+		return created;
 	}
 
 	/// <summary>
@@ -120,14 +120,14 @@ public class ParticleEffectPool
 		}
 		for (int j = m_LastWithoutSlomo + 1; j <= m_LastActive; j++)
 		{
-			ParticleEffect particleEffect2 = m_List[j];
-			if (!particleEffect2.IsFinished())
+			ParticleEffect particleEffect = m_List[j];
+			if (!particleEffect.IsFinished())
 			{
 				break;
 			}
-			particleEffect2.Done();
+			particleEffect.Done();
 			m_List.RemoveAt(j--);
-			m_List.Add(particleEffect2);
+			m_List.Add(particleEffect);
 			m_LastActive--;
 		}
 		// Only unslowed effects are resynced; slowed ones keep the speed they started with.
@@ -143,9 +143,9 @@ public class ParticleEffectPool
 
 	private ParticleEffect Prepare(bool underSlomo)
 	{
-		int num = m_List.Count - 1;
+		int index = m_List.Count - 1;
 		// No idle effect is left, so either steal an active one or grow the pool.
-		if (m_LastActive == num)
+		if (m_LastActive == index)
 		{
 			if (m_List.Count == m_TotalLimit)
 			{
@@ -155,12 +155,12 @@ public class ParticleEffectPool
 				}
 				// Takes the last slowed effect, or the last unslowed one if that has played at
 				// least as long, and stops it for reuse.
-				num = m_LastActive--;
-				if (m_LastWithoutSlomo >= 0 && m_List[m_LastWithoutSlomo].PlaybackTime >= m_List[num].PlaybackTime)
+				index = m_LastActive--;
+				if (m_LastWithoutSlomo >= 0 && m_List[m_LastWithoutSlomo].PlaybackTime >= m_List[index].PlaybackTime)
 				{
-					num = m_LastWithoutSlomo--;
+					index = m_LastWithoutSlomo--;
 				}
-				m_List[num].Stop();
+				m_List[index].Stop();
 			}
 			else
 			{
@@ -168,11 +168,11 @@ public class ParticleEffectPool
 				{
 					return null;
 				}
-				num = m_List.Count - 1;
+				index = m_List.Count - 1;
 			}
 		}
-		ParticleEffect particleEffect = m_List[num];
-		m_List.RemoveAt(num);
+		ParticleEffect particleEffect = m_List[index];
+		m_List.RemoveAt(index);
 		// Slowed effects go to the front of the slowed group and unslowed ones to the very front,
 		// keeping the list order LateUpdate relies on.
 		if (underSlomo)
