@@ -54,17 +54,17 @@ public class ProjectileBulletTrail : com.lanbenex.fps.AI.Projectiles.Projectile
 
         get
         {
-            Vector3 vector = base.Transform.position - StartPos;
-            float magnitude = vector.magnitude;
-            float num = magnitude - base.Settings.ShotPosOffset;
-            if (num <= base.Settings.EffectiveRange)
+            Vector3 offset = base.Transform.position - StartPos;
+            float travelled = offset.magnitude;
+            float distance = travelled - base.Settings.ShotPosOffset;
+            if (distance <= base.Settings.EffectiveRange)
             {
                 return base.Settings.Damage;
             }
-            if (num < base.Settings.MaxRange)
+            if (distance < base.Settings.MaxRange)
             {
-                float num2 = (num - base.Settings.EffectiveRange) / (base.Settings.MaxRange - base.Settings.EffectiveRange);
-                return num2 * base.Settings.MaxRangeDamage + (1f - num2) * base.Settings.Damage;
+                float falloff = (distance - base.Settings.EffectiveRange) / (base.Settings.MaxRange - base.Settings.EffectiveRange);
+                return falloff * base.Settings.MaxRangeDamage + (1f - falloff) * base.Settings.Damage;
             }
             return base.Settings.MaxRangeDamage;
         }
@@ -91,8 +91,8 @@ public class ProjectileBulletTrail : com.lanbenex.fps.AI.Projectiles.Projectile
     /// </summary>
     protected virtual HitList HitTest(Vector3 forward)
     {
-        Vector3 forward2 = base.Transform.forward;
-        return HitDetection.SphereCast(base.Transform.position - forward2, forward2, m_BulletRadius, forward.magnitude + 1.5f, true, vp_Layer.Mask.BulletBlockers);
+        Vector3 direction = base.Transform.forward;
+        return HitDetection.SphereCast(base.Transform.position - direction, direction, m_BulletRadius, forward.magnitude + 1.5f, true, vp_Layer.Mask.BulletBlockers);
     }
 
     /// <summary>
@@ -149,9 +149,9 @@ public class ProjectileBulletTrail : com.lanbenex.fps.AI.Projectiles.Projectile
         {
             return;
         }
-        Vector3 vector = GetForward(deltaTime);
-        Vector3 vector2 = base.Transform.position + vector;
-        HitList hitList = HitTest(vector);
+        Vector3 forward = GetForward(deltaTime);
+        Vector3 newPos = base.Transform.position + forward;
+        HitList hitList = HitTest(forward);
         for (int i = 0; i < hitList.Count; i++)
         {
             HitInfo hitInfo = hitList[i];
@@ -186,7 +186,7 @@ public class ProjectileBulletTrail : com.lanbenex.fps.AI.Projectiles.Projectile
                     // ends the flight.
                     if (!m_PentrateMultipleTargets || hitInfo.hitZone == null)
                     {
-                        vector2 = hitInfo.point;
+                        newPos = hitInfo.point;
                         FinalHit = true;
                     }
                     else
@@ -202,20 +202,20 @@ public class ProjectileBulletTrail : com.lanbenex.fps.AI.Projectiles.Projectile
                 break;
             }
         }
-        UpdateTransform(vector2, vector, Hit);
+        UpdateTransform(newPos, forward, Hit);
         if (m_ProjectileTrail != null)
         {
             m_ProjectileTrail.UpdateAddTrailPos(GetTrailPos());
         }
-        Vector3 vector3 = base.Transform.position - StartPos;
-        float magnitude = vector3.magnitude;
+        Vector3 offset = base.Transform.position - StartPos;
+        float travelled = offset.magnitude;
         // Passing m_AutodestroyDistance counts as a final hit, so the trail fades and any
         // explosion fires at that point.
-        if (magnitude > m_AutodestroyDistance)
+        if (travelled > m_AutodestroyDistance)
         {
             FinalHit = true;
         }
-        if (!Hit && !(magnitude > m_AutodestroyDistance))
+        if (!Hit && !(travelled > m_AutodestroyDistance))
         {
             return;
         }
