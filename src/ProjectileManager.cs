@@ -35,17 +35,17 @@ public class ProjectileManager : MonoBehaviour
     /// </summary>
     private void CollectUnusedProjectiles()
     {
-        int num = m_Active.Count;
-        while (num-- > 0)
+        int i = m_Active.Count;
+        while (i-- > 0)
         {
-            if (m_Active[num].IsFinished())
+            if (m_Active[i].IsFinished())
             {
                 if (this.OnProjectileFinished != null)
                 {
-                    this.OnProjectileFinished(m_Active[num]);
+                    this.OnProjectileFinished(m_Active[i]);
                 }
-                ReturnProjectile(m_Active[num]);
-                m_Active.RemoveAt(num);
+                ReturnProjectile(m_Active[i]);
+                m_Active.RemoveAt(i);
             }
         }
     }
@@ -117,13 +117,13 @@ public class ProjectileManager : MonoBehaviour
     /// </summary>
     public Projectile SpawnProjectile(string Type, Vector3 Pos, Vector3 dir, ProjectileInitSettings Settings)
     {
-        ProjectileCache value;
-        if (!m_Caches.TryGetValue(Type, out value))
+        ProjectileCache cache;
+        if (!m_Caches.TryGetValue(Type, out cache))
         {
             RegisterType(Type, "Weapons/_Projectiles/" + Type, 2);
             return SpawnProjectile(Type, Pos, dir, Settings);
         }
-        Projectile projectile = value.Get();
+        Projectile projectile = cache.Get();
         if (projectile != null)
         {
             projectile.ProjectileInit(Pos, dir, Settings);
@@ -149,8 +149,8 @@ public class ProjectileManager : MonoBehaviour
     /// </summary>
     private void UpdateProjectiles()
     {
-        float num = TimeManager.DeltaTime(false);
-        if (!(num > 0.0001f))
+        float unslowedDeltaTime = TimeManager.DeltaTime(false);
+        if (!(unslowedDeltaTime > 0.0001f))
         {
             return;
         }
@@ -162,8 +162,8 @@ public class ProjectileManager : MonoBehaviour
             // removes them.
             if (!projectile.IsFinished())
             {
-                bool flag = projectile.Agent != null && projectile.Agent.IsPlayer;
-                projectile.ProjectileUpdate(flag ? num : deltaTime);
+                bool isPlayer = projectile.Agent != null && projectile.Agent.IsPlayer;
+                projectile.ProjectileUpdate(isPlayer ? unslowedDeltaTime : deltaTime);
             }
         }
     }
