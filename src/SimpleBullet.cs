@@ -34,10 +34,10 @@ public class SimpleBullet : MonoBehaviour
 	}
 	
 	void Update () {
-		float time = TimeManager.DeltaTime(true);
-		m_Transform.position += m_Transform.forward * speed * time;
+		float deltaTime = TimeManager.DeltaTime(true);
+		m_Transform.position += m_Transform.forward * speed * deltaTime;
 		
-		dist -= speed * time;
+		dist -= speed * deltaTime;
 		// lifeTime 0.5 with TimeScale 0.5 gives 1 s of Time.time. A TimeScale of 0 makes the limit
 		// infinite, so only dist ends the flight.
 		if (Time.time > spawnTime + (lifeTime / TimeManager.TimeScale) || dist < 0) {
@@ -62,8 +62,8 @@ public class SimpleBullet : MonoBehaviour
         if (pool == null && !PathologicalGames.PoolManager.Pools.TryGetValue("POOL_SIMPLE_BULLETS", out pool))
         {
             pool = PathologicalGames.PoolManager.Pools.Create("POOL_SIMPLE_BULLETS");   //不存在子彈pool並建立之
-            GameObject tmp = Resources.Load("Prefabs/SimpleBullet") as GameObject;
-            PathologicalGames.PrefabPool prefabPool = new PathologicalGames.PrefabPool(tmp.transform);
+            GameObject prefab = Resources.Load("Prefabs/SimpleBullet") as GameObject;
+            PathologicalGames.PrefabPool prefabPool = new PathologicalGames.PrefabPool(prefab.transform);
             prefabPool.cullDespawned = true;    //pool有回收機制
             // Despawned instances above 50 are culled.
             prefabPool.cullAbove = 50;
