@@ -15,7 +15,7 @@ public class SearchEnemy : FsmStateAction
 	public FsmFloat AttackRange;
 	public FsmVector3 TargetPosition;
 
-	List<MonsterInfo> dic;
+	List<MonsterInfo> enemies;
 	int length;
 
 	public override void OnEnter()
@@ -28,7 +28,7 @@ public class SearchEnemy : FsmStateAction
 
 		// The ally's enemy list is persistent, so enemies seen earlier stay candidates even after
 		// leaving range.
-		dic = go.GetComponent<AllyInfo>().FindEnemiesList;
+		enemies = go.GetComponent<AllyInfo>().FindEnemiesList;
 		Collider[] cols = Physics.OverlapSphere(go.transform.position, AttackRange.Value, 1 << vp_Layer.Enemy);
 		MonsterInfo monsterInfo = null;
 		length = cols.Length;
@@ -41,27 +41,27 @@ public class SearchEnemy : FsmStateAction
 			if (GameController.Instance.AllLiveMonsters.ContainsKey(cols[index].transform.root.gameObject))
 			{
 				monsterInfo = GameController.Instance.AllLiveMonsters[cols[index].transform.root.gameObject];
-				if (monsterInfo != null && !dic.Contains(monsterInfo))
+				if (monsterInfo != null && !enemies.Contains(monsterInfo))
 				{
-					dic.Add(monsterInfo);
+					enemies.Add(monsterInfo);
 				}
 			}
 		}
 
 		int maxIndex = 0;
 
-		for (int i = 0; i < dic.Count; ++i)
+		for (int i = 0; i < enemies.Count; ++i)
 		{
-			if (dic[maxIndex].GetThreat() < dic[i].GetThreat())
+			if (enemies[maxIndex].GetThreat() < enemies[i].GetThreat())
 			{
 				maxIndex = i;
 			}
 		}
 
 		// If the top-threat enemy is dead no new target is set, even when others are alive.
-		if (dic.Count > 0 && !dic[maxIndex].IsDead)
+		if (enemies.Count > 0 && !enemies[maxIndex].IsDead)
 		{
-			TargetPosition.Value = dic[maxIndex].ChestPosition;
+			TargetPosition.Value = enemies[maxIndex].ChestPosition;
 		}
 
 		Finish();
