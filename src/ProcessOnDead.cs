@@ -17,13 +17,13 @@ public class ProcessOnDead : FsmStateAction
 
 	public FsmFloat currentHP;
 
-	Dictionary<string, FsmInt> dic = new Dictionary<string, FsmInt>();
+	Dictionary<string, FsmInt> statisticalInfo = new Dictionary<string, FsmInt>();
 
 	GameObject go;
 	MonsterInfo monsterInfo;
 	MonsterProps monsterProp;
 	int count;
-	List<MonsterInfo> infoList;
+	List<MonsterInfo> glideMonsters;
 	ItemModel item;
 
 	public override void OnEnter()
@@ -53,26 +53,26 @@ public class ProcessOnDead : FsmStateAction
 				monsterInfo.IsDead = true;
 			}
 
-			dic = GameController.Instance.StatisticalInfo;
+			statisticalInfo = GameController.Instance.StatisticalInfo;
 
-			dic[GameController.StatisticalInfoType.MonstersNum.ToString()].Value += 1;
+			statisticalInfo[GameController.StatisticalInfoType.MonstersNum.ToString()].Value += 1;
 
 			//金币掉落
-			dic[GameController.StatisticalInfoType.Coins.ToString()].Value += monsterProp.Coins;
+			statisticalInfo[GameController.StatisticalInfoType.Coins.ToString()].Value += monsterProp.Coins;
 
 			// In infinity mode the score mirrors the total coins collected in this run.
 			if (GameController.Instance.IsInfinityMode)
-				ScoreController.Instance.TotalScore = dic[GameController.StatisticalInfoType.Coins.ToString()].Value;
+				ScoreController.Instance.TotalScore = statisticalInfo[GameController.StatisticalInfoType.Coins.ToString()].Value;
 
 			//经验值掉落
-			dic[GameController.StatisticalInfoType.EXP.ToString()].Value += monsterProp.EXP;
+			statisticalInfo[GameController.StatisticalInfoType.EXP.ToString()].Value += monsterProp.EXP;
 
 			//钻石掉落
 			count = GetItems(monsterProp.DiamondDrop, monsterProp.ItemCount);
 			if (count > 0)
 			{
 				GenerateItems(GameController.StatisticalInfoType.Diamond.ToString());
-				dic[GameController.StatisticalInfoType.Diamond.ToString()].Value += count;
+				statisticalInfo[GameController.StatisticalInfoType.Diamond.ToString()].Value += count;
 			}
 
 			//机枪弹药包
@@ -83,14 +83,14 @@ public class ProcessOnDead : FsmStateAction
 				if (item != null)
 				{
 					GenerateItems(GameController.StatisticalInfoType.Gatling.ToString());
-					dic[GameController.StatisticalInfoType.Gatling.ToString()].Value += count;
+					statisticalInfo[GameController.StatisticalInfoType.Gatling.ToString()].Value += count;
 					item.ItemsStock += count;
 				}
 				else
 				{
 					item = ItemsDataBase.Instance.GetItem(ItemModel.ItemName.Health.ToString());
 					GenerateItems(GameController.StatisticalInfoType.Health.ToString());
-					dic[GameController.StatisticalInfoType.Health.ToString()].Value += count;
+					statisticalInfo[GameController.StatisticalInfoType.Health.ToString()].Value += count;
 					item.ItemsStock += count;
 				}
 			}
@@ -99,7 +99,7 @@ public class ProcessOnDead : FsmStateAction
 			if (count > 0)
 			{
 				GenerateItems(GameController.StatisticalInfoType.Decelerate.ToString());
-				dic[GameController.StatisticalInfoType.Decelerate.ToString()].Value += count;
+				statisticalInfo[GameController.StatisticalInfoType.Decelerate.ToString()].Value += count;
 
 				ItemsDataBase.Instance.GetItem(ItemModel.ItemName.Decelerate.ToString()).ItemsStock += count;
 			}
@@ -109,7 +109,7 @@ public class ProcessOnDead : FsmStateAction
 			if (count > 0)
 			{
 				GenerateItems(GameController.StatisticalInfoType.Epinephrine.ToString());
-				dic[GameController.StatisticalInfoType.Epinephrine.ToString()].Value += count;
+				statisticalInfo[GameController.StatisticalInfoType.Epinephrine.ToString()].Value += count;
 
 				ItemsDataBase.Instance.GetItem(ItemModel.ItemName.Epinephrine.ToString()).ItemsStock += count;
 			}
@@ -119,7 +119,7 @@ public class ProcessOnDead : FsmStateAction
 			if (count > 0)
 			{
 				GenerateItems(GameController.StatisticalInfoType.C4.ToString());
-				dic[GameController.StatisticalInfoType.C4.ToString()].Value += count;
+				statisticalInfo[GameController.StatisticalInfoType.C4.ToString()].Value += count;
 
 				ItemsDataBase.Instance.GetItem(ItemModel.ItemName.C4.ToString()).ItemsStock += count;
 			}
@@ -129,7 +129,7 @@ public class ProcessOnDead : FsmStateAction
 			if (count > 0)
 			{
 				GenerateItems(GameController.StatisticalInfoType.Invincible.ToString());
-				dic[GameController.StatisticalInfoType.Invincible.ToString()].Value += count;
+				statisticalInfo[GameController.StatisticalInfoType.Invincible.ToString()].Value += count;
 
 				ItemsDataBase.Instance.GetItem(ItemModel.ItemName.Invincible.ToString()).ItemsStock += count;
 			}
@@ -162,7 +162,7 @@ public class ProcessOnDead : FsmStateAction
 			{
 				// Only when the carrier itself is destroyed does the truck count as a destroyed
 				// car and get despawned.
-				dic[GameController.StatisticalInfoType.DestroyedCars.ToString()].Value += 1;
+				statisticalInfo[GameController.StatisticalInfoType.DestroyedCars.ToString()].Value += 1;
 
 				ParticleSystem particle = Resources.Load<ParticleSystem>("Weapons/_Effects/Explosion_Ground");
 				PoolManager.Pools["POOL_PROJECTILE_EFFECT"].Spawn(particle, go.transform.position + new Vector3(0f, 1.5f, 0f), Quaternion.identity);
@@ -187,11 +187,11 @@ public class ProcessOnDead : FsmStateAction
 		{
 			// Every monster still gliding from this helicopter takes its first group HP value as
 			// damage.
-			infoList = GameController.Instance.GlideMonsters;
+			glideMonsters = GameController.Instance.GlideMonsters;
 
-			for (int i = 0; i < infoList.Count; i++)
+			for (int i = 0; i < glideMonsters.Count; i++)
 			{
-				infoList[i].TakeDamage(infoList[i].MonsterProp.GroupHP[0]);
+				glideMonsters[i].TakeDamage(glideMonsters[i].MonsterProp.GroupHP[0]);
 			}
 
 			ParticleSystem particle = Resources.Load<ParticleSystem>("Weapons/_Effects/Explosion_Sky");
@@ -251,8 +251,8 @@ public class ProcessOnDead : FsmStateAction
 	void GenerateItems(string itemName)
 	{
 		// Scatters the pickup within 2 units around the body, 1.5 units up.
-		Vector2 random = Random.insideUnitCircle * 2;
-		Vector3 itemPos = go.transform.position + new Vector3(random.x, 1.5f, random.y);
+		Vector2 scatter = Random.insideUnitCircle * 2;
+		Vector3 itemPos = go.transform.position + new Vector3(scatter.x, 1.5f, scatter.y);
 
 		PoolManager.Pools["POOL_MONSTERS"].Spawn(GamingResourceManager.Load<Transform>("Prefabs/" + itemName), itemPos, Quaternion.identity);
 	}

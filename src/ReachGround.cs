@@ -10,16 +10,16 @@ using UnityEngine;
 public class ReachGround : FsmStateAction
 {
 	MonsterInfo monsterInfo;
-	System.Collections.Generic.List<MonsterInfo> infoList;
+	System.Collections.Generic.List<MonsterInfo> glideMonsters;
 
 	public override void OnEnter()
 	{
 		monsterInfo = GameController.Instance.AllLiveMonsters[Owner];
-		infoList = GameController.Instance.GlideMonsters;
+		glideMonsters = GameController.Instance.GlideMonsters;
 
-		if (infoList.Contains(monsterInfo))
+		if (glideMonsters.Contains(monsterInfo))
 		{
-			infoList.Remove(monsterInfo);
+			glideMonsters.Remove(monsterInfo);
 		}
 
 		Finish();
