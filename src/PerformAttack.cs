@@ -16,7 +16,7 @@ public class PerformAttack : FsmStateAction
 	AllyInfo allyInfo;
 	MonsterInfo monsterInfo;
 	MonsterInfo parentMonsterInfo;
-	Vector3 attackTarget;
+	Vector3 attackOrigin;
 
 	public override void OnEnter()
 	{
@@ -27,24 +27,24 @@ public class PerformAttack : FsmStateAction
 		}
 
 		// Shots originate 1.5 units above the shooter's pivot, not at its feet.
-		attackTarget = go.transform.position + new Vector3(0, 1.5f, 0);
+		attackOrigin = go.transform.position + new Vector3(0, 1.5f, 0);
 		allyInfo = go.GetComponent<AllyInfo>();
 
 		if (allyInfo != null)
 		{
-			allyInfo.Attack(attackTarget, targetPosition.Value);
+			allyInfo.Attack(attackOrigin, targetPosition.Value);
 		}
 		else if (GameController.Instance.AllLiveMonsters.ContainsKey(go))
 		{
 			monsterInfo = GameController.Instance.AllLiveMonsters[go];
-			monsterInfo.Attack(attackTarget, targetPosition.Value);
+			monsterInfo.Attack(attackOrigin, targetPosition.Value);
 		}
 		else
 		{
 			// Neither an ally nor a registered monster: the parent must be one, or the dictionary
 			// lookup throws.
 			parentMonsterInfo = GameController.Instance.AllLiveMonsters[go.transform.parent.gameObject];
-			parentMonsterInfo.Attack(attackTarget, targetPosition.Value);
+			parentMonsterInfo.Attack(attackOrigin, targetPosition.Value);
 		}
 
 		bullets.Value -= 1;
