@@ -17,17 +17,17 @@ public class SelectTarget : FsmStateAction
 
 	private float ally01Probs = 20f;
 	/// <summary>
-	/// Despite the name, 1 means alive and 0 dead; it multiplies the odds.
+	/// 1 means alive and 0 dead; it multiplies the odds.
 	/// </summary>
-	private int isAlly01Dead = 1;
+	private int ally01Alive = 1;
 
 	private float ally02Probs = 20f;
-	private int isAlly02Dead = 1;
+	private int ally02Alive = 1;
 
 	private MonsterInfo monsterInfo;
 	private Transform transform;
 
-	private Vector3 tempV;
+	private Vector3 targetPoint;
 	private Vector3 offset;
 	private float hitRate;
 
@@ -46,33 +46,33 @@ public class SelectTarget : FsmStateAction
 
 		transform = monsterInfo.Transform;
 
-		var list = new List<AllyInfo>(AlliesController.Instance.AllAllies);
-		list.RemoveAll(x => x == null);
-		if (list.Count == 0)
+		var allies = new List<AllyInfo>(AlliesController.Instance.AllAllies);
+		allies.RemoveAll(x => x == null);
+		if (allies.Count == 0)
 		{
-			isAlly01Dead = 0;
-			isAlly02Dead = 0;
+			ally01Alive = 0;
+			ally02Alive = 0;
 		}
-		else if (list.Count == 1)
+		else if (allies.Count == 1)
 		{
-			isAlly01Dead = list[0].IsDead ? 0 : 1;
-			isAlly02Dead = 0;
+			ally01Alive = allies[0].IsDead ? 0 : 1;
+			ally02Alive = 0;
 		}
-		else if (list.Count == 2)
+		else if (allies.Count == 2)
 		{
-			isAlly01Dead = list[0].IsDead ? 0 : 1;
-			isAlly02Dead = list[1].IsDead ? 0 : 1;
+			ally01Alive = allies[0].IsDead ? 0 : 1;
+			ally02Alive = allies[1].IsDead ? 0 : 1;
 		}
 
 		// Attack mode 1 always targets the main position.
 		if (monsterInfo.MonsterProp.AttackMode == 1)
 		{
-			isAlly01Dead = 0;
-			isAlly02Dead = 0;
+			ally01Alive = 0;
+			ally02Alive = 0;
 		}
 
 		// With both allies alive the odds are 20/20/60; with none alive they are 0/0/100.
-		float[] targetOdds = { ally01Probs * isAlly01Dead, ally02Probs * isAlly02Dead, 100 - ally01Probs * isAlly01Dead - ally02Probs * isAlly02Dead };
+		float[] targetOdds = { ally01Probs * ally01Alive, ally02Probs * ally02Alive, 100 - ally01Probs * ally01Alive - ally02Probs * ally02Alive };
 
 		//随机值
 		int targetID = 0;
@@ -144,16 +144,16 @@ public class SelectTarget : FsmStateAction
 	{
 		if (id == 0)
 		{
-			tempV = AlliesController.Instance.AllAllies[0].Transform.position;
+			targetPoint = AlliesController.Instance.AllAllies[0].Transform.position;
 		}
 		else if (id == 1)
 		{
-			tempV = AlliesController.Instance.AllAllies[1].Transform.position;
+			targetPoint = AlliesController.Instance.AllAllies[1].Transform.position;
 		}
 		else
 		{
-			tempV = GameController.Instance.AllPositions["Target"].position;
+			targetPoint = GameController.Instance.AllPositions["Target"].position;
 		}
-		return tempV;
+		return targetPoint;
 	}
 }
