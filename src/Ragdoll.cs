@@ -80,13 +80,13 @@ public class Ragdoll : MonoBehaviour {
         if (m_ForceRBody != null) {
             GameObj = gameObject;
             // Includes a rigidbody on this object itself, so every body here is treated as a bone.
-            Rigidbody[] records = GameObj.GetComponentsInChildren<Rigidbody>();
-            var count = records.SafeLength();
+            Rigidbody[] bodies = GameObj.GetComponentsInChildren<Rigidbody>();
+            var count = bodies.SafeLength();
             if (count > 0) {
                 m_Records = new Record[count];
                 for (int i = 0; i < count; ++i) {
                     var rcd = m_Records[i] = new Record();
-                    rcd.m_RBody = records[i];
+                    rcd.m_RBody = bodies[i];
                     rcd.m_Src = rcd.m_RBody.transform;
                     rcd.m_Joint = rcd.m_Src.GetComponent<Joint>();
                     rcd.m_RBody2 = rcd.m_Joint == null ? null : rcd.m_Joint.connectedBody;
