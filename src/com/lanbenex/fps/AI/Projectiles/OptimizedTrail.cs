@@ -16,9 +16,9 @@ public class OptimizedTrail : BaseTrail
 	{
 		if (m_LineRenderer != null)
 		{
-			float num = Vector3.Angle(m_TrailAPos, m_TrailBPos);
-			float num2 = Vector3.Angle(m_TrailAPos, inPos);
-			if (Mathf.Abs(num - num2) > m_AngleLimitForNewSegment)
+			float lastAngle = Vector3.Angle(m_TrailAPos, m_TrailBPos);
+			float newAngle = Vector3.Angle(m_TrailAPos, inPos);
+			if (Mathf.Abs(lastAngle - newAngle) > m_AngleLimitForNewSegment)
 			{
 				AddTrailPos(inPos);
 			}
