@@ -28,17 +28,16 @@ public class ProjectileBullet : Projectile
 	{
 		get
 		{
-			Vector3 vector = base.Transform.position - StartPos;
-			float magnitude = vector.magnitude;
-			float num = magnitude - Settings.ShotPosOffset;
-			if (num <= Settings.EffectiveRange)
+			float magnitude = (base.Transform.position - StartPos).magnitude;
+			float distance = magnitude - Settings.ShotPosOffset;
+			if (distance <= Settings.EffectiveRange)
 			{
 				return Settings.Damage;
 			}
-			if (num < Settings.MaxRange)
+			if (distance < Settings.MaxRange)
 			{
-				float num2 = (num - Settings.EffectiveRange) / (Settings.MaxRange - Settings.EffectiveRange);
-				return num2 * Settings.MaxRangeDamage + (1f - num2) * Settings.Damage;
+				float t = (distance - Settings.EffectiveRange) / (Settings.MaxRange - Settings.EffectiveRange);
+				return t * Settings.MaxRangeDamage + (1f - t) * Settings.Damage;
 			}
 			return Settings.MaxRangeDamage;
 		}
@@ -96,7 +95,7 @@ public class ProjectileBullet : Projectile
 		{
 			base.Transform.localScale = new Vector3(1f, 1f, Mathf.Min(1f, base.Transform.localScale.z + deltaTime * 8f));
 		}
-		Vector3 vector = base.Transform.position + base.Transform.forward * Settings.MaxRange;
+		Vector3 endPos = base.Transform.position + base.Transform.forward * Settings.MaxRange;
 		HitList hitList = HitDetection.RayCast(base.Transform.position, base.Transform.forward, Settings.MaxRange, true, vp_Layer.Mask.BulletBlockers);
 		int count = hitList.Count;
 		for (int i = 0; i < count; i++)
@@ -131,7 +130,7 @@ public class ProjectileBullet : Projectile
 				}
 				if (!hitInfo.inTrigger)
 				{
-					vector = hitInfo.point;
+					endPos = hitInfo.point;
 					Hit = true;
 					if (Renderer != null)
 					{
@@ -142,7 +141,7 @@ public class ProjectileBullet : Projectile
 			}
 		}
 		Processed = true;
-		base.Transform.position = vector;
+		base.Transform.position = endPos;
 	}
 }
 }
