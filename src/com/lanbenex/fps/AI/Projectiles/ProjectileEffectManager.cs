@@ -64,9 +64,9 @@ public class ProjectileEffectManager : MonoBehaviour
 		{
 			return;
 		}
-		Transform transform = PoolManager.Pools["POOL_PROJECTILE_EFFECT"].Spawn(decal);
-		transform.position = hit.point;
-		transform.rotation = Quaternion.LookRotation(hit.normal);
+		Transform decalTransform = PoolManager.Pools["POOL_PROJECTILE_EFFECT"].Spawn(decal);
+		decalTransform.position = hit.point;
+		decalTransform.rotation = Quaternion.LookRotation(hit.normal);
 	}
 
 	public void SpawnEffect(ParticleSystem toSpawn, Vector3 pos, Quaternion rot)
@@ -86,13 +86,13 @@ public class ProjectileEffectManager : MonoBehaviour
 	/// The pool may not exist yet if this runs before Awake. The result is null if the spawned
 	/// object carries no Explosion.
 	/// </summary>
-	internal Explosion GetExplosion(Explosion explosion, Vector3 vector3, Quaternion quaternion)
+	internal Explosion GetExplosion(Explosion explosion, Vector3 position, Quaternion rotation)
 	{
 		if (!PoolManager.Pools.ContainsKey("POOL_PROJECTILE_EFFECT"))
 		{
 			PoolManager.Pools.Create("POOL_PROJECTILE_EFFECT");
 		}
-		ParticleSystem particle = PoolManager.Pools["POOL_PROJECTILE_EFFECT"].Spawn(explosion.particleSystem, vector3, quaternion);
+		ParticleSystem particle = PoolManager.Pools["POOL_PROJECTILE_EFFECT"].Spawn(explosion.particleSystem, position, rotation);
 		return particle.GetComponent<Explosion>();
 	}
 }
