@@ -127,10 +127,10 @@ namespace com.lanbenex.fps.AI.Projectiles {
 		protected virtual HitList HitTest (Vector3 forward) {
 			// The cast starts one unit behind the current position. Its length (step + 1.5) covers
 			// that unit, the whole step and 0.5 beyond.
-			var dir = Transform.position - Transform.forward;
+			var origin = Transform.position - Transform.forward;
 			// The cast follows Transform.forward, which UpdateTransform set to the previous step's
 			// displacement, not this step's.
-			return HitDetection.SphereCast(dir, Transform.forward, 0.075f, forward.magnitude + 1.5f, true, vp_Layer.Mask.BulletBlockers);
+			return HitDetection.SphereCast(origin, Transform.forward, 0.075f, forward.magnitude + 1.5f, true, vp_Layer.Mask.BulletBlockers);
 		}
 
 		/// <summary>
