@@ -34,17 +34,17 @@ namespace com.lanbenex.ufps {
 
 		void OnPlayerHealthChange(float current, float previous, float max) {
 			float lowHPTheshold = 0.2f * max;
-			bool isLowHP = false;
-			// isLowHP is actually true while health is above 20% of max; the flag is inverted when
+			bool isAboveLowHP = false;
+			// isAboveLowHP is true while health is above 20% of max; the flag is inverted when
 			// passed on below.
-			if ((isLowHP = current > lowHPTheshold) && current < previous) {
+			if ((isAboveLowHP = current > lowHPTheshold) && current < previous) {
 				float healthDamageRegainTheshold = max * 0.3f;
 				// A loss of 10% of max gives full intensity, e.g. max 100, loss 5 gives (5/30)*3 =
 				// 0.5.
 				float intensity = Mathf.Clamp01(((previous - current) / healthDamageRegainTheshold) * 3f);
 				OnMessage_HUDDamageFlash(intensity);
 			}
-			OnMessage_HUDLowHealthEffect(!isLowHP);
+			OnMessage_HUDLowHealthEffect(!isAboveLowHP);
 		}
 
 		protected virtual void OnMessage_HUDDamageFlash(float intensity) {
