@@ -107,14 +107,14 @@ namespace com.lanbenex.ufps {
             if (vp_GlobalEventReturn<bool>.Send("Tracking Enemy"))
                 return;
             
-            // idle is true when a movement axis is non-zero. That case uses full speed; otherwise
+            // isMoving is true when a movement axis is non-zero. That case uses full speed; otherwise
             // half speed, and only if AutoPitchWhenIdle is set.
-            bool idle = vp_Input.GetAxisRaw("Horizontal") != 0 || vp_Input.GetAxisRaw("Vertical") != 0;
-            if (idle || AutoPitchWhenIdle)
+            bool isMoving = vp_Input.GetAxisRaw("Horizontal") != 0 || vp_Input.GetAxisRaw("Vertical") != 0;
+            if (isMoving || AutoPitchWhenIdle)
             {
                 // Pitch eases toward 0 while yaw is kept. At 60 fps and speed 2.75, each frame
                 // closes about 4.6% of the gap.
-                player.Rotation.Set(Vector2.Lerp(player.Rotation.Get(), new Vector2(0, player.Rotation.Get().y), Time.deltaTime * (idle ? this.AutoPitchSpeed : this.AutoPitchSpeed * 0.5f)));
+                player.Rotation.Set(Vector2.Lerp(player.Rotation.Get(), new Vector2(0, player.Rotation.Get().y), Time.deltaTime * (isMoving ? this.AutoPitchSpeed : this.AutoPitchSpeed * 0.5f)));
             }
         }
 
