@@ -62,7 +62,7 @@ namespace com.lanbenex.ufps {
                     Material[] mats = meshRenderer[i].materials;
                     // Only renderers whose name starts with "shoubi" get the yoyo rim tween. It is
                     // tagged with this transform so OnStop can kill every such tween in one call.
-                    DOTween.To(() => mats[0].GetColor("_RimColor"), x => mats[0].SetColor("_RimColor", x), TargetColor, 0.5f).SetLoops(1000, LoopType.Yoyo).SetId(transform);
+                    DOTween.To(() => mats[0].GetColor("_RimColor"), x => mats[0].SetColor("_RimColor", x), TargetColor, TWEEN_DURATION).SetLoops(1000, LoopType.Yoyo).SetId(transform);
                 }
             }
             GameController.Instance.IsPlayerInvincible = true;
