@@ -77,7 +77,7 @@ public class ReviewsView : MonoBehaviour
     /// <summary>
     /// 操作方式。
     /// </summary>
-    private int flag
+    private int promptMode
     {
         get { return xDataPrefs.Get<int>(xIndex, "flag"); }
         set { xDataPrefs.Set(xIndex, "flag", value); }
@@ -132,7 +132,7 @@ public class ReviewsView : MonoBehaviour
             if (isInited == false)
             {
                 isInited = true;
-                flag = 0;
+                promptMode = 0;
                 count = 0;
                 time = string.Empty;
 
@@ -150,40 +150,40 @@ public class ReviewsView : MonoBehaviour
     {
         _onComplete = onComplete;
 
-        var result = false;
+        var alertShown = false;
 
-        // flag 0 means prompt by launch count, -1 means remind after Days, and 1 means never
+        // promptMode 0 means prompt by launch count, -1 means remind after Days, and 1 means never
         // prompt again.
-        if (this.flag == -1)
+        if (this.promptMode == -1)
         {
-            // time is written together with flag -1 in OnCallBack as a DateTime.Now string. Days
+            // time is written together with promptMode -1 in OnCallBack as a DateTime.Now string. Days
             // counts whole days only.
             var timespan = DateTime.Now - DateTime.Parse(this.time);
             if (timespan.Days >= Days)
             {
-                result = showAlert();
+                alertShown = showAlert();
             }
         }
         else
         {
-            if (this.flag == 0)
+            if (this.promptMode == 0)
             {
                 // count holds earlier launches, so this is launch number minus Min. With Min 3 and
                 // Count 2, prompts appear on launches 3, 5, 7 and so on.
-                var value = this.count + 1 - Min;
-                if (value == 0 || (value > 0 && value % Count == 0))
+                var launchesPastMin = this.count + 1 - Min;
+                if (launchesPastMin == 0 || (launchesPastMin > 0 && launchesPastMin % Count == 0))
                 {
-                    result = this.showAlert();
+                    alertShown = this.showAlert();
                 }
             }
         }
 
-        // Counts every launch, whatever the flag and whether or not an alert was shown.
+        // Counts every launch, whatever the promptMode and whether or not an alert was shown.
         this.count++;
 
         // When an alert was shown, onComplete is left to OnCallBack, so it fires once the user
         // answers.
-        if (result == false) _onComplete?.Invoke();
+        if (alertShown == false) _onComplete?.Invoke();
     }
     /// <summary>
     /// Shows the alert.
@@ -197,14 +197,14 @@ public class ReviewsView : MonoBehaviour
     /// <summary>
     /// On call back.
     /// </summary>
-    /// <param name="index">Index.</param>
-    private void OnCallBack(UIPopupResult index)
+    /// <param name="choice">Choice.</param>
+    private void OnCallBack(UIPopupResult choice)
     {
         // 评价
-        if (index == UIPopupResult.OK)
+        if (choice == UIPopupResult.OK)
         {
             // Rating ends all prompts. onComplete waits until the thanks message is closed.
-            this.flag = 1;
+            this.promptMode = 1;
             this.time = string.Empty;
 
             // Open
@@ -218,15 +218,15 @@ public class ReviewsView : MonoBehaviour
         }
         else
         {
-            if (index == UIPopupResult.Cancel)
+            if (choice == UIPopupResult.Cancel)
             {
-                this.flag = this.OneOff ? 1 : 0;
+                this.promptMode = this.OneOff ? 1 : 0;
                 this.time = string.Empty;
             }
             else
             {
                 // Any result other than OK or Cancel starts the Days countdown from now.
-                this.flag = -1;
+                this.promptMode = -1;
                 this.time = DateTime.Now.ToString();
             }
 
