@@ -123,10 +123,9 @@ public class xDataFactory
 	{
 		string xString = xDataIO.Load (GetDataPath ());
 		if (!string.IsNullOrEmpty (xString)) {
-			var temp_xo = xDataIO.Deserialize<xDataPool> (xString);
 			// The pool read from the file replaces the in-memory one, including its
 			// uniqueIdentifier.
-			xObject = temp_xo;
+			xObject = xDataIO.Deserialize<xDataPool> (xString);
 			if (!string.IsNullOrEmpty (xObject.instance)) {
 				// A loaded instance is keyed by this factory's name.
 				xKey = xName;

@@ -32,15 +32,12 @@ public static class xDataIO
 	/// <param name="xType">Type.</param>
 	public static string Serialize (object xObject, Type xType)
 	{
-		string serializedState;
 		fsSerializer _serializer = new fsSerializer ();
 		fsData _data;
 		
 		// Throws if serializing fails or reports any warning.
 		_serializer.TrySerialize (xType, xObject, out _data).AssertSuccessWithoutWarnings ();
-		serializedState = fsJsonPrinter.CompressedJson (_data);
-
-		return serializedState;
+		return fsJsonPrinter.CompressedJson (_data);
 	}
 
 	/// <summary>
