@@ -32,8 +32,7 @@ public class xDataPrefsSetBool : FsmStateAction
                 }
                 else
                 {
-                    // The cast to object selects the object overload of Set.
-                    xDataPrefs.Set(key.Value, (object)value.Value);
+                    xDataPrefs.Set(key.Value, value.Value);
                 }
             }
             else
@@ -44,7 +43,7 @@ public class xDataPrefsSetBool : FsmStateAction
                 }
                 else
                 {
-                    xDataPrefs.Set(index.Value, key.Value, (object)value.Value);
+                    xDataPrefs.Set(index.Value, key.Value, value.Value);
                 }
             }
         }
