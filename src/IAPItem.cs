@@ -66,11 +66,11 @@ public class IAPItem : IAPItemBase
 		{
 			if(Info.SKU == IAPSKU.VIP) 
 			{
-				title.text = Localization.Format("title-IAP-VIP", 10000.ToString("N0"));
+				title.text = Localization.Format("title-IAP-VIP", GameManager.VIPAddCoin.ToString("N0"));
 			}
 			else if(Info.SKU == IAPSKU.GoldPack) 
 			{
-				title.text = Localization.Format("title-IAP-GoldPack", 80.ToString("N0"), 70.ToString("N0"), 100000.ToString("N0"));
+				title.text = Localization.Format("title-IAP-GoldPack", GameManager.GoldPackDiamond.ToString("N0"), GameManager.GoldPackAddDiamond.ToString("N0"), GameManager.GoldPackAddCoin.ToString("N0"));
 			}
 			else
 			{
