@@ -108,10 +108,10 @@ public class IAPItems : IAPItemsBase
 				}
 			}
 			int depth = i * 10;
-			GameObject obj = items[i].gameObject;
-			if(NGUITools.CalculateNextDepth(obj) <= depth + 10)
+			GameObject itemObject = items[i].gameObject;
+			if(NGUITools.CalculateNextDepth(itemObject) <= depth + 10)
 			{
-				UIWidget[] widgets = obj.GetComponentsInChildren<UIWidget>();
+				UIWidget[] widgets = itemObject.GetComponentsInChildren<UIWidget>();
 				foreach(UIWidget widget in widgets) widget.depth += depth;
 			}
 		}

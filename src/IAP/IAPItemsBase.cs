@@ -185,14 +185,14 @@ namespace IAP
                 if (iapItemTemplate && iapItemTemplate.GetComponent<IAPItemBase>())
                 {
                     //通过模板创建素材
-                    GameObject obj = Instantiate(iapItemTemplate.gameObject) as GameObject;
-                    obj.transform.parent = iapItemTemplate.transform.parent;
-                    obj.transform.localPosition = iapItemTemplate.transform.localPosition;
-                    obj.transform.localScale = iapItemTemplate.transform.localScale;
+                    GameObject itemObject = Instantiate(iapItemTemplate.gameObject) as GameObject;
+                    itemObject.transform.parent = iapItemTemplate.transform.parent;
+                    itemObject.transform.localPosition = iapItemTemplate.transform.localPosition;
+                    itemObject.transform.localScale = iapItemTemplate.transform.localScale;
 
                     //保存在列表中
-                    obj.name = string.Format("{0}_{1}", (int)info.SKU, info.SKU);
-                    IAPItemBase item = obj.GetComponent<IAPItemBase>();
+                    itemObject.name = string.Format("{0}_{1}", (int)info.SKU, info.SKU);
+                    IAPItemBase item = itemObject.GetComponent<IAPItemBase>();
                     item.SKU = info.SKU;
                     item.Info = info; //赋值
 
