@@ -7,11 +7,11 @@ public class IAPRestore : IAPRestoreBase
 	}
 	public override bool Restore()
 	{
-		bool b = base.Restore();
-		if(b)
+		bool succeed = base.Restore();
+		if(succeed)
 		{
 			UIPopup.StartActivityIndicator(null);
 		}
-		return b;
+		return succeed;
 	}
 }
