@@ -46,11 +46,11 @@ public class Initialize : MonoBehaviour
     {
         // The settings are percentages of screen size. The threshold is the diagonal length, so at
         // 1920x1080 with 0.5% it is about 11 px.
-        float p1 = PixelRatioForDragThreshold / 100f;
-        float p2 = PixelRatioForClickThreshold / 100f;
+        float dragRatio = PixelRatioForDragThreshold / 100f;
+        float clickRatio = PixelRatioForClickThreshold / 100f;
 
-        float dragThreshold = Mathf.Sqrt(Mathf.Pow(Screen.width * p1, 2) + Mathf.Pow(Screen.height * p1, 2));
-        float clickThreshold = Mathf.Sqrt(Mathf.Pow(Screen.width * p2, 2) + Mathf.Pow(Screen.height * p2, 2));
+        float dragThreshold = Mathf.Sqrt(Mathf.Pow(Screen.width * dragRatio, 2) + Mathf.Pow(Screen.height * dragRatio, 2));
+        float clickThreshold = Mathf.Sqrt(Mathf.Pow(Screen.width * clickRatio, 2) + Mathf.Pow(Screen.height * clickRatio, 2));
 
         UICamera.eventHandler.mouseDragThreshold = dragThreshold;
         UICamera.eventHandler.mouseClickThreshold = clickThreshold;
