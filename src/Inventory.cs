@@ -20,8 +20,8 @@ public class Inventory : vp_FPInventory
             return false;
         }
 
-        int bankAmount = GetUnitCount(bank.UnitType);
-        if (bankAmount < 1)
+        int inventoryAmount = GetUnitCount(bank.UnitType);
+        if (inventoryAmount < 1)
         {
             return false; // not enough units in inventory.
         }
@@ -37,7 +37,7 @@ public class Inventory : vp_FPInventory
         // in stock and 10 free in the bank: 40 - 30 = 10.
         if (bank.UnitType is UnitTypeInfinity && (bank.UnitType as UnitTypeInfinity).InfinityUnits)
         {
-            bankAmount += Mathf.Min(amount, bank.Capacity - prevAmount); //no remove
+            inventoryAmount += Mathf.Min(amount, bank.Capacity - prevAmount); //no remove
         }
         else
         {
@@ -48,7 +48,7 @@ public class Inventory : vp_FPInventory
 
         // The difference counts only units that actually left the inventory, and it is clamped so
         // it never goes below 0.
-        int unitsToAdd = Mathf.Max (0, bankAmount - GetUnitCount (bank.UnitType));
+        int unitsToAdd = Mathf.Max (0, inventoryAmount - GetUnitCount (bank.UnitType));
 
         // add the units. 'DoAddUnits' automatically checks for available capacity.
         if (!DoAddUnits(bank, unitsToAdd))
