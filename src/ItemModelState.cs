@@ -44,9 +44,9 @@ public class ItemModelState : AbstractModelState
 
         if (CurrentModel)
         {
-            var item = CurrentModel.GetComponent<DisplayItem>();
+            var displayItem = CurrentModel.GetComponent<DisplayItem>();
             // The display component is removed so the preview copy does not run item behaviour.
-            Object.DestroyImmediate(item);
+            Object.DestroyImmediate(displayItem);
             CurrentModel.transform.parent = goModel.transform;
             CurrentModel.transform.Rotate(0f, 180f, 0f);
             CurrentModel.transform.localScale = Vector3.one * (float)Current.Scale;
