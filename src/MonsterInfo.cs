@@ -324,23 +324,23 @@ public class MonsterInfo : MonoBehaviour
 		
 		if(GameController.Instance.IsFruitMode)
 		{
-			// Fruit mode loads indices 0..7 as fruit and index 8 as the star box, so grenadeGO
+			// Fruit mode loads indices 0..7 as fruit and index 8 as the star box, so grenadePrefabs
 			// positions match fruit types.
 			for(int i=0; i<9; i++)
 			{
 				if(i < 8)
 				{
-					grenadeGO.Add(GamingResourceManager.Load <GameObject> ("Prefabs/fruit" + i).transform);
+					grenadePrefabs.Add(GamingResourceManager.Load <GameObject> ("Prefabs/fruit" + i).transform);
 				}
 				else
 				{
-					grenadeGO.Add(GamingResourceManager.Load <GameObject> ("Prefabs/starbox").transform);
+					grenadePrefabs.Add(GamingResourceManager.Load <GameObject> ("Prefabs/starbox").transform);
 				}
 			}
 		}
 		else
 		{
-			grenadeGO.Add(GamingResourceManager.Load <GameObject> ("Prefabs/grenade").transform);
+			grenadePrefabs.Add(GamingResourceManager.Load <GameObject> ("Prefabs/grenade").transform);
 		}
     }
 	
@@ -356,10 +356,10 @@ public class MonsterInfo : MonoBehaviour
        
 		if(HealthBarPrefab != null)
 		{
-			Transform healthBarGO	= PathologicalGames.PoolManager.Pools ["POOL_NGUI_HUD"].Spawn(HealthBarPrefab, HUDRoot.go);
-			healthBarGO.localScale 	= Vector3.one;
+			Transform healthBarTransform	= PathologicalGames.PoolManager.Pools ["POOL_NGUI_HUD"].Spawn(HealthBarPrefab, HUDRoot.go);
+			healthBarTransform.localScale 	= Vector3.one;
 			
-			healthBar				= healthBarGO.GetComponent<UIHealthBarEnemy>();
+			healthBar				= healthBarTransform.GetComponent<UIHealthBarEnemy>();
 			healthBar.Target		= this;
 		}
 	}
@@ -409,16 +409,16 @@ public class MonsterInfo : MonoBehaviour
 		// clears.
 		if(GameController.Instance.IsLastMonster && FSMMainCompo != null)
 		{
-			tempHP     = FSMMainCompo.Fsm.Variables.FindFsmFloat("CurrentCarrierHP");
+			remainingCarrierHP     = FSMMainCompo.Fsm.Variables.FindFsmFloat("CurrentCarrierHP");
 			
-			if(tempHP != null && tempHP.Value > 0.0f)
+			if(remainingCarrierHP != null && remainingCarrierHP.Value > 0.0f)
 			{
 				GameController.Instance.Victory();
 			}
 		}
 	}
 
-	List<Transform> grenadeGO = new List<Transform>();
+	List<Transform> grenadePrefabs = new List<Transform>();
 	Transform grenadePos;
 
 	public float GetThreat()
@@ -501,23 +501,23 @@ public class MonsterInfo : MonoBehaviour
 	
 	void ThrowGrenade()
 	{
-		Transform tempObject		= PathologicalGames.PoolManager.Pools ["POOL_MONSTERS"].Spawn(grenadeGO[0]);
-		tempObject.position 		= grenadePos.position;
+		Transform projectile		= PathologicalGames.PoolManager.Pools ["POOL_MONSTERS"].Spawn(grenadePrefabs[0]);
+		projectile.position 		= grenadePos.position;
 		
-		List<Vector3>	tempMoveNodes	= new List<Vector3>() {
+		List<Vector3>	arcNodes	= new List<Vector3>() {
 										  			Vector3.zero,
 													Vector3.zero,
 													Vector3.zero
 										  };
-		tempMoveNodes[0]			= tempObject.position;
-		tempMoveNodes[2]			= targetPosition;
+		arcNodes[0]			= projectile.position;
+		arcNodes[2]			= targetPosition;
 		// Arc control point: the midpoint raised by one sixth of the throw distance, so a 12 unit
 		// throw peaks 2 units up.
-		tempMoveNodes[1]			= ((tempObject.position + targetPosition) * 0.5f) 
-										+ new Vector3(0.0f, (Vector3.Distance(tempMoveNodes[0], tempMoveNodes[2]))/6.0f, 0.0f);
+		arcNodes[1]			= ((projectile.position + targetPosition) * 0.5f) 
+										+ new Vector3(0.0f, (Vector3.Distance(arcNodes[0], arcNodes[2]))/6.0f, 0.0f);
 
-		tempObject.GetComponent<GrenadeInfo>().CurrentFruitData = null;
-		tempObject.GetComponent<GrenadeInfo>().DoThrow(tempMoveNodes, monsterProp.Damage, (MonsterInfo.AttackMode)monsterProp.AttackMode);
+		projectile.GetComponent<GrenadeInfo>().CurrentFruitData = null;
+		projectile.GetComponent<GrenadeInfo>().DoThrow(arcNodes, monsterProp.Damage, (MonsterInfo.AttackMode)monsterProp.AttackMode);
     }
 	
 	private FruitData			fruitData		= null;
@@ -537,45 +537,45 @@ public class MonsterInfo : MonoBehaviour
 	
 	void ThrowFruit()
 	{
-		Transform tempObject	= null;
+		Transform projectile	= null;
 		
-		// Type 9 maps to the last loaded prefab, the star box; other types index grenadeGO
+		// Type 9 maps to the last loaded prefab, the star box; other types index grenadePrefabs
 		// directly.
 		if(fruitData.Type == 9)
 		{
-			tempObject			= 	PathologicalGames.PoolManager.Pools ["POOL_MONSTERS"].Spawn(grenadeGO[grenadeGO.Count-1]);
+			projectile			= 	PathologicalGames.PoolManager.Pools ["POOL_MONSTERS"].Spawn(grenadePrefabs[grenadePrefabs.Count-1]);
 		}
 		else
 		{
-			tempObject			= 	PathologicalGames.PoolManager.Pools ["POOL_MONSTERS"].Spawn(grenadeGO[fruitData.Type]);
+			projectile			= 	PathologicalGames.PoolManager.Pools ["POOL_MONSTERS"].Spawn(grenadePrefabs[fruitData.Type]);
 		}
 
-		tempObject.position 	= grenadePos.position;
+		projectile.position 	= grenadePos.position;
 		
-		List<Vector3>	tempMoveNodes	= new List<Vector3>() {
+		List<Vector3>	arcNodes	= new List<Vector3>() {
 										  			Vector3.zero,
 													Vector3.zero,
 													Vector3.zero
 										  };
-		tempMoveNodes[0]			= tempObject.position;
-		tempMoveNodes[2]			= targetPosition;
-		tempMoveNodes[1]			= ((tempObject.position + targetPosition) * 0.5f) 
-										+ new Vector3(0.0f, (Vector3.Distance(tempMoveNodes[0], tempMoveNodes[2]))/4.5f, 0.0f);
+		arcNodes[0]			= projectile.position;
+		arcNodes[2]			= targetPosition;
+		arcNodes[1]			= ((projectile.position + targetPosition) * 0.5f) 
+										+ new Vector3(0.0f, (Vector3.Distance(arcNodes[0], arcNodes[2]))/4.5f, 0.0f);
 		
-		fruitInfo							= tempObject.GetComponent<FruitInfo>();
+		fruitInfo							= projectile.GetComponent<FruitInfo>();
 		
 		if(fruitInfo != null)
 		{
 			fruitInfo.CurrentFruitData		= fruitData;
-			fruitInfo.DoThrow(tempMoveNodes, 0, false);
+			fruitInfo.DoThrow(arcNodes, 0, false);
 		}
 		else
 		{
-			tempObject.GetComponent<GrenadeInfo>().DoThrow(tempMoveNodes, 50, MonsterInfo.AttackMode.Grenade);
+			projectile.GetComponent<GrenadeInfo>().DoThrow(arcNodes, 50, MonsterInfo.AttackMode.Grenade);
 		}
 	}
     
-	private HutongGames.PlayMaker.FsmFloat          tempHP;
+	private HutongGames.PlayMaker.FsmFloat          remainingCarrierHP;
     
     public virtual void TakeDamage(float damage)
     {
