@@ -170,16 +170,16 @@ public class NetworkTime : MonoBehaviour
 
                 if (www.responseHeaders.TryGetValue("DATE", out date))
                 {
-                    DateTime idt = Convert.ToDateTime(date).ToUniversalTime();
-                    DateTime ldt = DateTime.UtcNow;
+                    DateTime internetNow = Convert.ToDateTime(date).ToUniversalTime();
+                    DateTime localNow = DateTime.UtcNow;
 
-                    DEBUG.LogWithTag("NetworkTime", string.Format("[I: {0}][L: {1}][{2}]", idt, ldt, url));
+                    DEBUG.LogWithTag("NetworkTime", string.Format("[I: {0}][L: {1}][{2}]", internetNow, localNow, url));
 
                     // Only the first response is kept; later ones are only logged.
                     if (internetTime == null)
                     {
-                        internetTime = idt;
-                        localTime = ldt;
+                        internetTime = internetNow;
+                        localTime = localNow;
 
                         OnCallback();
                     }
@@ -223,19 +223,19 @@ public class NetworkTime : MonoBehaviour
             return;
 
         // Walks a snapshot; each handler is removed even if it throws, so it runs exactly once.
-        var action = onCallback.GetInvocationList();
+        var handlers = onCallback.GetInvocationList();
 
-        int length = action.Length;
+        int length = handlers.Length;
 
         if (length > 0)
         {
             DEBUG.LogWithTag("NetworkTime", string.Format("Internet time: {0}", internetTime != null ? internetTime.Value.ToString() : "null"));
 
-            foreach (NetworkTimeAction d in action)
+            foreach (NetworkTimeAction handler in handlers)
             {
                 try
                 {
-                    d(UtcNow);
+                    handler(UtcNow);
                 }
                 catch (Exception e)
                 {
@@ -243,7 +243,7 @@ public class NetworkTime : MonoBehaviour
                 }
                 finally
                 {
-                    onCallback -= d;
+                    onCallback -= handler;
                 }
             }
         }
