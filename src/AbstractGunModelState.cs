@@ -106,8 +106,8 @@ public abstract class AbstractGunModelState : AbstractModelState
 			ui.CtrlButton.HideBuyUseCoin();
 			if (!gun.IsPurchased)
 			{
-				var value = (SaleManager.Promotion)Enum.Parse(typeof(SaleManager.Promotion), gun.CName);
-				SaleShow(value, () => { refresh(); EquipNow(); });
+				var promotion = (SaleManager.Promotion)Enum.Parse(typeof(SaleManager.Promotion), gun.CName);
+				SaleShow(promotion, () => { refresh(); EquipNow(); });
 			}
 		}
 	}
@@ -185,24 +185,24 @@ public abstract class AbstractGunModelState : AbstractModelState
 				dpsNames.Add(item.ID);
 			}
 		}
-		for (int index = 0; index < dpsNames.Count; index++)
+		for (int i = 0; i < dpsNames.Count; i++)
 		{
-			if (index == 0)
+			if (i == 0)
 			{
-				spAlly1.spriteName = dpsNames[index];
+				spAlly1.spriteName = dpsNames[i];
 			}
-			if (index == 1)
+			if (i == 1)
 			{
-				spAlly2.spriteName = dpsNames[index];
+				spAlly2.spriteName = dpsNames[i];
 			}
 		}
 		// X is scaled to 0 to hide the second ally icon without deactivating it.
 		spAlly2.transform.localScale = dpsNames.Count > 1 ? Vector3.one : new Vector3(0f, 1f, 1f);
 
 		float totalAdd = 0;
-		foreach (float num3 in dpsAdds)
+		foreach (float dpsAdd in dpsAdds)
 		{
-			totalAdd += num3;
+			totalAdd += dpsAdd;
 		}
 		if (totalAdd > 0f)
 		{
