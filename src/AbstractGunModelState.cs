@@ -216,10 +216,10 @@ public abstract class AbstractGunModelState : AbstractModelState
 
 	public override void Upgrade()
 	{
-		int p = gun.CurrentUpgradeSuccessRate;
+		int successRate = gun.CurrentUpgradeSuccessRate;
 		int price = gun.CurrentUpgradePrice;
 		// A success rate of 10 means 100%, so the upgrade is a plain cash purchase with no prompt.
-		if (p == 10)
+		if (successRate == 10)
 		{
 			GameManager.PurchaseActionWithCash(price, OnUpgrade);
 			return;
@@ -228,7 +228,7 @@ public abstract class AbstractGunModelState : AbstractModelState
 		{
 			// The guaranteed upgrade costs twice the diamond value of the cash price.
 			int y = GameManager.ConvertCashToDiamond(price) * 2;
-			UIPopup.ShowAlert(Localization.Format("msg-SpecialUpgrade", price, p * 10, y), result =>
+			UIPopup.ShowAlert(Localization.Format("msg-SpecialUpgrade", price, successRate * 10, y), result =>
 			{
 				if (result == UIPopupResult.OK)
 				{
@@ -295,9 +295,9 @@ public abstract class AbstractGunModelState : AbstractModelState
 
 		// Range(1, 11) returns 1 to 10; for example, a rate of 7 succeeds when the roll is 7 or
 		// lower, a 70% chance.
-		int r = UnityEngine.Random.Range(1, 11);
-		DEBUG.Log(string.Format("{0} - {1}", r, gun.CurrentUpgradeSuccessRate));
-		UpgradeDone(r <= gun.CurrentUpgradeSuccessRate);
+		int roll = UnityEngine.Random.Range(1, 11);
+		DEBUG.Log(string.Format("{0} - {1}", roll, gun.CurrentUpgradeSuccessRate));
+		UpgradeDone(roll <= gun.CurrentUpgradeSuccessRate);
 	}
 
 	protected override void OnPurchase()
