@@ -259,7 +259,7 @@ public abstract class AbstractGunModelState : AbstractModelState
 		{
 			// The Equip call only runs when the gun's state differs from the request; it equips
 			// the gun and is never called to unequip.
-			ItemsDataBase.Instance.Equip((AbstractGunModel)gun);
+			ItemsDataBase.Instance.Equip(gun);
 			this.refresh();
 		}
 	}
