@@ -62,9 +62,9 @@ public abstract class AbstractGunModelState : AbstractModelState
 	{
 		get
 		{
-			// In type 0, when "zhuqiang14" has not been bought, the second-to-last slot shows the
-			// last gun instead. This relies on "zhuqiang14" sitting at guns.Length - 2.
-			if (type==0
+			// For primary weapons, when "zhuqiang14" has not been bought, the second-to-last slot shows
+			// the last gun instead. This relies on "zhuqiang14" sitting at guns.Length - 2.
+			if (type==ItemTypes.PrimaryWeapon
 				&& index == guns.Length - 2 && !ItemsDataBase.Instance.GetGunByID("zhuqiang14").IsPurchased)
 				return guns[index + 1];
 
