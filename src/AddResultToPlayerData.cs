@@ -57,7 +57,7 @@ public class AddResultToPlayerData : FsmStateAction
 
             // At 174 total stars the Gatling is granted only once, because the IsPurchased check
             // stops the popup from repeating. The popup callback then calls Finish instead.
-            if (GameMapDataBase.Instance.Stars >= 174)
+            if (GameMapDataBase.Instance.Stars >= GameManager.GoldGatlingStars)
             {
                 GunModel gun = ItemsDataBase.Instance.GetGunByID("Gatling");
                 if (gun != null)
