@@ -72,9 +72,9 @@ public class AllyModelState : AbstractModelState
         base.OnShow();
 
 		// In FruitTime or FruitHP maps the buttons are hidden and the lock tag is shown instead.
-		bool isRgTime = (GameManager.CurrentPlayingGameMap.LevelMode & (LevelMode.FruitTime | LevelMode.FruitHP)) != 0;
-		ui.buttons._TweenAlpha( !isRgTime, 0f );
-		ui.tagLock._TweenAlpha( isRgTime, 0f );
+		bool isFruitMode = (GameManager.CurrentPlayingGameMap.LevelMode & (LevelMode.FruitTime | LevelMode.FruitHP)) != 0;
+		ui.buttons._TweenAlpha( !isFruitMode, 0f );
+		ui.tagLock._TweenAlpha( isFruitMode, 0f );
         ui.CtrlButton.HideBuyUseDiamond();
     }
 
