@@ -12,8 +12,8 @@ public class AllyPrepareState : AbstractNotGunPrepareState
     {
         base.OnEnter();
         
-        var allyAry = ItemsDataBase.Instance.GetEquipedAllies();
-        var ally = allyAry[(index - 1)];
+        var equipedAllies = ItemsDataBase.Instance.GetEquipedAllies();
+        var ally = equipedAllies[(index - 1)];
         if (ally != null)
         {
             var prefab = Resources.Load<GameObject>(string.Format("Prefabs/ui_ally{0}", ally.ID.PadLeft(2, '0')));
