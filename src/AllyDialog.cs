@@ -14,14 +14,14 @@ public class AllyDialog : FsmStateAction
         allyInfo = Owner.GetComponent<AllyInfo>();
         // Characters 4 and 5 of the owner name hold the ally number. For example, "ally07" gives
         // 7.
-        string str = Owner.name.Substring(4, 2);
-        if (str.StartsWith("0"))
+        string digits = Owner.name.Substring(4, 2);
+        if (digits.StartsWith("0"))
         {
-            allyIndex.Value = int.Parse(str.Substring(1));
+            allyIndex.Value = int.Parse(digits.Substring(1));
         }
         else
         {
-            allyIndex.Value = int.Parse(str);
+            allyIndex.Value = int.Parse(digits);
         }
         // A dead ally takes back the skill benefits that AllyMainInit added.
         if (isDead.Value)
