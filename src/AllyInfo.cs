@@ -105,9 +105,9 @@ public class AllyInfo : MonoBehaviour
 					if(Physics.Raycast(originPos, targetPos - originPos, out hit)){
 						// Damage goes to the root object's live monster entry, so hits on child
 						// colliders still count.
-						GameObject gameObject = hit.collider.transform.root.gameObject;
-						if(gameObject.GetComponent<AgentEnemy>() && GameController.Instance.AllLiveMonsters.ContainsKey(gameObject)){
-							GameController.Instance.AllLiveMonsters[gameObject].TakeDamage (allyProps.Damage);
+						GameObject hitRoot = hit.collider.transform.root.gameObject;
+						if(hitRoot.GetComponent<AgentEnemy>() && GameController.Instance.AllLiveMonsters.ContainsKey(hitRoot)){
+							GameController.Instance.AllLiveMonsters[hitRoot].TakeDamage (allyProps.Damage);
 						}
 					}
 				}
