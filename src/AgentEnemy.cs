@@ -171,10 +171,10 @@ public class AgentEnemy : Agent, IHitZoneOwner
 		// centre.
 		Vector3 Dir = Point - Transform.position;
 		float Radius = 0.5f;
-		float Distance = Dir.x * Dir.x + Dir.z * Dir.z;	
-		if(Distance > Radius * Radius) 
+		float SqrDistance = Dir.x * Dir.x + Dir.z * Dir.z;	
+		if(SqrDistance > Radius * Radius) 
 		{
-			float Scale = Radius / Mathf.Sqrt(Distance);
+			float Scale = Radius / Mathf.Sqrt(SqrDistance);
 			Point.x = Position.x + Dir.x * Scale;
 			Point.z = Position.z + Dir.z * Scale;
 		}
