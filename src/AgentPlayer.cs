@@ -84,10 +84,9 @@ public class AgentPlayer : Agent, IHitZoneOwner
 			}
 			
 			float damage = projectile.Damage;
-			// Despite the name, this only marks non-melee projectiles; they get the zone modifier
-			// and melee gets flat damage.
-			bool critical = "Melee".Equals(projectile.ProjectileBulletName) == false;
-			if(critical) {
+			// Non-melee projectiles get the zone modifier, and melee gets flat damage.
+			bool notMelee = "Melee".Equals(projectile.ProjectileBulletName) == false;
+			if(notMelee) {
 				damage *= hitZone.DamageModifier;
 			}
 			
