@@ -37,7 +37,7 @@ public abstract class AbstractUISaleGunAndAlly : AbstractUISale
 
 
 	// 枪模型挂的物件
-    private GameObject go;
+    private GameObject model;
     private float drawTime;
 	/// <summary>
 	/// Static, so the shared particle prefab is registered with the pool once for all sale screens,
@@ -52,16 +52,16 @@ public abstract class AbstractUISaleGunAndAlly : AbstractUISale
         base.Awake();
         if (gunPs && !gunPsCached)
         {
-            GameObject gsPs = GameObjectUtils.Instantiate(gunPs) as GameObject;
-            gsPs.name = "psGun";
-            gsPs.transform.parent = this.owner.transform;
-            gsPs.transform.localPosition = new Vector3(1000, 1000, 1000);
-            vp_Layer.Set(gsPs, UIMapState.UIModelLayer);
+            GameObject template = GameObjectUtils.Instantiate(gunPs) as GameObject;
+            template.name = "psGun";
+            template.transform.parent = this.owner.transform;
+            template.transform.localPosition = new Vector3(1000, 1000, 1000);
+            vp_Layer.Set(template, UIMapState.UIModelLayer);
 
             // The pool entry is keyed by the name set above; DrawGun and DrawAlly spawn it as
             // "psGun".
-            pool.CreatePrefabPool(new PrefabPool(gsPs.transform));
-            gsPs.SetActive(false);
+            pool.CreatePrefabPool(new PrefabPool(template.transform));
+            template.SetActive(false);
 
             gunPsCached = true;
         }
@@ -104,16 +104,16 @@ public abstract class AbstractUISaleGunAndAlly : AbstractUISale
 
 		// 模型
 		GameObject resGun = Resources.Load<GameObject>(string.Format("Weapons/_Models/{0}", id));
-        go = resGun != null ? GameObjectUtils.Instantiate(resGun) as GameObject : null;
+        model = resGun != null ? GameObjectUtils.Instantiate(resGun) as GameObject : null;
 
 		// 初始化模型的大小、方向
-		if (go)
+		if (model)
         {
-            go.transform.parent = this.goModel.transform;
-            go.transform.Rotate(0f, -90f, 0f);
-            go.transform.localScale = Vector3.one * this.item.Scale;
-            go.transform.localPosition = Vector3.zero;
-            vp_Layer.Set(go, UIMapState.UIModelLayer);
+            model.transform.parent = this.goModel.transform;
+            model.transform.Rotate(0f, -90f, 0f);
+            model.transform.localScale = Vector3.one * this.item.Scale;
+            model.transform.localPosition = Vector3.zero;
+            vp_Layer.Set(model, UIMapState.UIModelLayer);
 
 			// 特效
 			Transform tParticleSystem = PoolManager.Pools["POOL_PARTICLE_SYSTEM"].Spawn("psGun", goModel.transform);
@@ -150,16 +150,16 @@ public abstract class AbstractUISaleGunAndAlly : AbstractUISale
 
 		// 模型
 		GameObject resAllyObject = Resources.Load<GameObject>(string.Format("Prefabs/ui_ally{0}", id.PadLeft(2, '0')));
-        go = resAllyObject != null ? GameObjectUtils.Instantiate(resAllyObject) as GameObject : null;
+        model = resAllyObject != null ? GameObjectUtils.Instantiate(resAllyObject) as GameObject : null;
 		// 初始化模型的大小、方向
-		if (go)
+		if (model)
         {
-            go.transform.parent = this.goModel.transform;
-            go.transform.localRotation = Quaternion.Euler(new Vector3(0f, 180f, 0f));
-            go.transform.localScale = new Vector3(72F, 72F, 72F);
-            go.transform.localPosition = new Vector3(0f, -100f, 0f);
-            vp_Layer.Set(go, UIMapState.UIModelLayer);
-            go.SetActive(true);
+            model.transform.parent = this.goModel.transform;
+            model.transform.localRotation = Quaternion.Euler(new Vector3(0f, 180f, 0f));
+            model.transform.localScale = new Vector3(72F, 72F, 72F);
+            model.transform.localPosition = new Vector3(0f, -100f, 0f);
+            vp_Layer.Set(model, UIMapState.UIModelLayer);
+            model.SetActive(true);
 
 			// 特效
 			Transform tParticleSystem = PoolManager.Pools["POOL_PARTICLE_SYSTEM"].Spawn("psGun", goModel.transform);
@@ -177,13 +177,13 @@ public abstract class AbstractUISaleGunAndAlly : AbstractUISale
 	/// </summary>
 	private void LateUpdate()
     {
-        if (this.go == null)
+        if (this.model == null)
 			return;
 		// The model stays still for 2 s after drawing, then turns 45 degrees per second about its
 		// own Y axis, a full turn every 8 s.
 		if (Time.time - drawTime < 2.0f)
 			return;
-		this.go.transform.Rotate(new Vector3(0,45,0) * Time.deltaTime, Space.Self);
+		this.model.transform.Rotate(new Vector3(0,45,0) * Time.deltaTime, Space.Self);
     }
 
 	public override void Purge()
@@ -192,7 +192,7 @@ public abstract class AbstractUISaleGunAndAlly : AbstractUISale
         // 释放物件
         this.item = null;
         // Clearing item lets this instance draw again.
-        Destroy(go);
+        Destroy(model);
     }
 
 }
