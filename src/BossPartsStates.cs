@@ -331,17 +331,17 @@ public class BossPartsStates : MonoBehaviour {
         isTakeDown = false;
     }
 
-    void ShowHighLightAt(Transform transform) {
+    void ShowHighLightAt(Transform target) {
         if( highLightUIprefab != null) {
             // Markers come from the shared HUD pool and go under the HUD root; each one is logged
             // so HideAllHights can return it.
-            Transform result = PoolManager.Pools["POOL_NGUI_HUD"].Spawn(highLightUIprefab, HUDRoot.go); ;
-            highLights.Add(result);
+            Transform highLight = PoolManager.Pools["POOL_NGUI_HUD"].Spawn(highLightUIprefab, HUDRoot.go); ;
+            highLights.Add(highLight);
 
             // Reset to scale 1 because a pooled instance may come back with any scale.
-            result.localScale = Vector3.one;
-            UIFollowTarget utFollow = result.GetComponent<UIFollowTarget>();
-            utFollow.target = transform;
+            highLight.localScale = Vector3.one;
+            UIFollowTarget utFollow = highLight.GetComponent<UIFollowTarget>();
+            utFollow.target = target;
         }
     }
 
