@@ -62,9 +62,9 @@ public abstract class AbstractGunModelState : AbstractModelState
 	{
 		get
 		{
-			// In type 0, when "zhuqiang14" has not been bought, the second-to-last slot shows the
-			// last gun instead. This relies on "zhuqiang14" sitting at guns.Length - 2.
-			if (type==0
+			// For primary weapons, when "zhuqiang14" has not been bought, the second-to-last slot shows
+			// the last gun instead. This relies on "zhuqiang14" sitting at guns.Length - 2.
+			if (type==ItemTypes.PrimaryWeapon
 				&& index == guns.Length - 2 && !ItemsDataBase.Instance.GetGunByID("zhuqiang14").IsPurchased)
 				return guns[index + 1];
 
@@ -106,8 +106,8 @@ public abstract class AbstractGunModelState : AbstractModelState
 			ui.CtrlButton.HideBuyUseCoin();
 			if (!gun.IsPurchased)
 			{
-				var value = (SaleManager.Promotion)Enum.Parse(typeof(SaleManager.Promotion), gun.CName);
-				SaleShow(value, () => { refresh(); EquipNow(); });
+				var promotion = (SaleManager.Promotion)Enum.Parse(typeof(SaleManager.Promotion), gun.CName);
+				SaleShow(promotion, () => { refresh(); EquipNow(); });
 			}
 		}
 	}
@@ -185,24 +185,24 @@ public abstract class AbstractGunModelState : AbstractModelState
 				dpsNames.Add(item.ID);
 			}
 		}
-		for (int index = 0; index < dpsNames.Count; index++)
+		for (int i = 0; i < dpsNames.Count; i++)
 		{
-			if (index == 0)
+			if (i == 0)
 			{
-				spAlly1.spriteName = dpsNames[index];
+				spAlly1.spriteName = dpsNames[i];
 			}
-			if (index == 1)
+			if (i == 1)
 			{
-				spAlly2.spriteName = dpsNames[index];
+				spAlly2.spriteName = dpsNames[i];
 			}
 		}
 		// X is scaled to 0 to hide the second ally icon without deactivating it.
 		spAlly2.transform.localScale = dpsNames.Count > 1 ? Vector3.one : new Vector3(0f, 1f, 1f);
 
 		float totalAdd = 0;
-		foreach (float num3 in dpsAdds)
+		foreach (float dpsAdd in dpsAdds)
 		{
-			totalAdd += num3;
+			totalAdd += dpsAdd;
 		}
 		if (totalAdd > 0f)
 		{
@@ -216,10 +216,10 @@ public abstract class AbstractGunModelState : AbstractModelState
 
 	public override void Upgrade()
 	{
-		int p = gun.CurrentUpgradeSuccessRate;
+		int successRate = gun.CurrentUpgradeSuccessRate;
 		int price = gun.CurrentUpgradePrice;
 		// A success rate of 10 means 100%, so the upgrade is a plain cash purchase with no prompt.
-		if (p == 10)
+		if (successRate == 10)
 		{
 			GameManager.PurchaseActionWithCash(price, OnUpgrade);
 			return;
@@ -228,7 +228,7 @@ public abstract class AbstractGunModelState : AbstractModelState
 		{
 			// The guaranteed upgrade costs twice the diamond value of the cash price.
 			int y = GameManager.ConvertCashToDiamond(price) * 2;
-			UIPopup.ShowAlert(Localization.Format("msg-SpecialUpgrade", price, p * 10, y), result =>
+			UIPopup.ShowAlert(Localization.Format("msg-SpecialUpgrade", price, successRate * 10, y), result =>
 			{
 				if (result == UIPopupResult.OK)
 				{
@@ -259,7 +259,7 @@ public abstract class AbstractGunModelState : AbstractModelState
 		{
 			// The Equip call only runs when the gun's state differs from the request; it equips
 			// the gun and is never called to unequip.
-			ItemsDataBase.Instance.Equip((AbstractGunModel)gun);
+			ItemsDataBase.Instance.Equip(gun);
 			this.refresh();
 		}
 	}
@@ -295,9 +295,9 @@ public abstract class AbstractGunModelState : AbstractModelState
 
 		// Range(1, 11) returns 1 to 10; for example, a rate of 7 succeeds when the roll is 7 or
 		// lower, a 70% chance.
-		int r = UnityEngine.Random.Range(1, 11);
-		DEBUG.Log(string.Format("{0} - {1}", r, gun.CurrentUpgradeSuccessRate));
-		UpgradeDone(r <= gun.CurrentUpgradeSuccessRate);
+		int roll = UnityEngine.Random.Range(1, 11);
+		DEBUG.Log(string.Format("{0} - {1}", roll, gun.CurrentUpgradeSuccessRate));
+		UpgradeDone(roll <= gun.CurrentUpgradeSuccessRate);
 	}
 
 	protected override void OnPurchase()
