@@ -19,7 +19,7 @@ public class EquipItems : MonoBehaviour
 			// If it's not there, just attach it
 			if (eq == null) eq = gameObject.AddComponent<InvEquipment>();
 
-			int itemQ = 12;
+			int qualityLevels = (int)InvGameItem.Quality._LastDoNotUse;
 
 			for (int i = 0, imax = itemIDs.Length; i < imax; ++i)
 			{
@@ -29,7 +29,7 @@ public class EquipItems : MonoBehaviour
 				if (baseItem != null)
 				{
 					InvGameItem item = new InvGameItem(id, baseItem);
-					item.quality = (InvGameItem.Quality)Random.Range(0, itemQ);
+					item.quality = (InvGameItem.Quality)Random.Range(0, qualityLevels);
 					item.itemLevel = NGUITools.RandomRange(baseItem.minItemLevel, baseItem.maxItemLevel);
 					eq.Equip(item);
 				}

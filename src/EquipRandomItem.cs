@@ -18,14 +18,14 @@ public class EquipRandomItem : MonoBehaviour
 		List<InvBaseItem> items = InvDatabase.list[0].items;
 		if (items.Count == 0) return;
 
-		int itemQ = 12;
+		int qualityLevels = (int)InvGameItem.Quality._LastDoNotUse;
 
 		// Randomly pick an item
 		int index = Random.Range(0, items.Count);
 		InvBaseItem baseItem = items[index];
 
 		InvGameItem item = new InvGameItem(index, baseItem);
-		item.quality = (InvGameItem.Quality)Random.Range(0, itemQ);
+		item.quality = (InvGameItem.Quality)Random.Range(0, qualityLevels);
 		item.itemLevel = NGUITools.RandomRange(baseItem.minItemLevel, baseItem.maxItemLevel);
 		equipment.Equip(item);
 	}
