@@ -13,13 +13,13 @@ public class FPSWeaponHandler : vp_FPWeaponHandler {
 		// time to finish. StartWeapon is 1-based.
 		if (m_CurrentWeaponIndex == -1) {
 			SetWeapon(0);
-			var shiledTimer = new vp_Timer.Handle();
+			var startWeaponTimer = new vp_Timer.Handle();
 			vp_Timer.In(SetWeaponDuration + 0.1f, () => {
 				if (StartWeapon != 0 && !m_Player.SetWeapon.TryStart<int>(StartWeapon))
 					DEBUG.LogWarning("Warning (" + this + ") Requested 'StartWeapon' (" + m_Weapons[StartWeapon - 1].name + ") was denied, likely by the inventory. Make sure it's present in the inventory from the beginning.", null);
-			}, shiledTimer);
+			}, startWeaponTimer);
 			// Survives scene loads.
-			shiledTimer.CancelOnLoad = false;
+			startWeaponTimer.CancelOnLoad = false;
 		}
 	}
 	public override void CancelTimers () {
