@@ -14,8 +14,7 @@ namespace DG.Tweening
         {
             // For Fade on an NGUI widget, the alpha tween is assigned here before base.Awake runs.
             // Without a UIWidget nothing is set here.
-            DOTweenAnimationType animType = animationType;
-            if (animType == DOTweenAnimationType.Fade) {
+            if (animationType == DOTweenAnimationType.Fade) {
                 UIWidget w = GetComponent<UIWidget>();
                 if (w != null) {
                     tween = DOTween.To(()=>w.alpha, x=> w.alpha = x, endValueFloat, duration);
