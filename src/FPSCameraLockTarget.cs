@@ -37,11 +37,11 @@ public class FPSCameraLockTarget : MonoBehaviour
 			return ;
 		}
 		
-		var rotation = Quaternion.LookRotation(lockTarget.ChestTransform.position - fpsCamera.Transform.position);
+		var targetRotation = Quaternion.LookRotation(lockTarget.ChestTransform.position - fpsCamera.Transform.position);
 		// Eases about ten times per second toward the chest, which smooths the turn rather than
 		// snapping to it.
-		var deltaRotation = Quaternion.Lerp(fpsCamera.Transform.rotation, rotation, Time.deltaTime*10) ;
-		fpsCamera.Angle = deltaRotation.eulerAngles;
+		var easedRotation = Quaternion.Lerp(fpsCamera.Transform.rotation, targetRotation, Time.deltaTime*10) ;
+		fpsCamera.Angle = easedRotation.eulerAngles;
 	}
 	
 	public void Lock(MonsterInfo target)
