@@ -33,7 +33,7 @@ public class FPSWeaponShooter : vp_FPWeaponShooter, IFPSWeaponSetting
 
             Vector3 cameraForward = direction * Vector3.forward;
             //计算投射落点方向
-            Vector3 aimDirection;
+            Vector3 aimPoint;
             Ray camRay = new Ray(m_OperatorTransform.position, cameraForward);
             RaycastHit hitInfo;
             // The target point comes from a ray along the aim, and the projectile is fired from
@@ -41,11 +41,11 @@ public class FPSWeaponShooter : vp_FPWeaponShooter, IFPSWeaponSetting
             // point at MaxRange along the aim is used.
             if (Physics.Raycast(camRay, out hitInfo, WeaponSetting.ProjectileSetting.MaxRange, vp_Layer.Mask.BulletBlockers))
             {
-                aimDirection = hitInfo.point;
+                aimPoint = hitInfo.point;
             }
             else
             {
-                aimDirection = WeaponSetting.ProjectileSetting.MaxRange * cameraForward.normalized + m_OperatorTransform.position;
+                aimPoint = WeaponSetting.ProjectileSetting.MaxRange * cameraForward.normalized + m_OperatorTransform.position;
             }
             // The muzzle transform is cached on the first shot.
             if (MuzzleFlashTransform == null)
@@ -54,7 +54,7 @@ public class FPSWeaponShooter : vp_FPWeaponShooter, IFPSWeaponSetting
             }
             // The direction is left unnormalized; its length is the distance from the muzzle to
             // the target point.
-            ProjectileManager.Instance.SpawnProjectile(MuzzleFlashTransform.position, aimDirection - MuzzleFlashTransform.position, WeaponSetting.ProjectileSetting);
+            ProjectileManager.Instance.SpawnProjectile(MuzzleFlashTransform.position, aimPoint - MuzzleFlashTransform.position, WeaponSetting.ProjectileSetting);
         }
         // Broadcast once per trigger pull, not once per projectile.
         Messenger.Broadcast("PlayerFire");
