@@ -34,26 +34,26 @@ public class DailyRewardsButton : MonoBehaviour
             var remainTime = DailyRewards.RemainTime;
             // An empty remaining time means a reward can be claimed now, so the label reads "daily
             // rewards" and the warning shakes.
-            var hide = string.IsNullOrEmpty(remainTime);
+            var canClaim = string.IsNullOrEmpty(remainTime);
 
             if (lbRemainTime)
             {
-                lbRemainTime.text = hide ? Localization.Get("lb-DailyRewards") : remainTime;
+                lbRemainTime.text = canClaim ? Localization.Get("lb-DailyRewards") : remainTime;
             }
 
             if (tween != null)
             {
                 if (tfCaution)
                 {
-                    tfCaution.gameObject.SetActive(hide);
+                    tfCaution.gameObject.SetActive(canClaim);
                 }
 
-                if (hide && !tween.IsPlaying())
+                if (canClaim && !tween.IsPlaying())
                 {
                     tween.Restart();
                 }
 
-                if (!hide && tween.IsPlaying())
+                if (!canClaim && tween.IsPlaying())
                 {
                     tween.Pause();
                 }
