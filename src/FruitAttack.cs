@@ -17,7 +17,7 @@ public class FruitAttack : FsmStateAction
 
     private Vector3 attackFrom;
     private Vector3 attackTo;
-    Vector3 tempVector = Vector3.zero;
+    Vector3 lineDirection = Vector3.zero;
     Vector3 tangent = Vector3.up;
     Vector3 centerPosition;
     Vector3[] positions;
@@ -49,10 +49,10 @@ public class FruitAttack : FsmStateAction
             positions[0] = (centerPosition - targetPosition.Value) / Vector3.Distance(centerPosition, targetPosition.Value) + targetPosition.Value;
             positions[1] = 2 * targetPosition.Value - positions[0];
             positions[2] = 2 * positions[1] - positions[0];
-            tempVector = positions[2] - positions[1];
+            lineDirection = positions[2] - positions[1];
             // Position 3 becomes perpendicular to the line, scaled to the 1-to-2 spacing; position
             // 4 mirrors it across position 1.
-            Vector3.OrthoNormalize(ref tempVector, ref tangent, ref positions[3]);
+            Vector3.OrthoNormalize(ref lineDirection, ref tangent, ref positions[3]);
             positions[3] = positions[3] * Vector3.Distance(positions[1], positions[2]) + positions[1];
             positions[4] = 2 * positions[1] - positions[3];
             // Integer division: 100 / 5 gives 20, so each band is 20 percent wide.
