@@ -43,17 +43,17 @@ using System.Data;
         T[] values = null;
         DataTable result = Instance.db.ExecuteQuery(sql);
 
-        int HEIGHT = result.Rows.Count;//行
-        if (HEIGHT > 0)
+        int rowCount = result.Rows.Count;//行
+        if (rowCount > 0)
         {
-            values = new T[HEIGHT];
+            values = new T[rowCount];
 
-            int WIDTH = result.Columns.Count;//列
+            int columnCount = result.Columns.Count;//列
 
             for (int i = 0; i < result.Rows.Count; i++)
             {
                 T t = new T();
-                for (int j = 0; j < WIDTH; j++)
+                for (int j = 0; j < columnCount; j++)
                 {
                     // Columns map to public properties by exact name, and columns with no writable
                     // property are skipped.
@@ -103,9 +103,9 @@ using System.Data;
 
         if (result.Rows.Count > 0)
         {
-            int WIDTH = result.Columns.Count;//列
+            int columnCount = result.Columns.Count;//列
             T t = new T();
-            for (int j = 0; j < WIDTH; j++)
+            for (int j = 0; j < columnCount; j++)
             {
                 PropertyInfo pi = t.GetType().GetProperty(result.Columns[j]);
                 if (pi != null && pi.CanWrite)
