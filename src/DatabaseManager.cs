@@ -60,8 +60,7 @@ using System.Data;
                     PropertyInfo pi = t.GetType().GetProperty(result.Columns[j]);
                     if (pi != null && pi.CanWrite)
                     {
-                        bool is_enum = typeof(Enum).IsAssignableFrom(pi.PropertyType);
-                        if (is_enum)
+                        if (typeof(Enum).IsAssignableFrom(pi.PropertyType))
                         {
                             // parsing float 0.0 to enum value
                             string strEnumValue = result.Rows[i][result.Columns[j]].ToString();
@@ -110,8 +109,7 @@ using System.Data;
                 PropertyInfo pi = t.GetType().GetProperty(result.Columns[j]);
                 if (pi != null && pi.CanWrite)
                 {
-                    bool is_enum = typeof(Enum).IsAssignableFrom(pi.PropertyType);
-                    if (is_enum)
+                    if (typeof(Enum).IsAssignableFrom(pi.PropertyType))
                     {
                         // Unlike QuerySelectMany, this path has no numeric fallback, so a numeric
                         // cell must match an enum name.
