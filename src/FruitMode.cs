@@ -128,7 +128,7 @@ public class FruitMode : MonoBehaviour
 
     void Update()
     {
-        if ((object)gameTime != null && fruitWaveDic != null && currentFruitWaveData != null)
+        if (gameTime != null && fruitWaveDic != null && currentFruitWaveData != null)
         {
             if (isNextWave)
             {
