@@ -21,7 +21,7 @@ public class FruitMode : MonoBehaviour
     private FsmFloat gameTime = 0f;
     float gameTimePoint;
     int tempLength;
-    int tempIndex;
+    int launcherIndex;
 
     public static FruitMode Instance { get; private set; }
     void Awake()
@@ -36,30 +36,30 @@ public class FruitMode : MonoBehaviour
         // Rows are assumed sorted by GradeID; each run of equal grades becomes one entry. An empty
         // result would fail on data[0].
         FruitData[] data = DatabaseManager.GetManyBetweenTable<FruitData>("FruitSegment", "FruitGrades", "FruitProps");
-        int startIndex = data[0].GradeID;
+        int groupKey = data[0].GradeID;
         List<FruitData> dataList = new List<FruitData>();
         tempLength = data.Length;
         for (int i = 0; i < tempLength; ++i)
         {
-            if (startIndex == data[i].GradeID)
+            if (groupKey == data[i].GradeID)
             {
                 dataList.Add(data[i]);
             }
             else
             {
                 // A GradeID that reappears after another grade would throw on the duplicate key.
-                fruitSegmentByGrade.Add(startIndex, dataList.ToArray());
-                startIndex = data[i].GradeID;
+                fruitSegmentByGrade.Add(groupKey, dataList.ToArray());
+                groupKey = data[i].GradeID;
                 dataList.Clear();
                 dataList.Add(data[i]);
             }
         }
-        fruitSegmentByGrade.Add(startIndex, dataList.ToArray());
+        fruitSegmentByGrade.Add(groupKey, dataList.ToArray());
 
         fruitWaveData = DatabaseManager.GetWaveByTable<FruitWave>(chapterID.ToString(), levelID.ToString(), branchID.ToString(), "FruitWave");
 
         int fruitWaveDatacount = fruitWaveData.Length;
-        int tempDicCount = 0;
+        int builtWaveCount = 0;
         for (int i = 0; i < fruitWaveDatacount; ++i)
         {
             dataList.Clear();
@@ -68,22 +68,22 @@ public class FruitMode : MonoBehaviour
             fruitSegmentBySegment.Clear();
             data = fruitSegmentByGrade[fruitWaveData[i].GradeID];
             tempLength = data.Length;
-            startIndex = data[0].SegmentID;
+            groupKey = data[0].SegmentID;
             for (int j = 0; j < tempLength; ++j)
             {
-                if (startIndex == data[j].SegmentID)
+                if (groupKey == data[j].SegmentID)
                 {
                     dataList.Add(data[j]);
                 }
                 else
                 {
-                    fruitSegmentBySegment.Add(startIndex, dataList.ToArray());
-                    startIndex = data[j].SegmentID;
+                    fruitSegmentBySegment.Add(groupKey, dataList.ToArray());
+                    groupKey = data[j].SegmentID;
                     dataList.Clear();
                     dataList.Add(data[j]);
                 }
             }
-            fruitSegmentBySegment.Add(startIndex, dataList.ToArray());
+            fruitSegmentBySegment.Add(groupKey, dataList.ToArray());
 
             tempLength = fruitWaveData[i].SegmentCount;
             for (int j = 0; j < tempLength; ++j)
@@ -91,9 +91,9 @@ public class FruitMode : MonoBehaviour
                 // Random.Range with int bounds excludes the upper bound, so segment picks are
                 // drawn from keys 1 to Count. Wave keys run consecutively from 1 across all wave
                 // rows.
-                fruitWaveDic.Add(tempDicCount + j + 1, fruitSegmentBySegment[UnityEngine.Random.Range(1, fruitSegmentBySegment.Count + 1)]);
+                fruitWaveDic.Add(builtWaveCount + j + 1, fruitSegmentBySegment[UnityEngine.Random.Range(1, fruitSegmentBySegment.Count + 1)]);
             }
-            tempDicCount = fruitWaveDic.Count;
+            builtWaveCount = fruitWaveDic.Count;
         }
 
         // Only the first wave row's monster model is pooled; MonsterID is 1-based.
@@ -178,11 +178,11 @@ public class FruitMode : MonoBehaviour
     {
         // PositionX encodes the launcher index in hundreds: 250 selects launcher 2. A negative
         // result skips the entry without advancing, so the same entry is retried each frame.
-        tempIndex = currentFruitWaveData[waveDataIndex].PositionX / 100;
-        if (tempIndex >= 0)
+        launcherIndex = currentFruitWaveData[waveDataIndex].PositionX / 100;
+        if (launcherIndex >= 0)
         {
-            GameController.Instance.AllFruitMonsters[tempIndex].CurrentFruitData = currentFruitWaveData[waveDataIndex];
-            GameController.Instance.AllFruitMonsters[tempIndex].FSMMainCompo.SendEvent("StartAttack");
+            GameController.Instance.AllFruitMonsters[launcherIndex].CurrentFruitData = currentFruitWaveData[waveDataIndex];
+            GameController.Instance.AllFruitMonsters[launcherIndex].FSMMainCompo.SendEvent("StartAttack");
             if (waveDataIndex == currentFruitWaveData.Length - 1)
             {
                 isNextWave = true;
