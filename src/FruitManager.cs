@@ -147,12 +147,12 @@ public class FruitManager : MonoBehaviour
         // high rolls drop nothing.
         float[] posibility = new float[]{fruitData.DiamondDrop, fruitData.HealthDrop, fruitData.DecelerateDrop, fruitData.EpinephrineDrop, fruitData.C4Drop, fruitData.InvincibleDrop};
         float percent = Random.value * 100;
-        float index = 0;
+        float cumulativeChance = 0;
         int requestIndex = -1;
         for (int i=0; i<posibility.Length; ++i)
         {
-            index += posibility[i];
-            if (percent < index)
+            cumulativeChance += posibility[i];
+            if (percent < cumulativeChance)
             {
                 requestIndex = i;
                 break;
