@@ -90,8 +90,8 @@ public class GameController : MonoBehaviour {
 	Dictionary<string ,string> specialNameDic = new Dictionary<string, string>();
 	List<Transform> allHelicopterAndTruck = new List<Transform>();
 
-	int tempLength;
-	int tempCount;
+	int childCount;
+	int containerChildCount;
 
 	#region Unity Method
 	/// <summary>
@@ -201,9 +201,9 @@ public class GameController : MonoBehaviour {
 		// level 3, branch 1, a child starting with "Target2-3-1" becomes the player target.
 		Transform parentTransform = this.gameObject.transform;
 		Transform childTransform;
-		Transform temp =null;
-		tempLength = parentTransform.childCount;
-		for(int i = 0; i <tempLength; i++)
+		Transform container =null;
+		childCount = parentTransform.childCount;
+		for(int i = 0; i <childCount; i++)
 		{
 			childTransform = parentTransform.GetChild(i);
 			if(childTransform != null)
@@ -227,21 +227,21 @@ public class GameController : MonoBehaviour {
 				}
 				else if(childTransform.name.EndsWith("PathFinder"))
 				{
-					temp=childTransform;
+					container=childTransform;
 				}
 				else if(childTransform.name.StartsWith("C4Explosion"))
 				{
-					temp=childTransform;
+					container=childTransform;
 				}
 			}
 			// Children of a PathFinder or C4Explosion container are registered by their own names,
 			// so names must be unique across all containers or Add throws.
-			if (temp!=null) 
+			if (container!=null) 
 			{
-				tempCount=temp.childCount;
-				for (int j = 0; j < tempCount; j++) 
+				containerChildCount=container.childCount;
+				for (int j = 0; j < containerChildCount; j++) 
 				{
-					childTransform=temp.GetChild(j);
+					childTransform=container.GetChild(j);
 					if(childTransform!=null)
 					{
 						if(childTransform.name.StartsWith("C4Explosion"))
@@ -256,7 +256,7 @@ public class GameController : MonoBehaviour {
 				}
 			}
 			// Reset so that a non-container child does not rescan the previous container.
-			temp=null;
+			container=null;
 		}
 	}
 
