@@ -342,8 +342,7 @@ public class GameController : MonoBehaviour {
 	public void CreateMonsterPrefabPool(string name)
 	{
 		GameObject monsterPrefab = GetMonsterPrefab(name);
-		PrefabPool temp = PoolManager.Pools[GlobalKeys.POOL_MONSTERS].GetPrefabPool(monsterPrefab);
-		if(temp ==null)
+		if(PoolManager.Pools[GlobalKeys.POOL_MONSTERS].GetPrefabPool(monsterPrefab) ==null)
 		{
 			CreateMonsterPrefabPool(monsterPrefab.transform);
 		}
@@ -367,8 +366,7 @@ public class GameController : MonoBehaviour {
 		if(!string.IsNullOrEmpty(weaponId))
 		{
 			Transform weaponPrefab = MonsterInfo.GetWeaponPrefab(weaponId);
-			PrefabPool temp = PoolManager.Pools[GlobalKeys.POOL_MONSTERS].GetPrefabPool(weaponPrefab);
-			if(temp ==null)
+			if(PoolManager.Pools[GlobalKeys.POOL_MONSTERS].GetPrefabPool(weaponPrefab) ==null)
 			{
 				CreateMonsterPrefabPool(weaponPrefab);
 			}
