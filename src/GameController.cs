@@ -420,26 +420,26 @@ public class GameController : MonoBehaviour {
 		HutongGames.PlayMaker.FsmVariables.GlobalVariables.GetFsmInt("GAMING/GamingState").Value = -1;
 		Camera cam = Camera.main;
 		GameObject go = new GameObject("Cam");
-		Camera temp = go.AddComponent<Camera>();
-		temp.cullingMask = cam.cullingMask;
-		temp.clearFlags = cam.clearFlags;
-		temp.backgroundColor = cam.backgroundColor;
-		temp.farClipPlane = cam.farClipPlane;
-		temp.nearClipPlane = cam.nearClipPlane;
-		temp.fieldOfView = cam.fieldOfView;
+		Camera cutsceneCam = go.AddComponent<Camera>();
+		cutsceneCam.cullingMask = cam.cullingMask;
+		cutsceneCam.clearFlags = cam.clearFlags;
+		cutsceneCam.backgroundColor = cam.backgroundColor;
+		cutsceneCam.farClipPlane = cam.farClipPlane;
+		cutsceneCam.nearClipPlane = cam.nearClipPlane;
+		cutsceneCam.fieldOfView = cam.fieldOfView;
 		// The copy draws above the main camera, so it takes over the view without moving the
 		// player's camera.
-		temp.depth = cam.depth + 1;
-		Transform tempTrans = temp.transform;
+		cutsceneCam.depth = cam.depth + 1;
+		Transform cutsceneCamTrans = cutsceneCam.transform;
 		Transform originalTrans = cam.transform;
-		tempTrans.position = originalTrans.position;
-		tempTrans.rotation = originalTrans.rotation;
+		cutsceneCamTrans.position = originalTrans.position;
+		cutsceneCamTrans.rotation = originalTrans.rotation;
 		Vector3 targetPos = transform.position + new Vector3(0,1.5f,0);
 		// Stops 4 units short of a point 1.5 units above the monster, on the line from the camera.
-		targetPos -= (targetPos - tempTrans.position).normalized * 4;
+		targetPos -= (targetPos - cutsceneCamTrans.position).normalized * 4;
 		// SetUpdate(true) runs the tween on unscaled time, so the 1 second move is not stretched
 		// by the 0.3 time scale.
-		tempTrans.DOMove( targetPos, 1 ).SetEase(Ease.InOutSine).SetUpdate(true).OnComplete(() =>
+		cutsceneCamTrans.DOMove( targetPos, 1 ).SetEase(Ease.InOutSine).SetUpdate(true).OnComplete(() =>
                 {
 			if(ElevatorLevelManager.Instance != null)
 			{
@@ -452,9 +452,9 @@ public class GameController : MonoBehaviour {
 			vp_Timer.In(0.1f, OnCameraTweenComplete);
 		});
 		// Only widens the view; a field of view already at 40 or wider is left as is.
-		if(temp.fieldOfView < 40)
+		if(cutsceneCam.fieldOfView < 40)
 		{
-			DOTween.To(()=>temp.fieldOfView,x=>temp.fieldOfView=x, 40f, 1.6f).SetEase(Ease.InOutSine).SetUpdate(true);
+			DOTween.To(()=>cutsceneCam.fieldOfView,x=>cutsceneCam.fieldOfView=x, 40f, 1.6f).SetEase(Ease.InOutSine).SetUpdate(true);
 		}
 	}
 
