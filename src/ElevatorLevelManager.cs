@@ -40,11 +40,11 @@ public class ElevatorLevelManager : MonoBehaviour
     
     public void Start()
     {
-		int go = MainElevatorSceneGameObjects.Length;
+		int i = MainElevatorSceneGameObjects.Length;
 		// Counts down from the last index down to 0.
-		while (go-- > 0)
+		while (i-- > 0)
 		{
-			DontDestroyOnLoad(MainElevatorSceneGameObjects[go]);
+			DontDestroyOnLoad(MainElevatorSceneGameObjects[i]);
 		}
 		
 		DontDestroyOnLoad(gameObject);
@@ -105,10 +105,10 @@ public class ElevatorLevelManager : MonoBehaviour
         // Returning to these scenes tears down the elevator mode objects.
         if (Application.loadedLevelName.Equals("UI") || Application.loadedLevelName.Equals("Loading"))
         {
-            int go = MainElevatorSceneGameObjects.Length;
-            while (go-- > 0)
+            int i = MainElevatorSceneGameObjects.Length;
+            while (i-- > 0)
             {
-                Destroy(MainElevatorSceneGameObjects[go]);
+                Destroy(MainElevatorSceneGameObjects[i]);
             }
 
             Destroy(gameObject);
