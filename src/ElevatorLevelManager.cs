@@ -124,34 +124,34 @@ public class ElevatorLevelManager : MonoBehaviour
 
     protected void InitMapData()
     {
-        var keyArray = new List<GameMapModel>[GameMapDataBase.Instance.elevatorMaps.Values.Count];
-		GameMapDataBase.Instance.elevatorMaps.Values.CopyTo(keyArray, 0);
-		List<GameMapModel> list = new List<GameMapModel>();
-        for (int i = keyArray.Length; i > 0; i--) 
+        var chapterMaps = new List<GameMapModel>[GameMapDataBase.Instance.elevatorMaps.Values.Count];
+		GameMapDataBase.Instance.elevatorMaps.Values.CopyTo(chapterMaps, 0);
+		List<GameMapModel> pickedMaps = new List<GameMapModel>();
+        for (int i = chapterMaps.Length; i > 0; i--) 
 		{
 			// Only maps with an unlock index of 10 or more are eligible.
-			List<GameMapModel> temp = keyArray[i-1].FindAll(x => x.UnLockIndex >= 10);
-			if (temp.Count <= 0)
+			List<GameMapModel> eligibleMaps = chapterMaps[i-1].FindAll(x => x.UnLockIndex >= 10);
+			if (eligibleMaps.Count <= 0)
 			{
 				continue;
 			}
-			int ChapterValue = temp[0].ChapterValue;
+			int chapterValue = eligibleMaps[0].ChapterValue;
 			// Chapters with no configured length are skipped.
-			if (levelLength.Length < ChapterValue)
+			if (levelLength.Length < chapterValue)
             {
                 continue;
             }
 			UnityEngine.Random.seed = DateTime.Now.Millisecond;
-			for (int j = temp.Count - 1, counter = 0; j >= 0 && counter < levelLength[ChapterValue - 1]; j--, counter++) 
+			for (int j = eligibleMaps.Count - 1, counter = 0; j >= 0 && counter < levelLength[chapterValue - 1]; j--, counter++) 
 			{
 				// The upper bound is exclusive, so j + 1 lets any remaining map be picked.
 				int index = UnityEngine.Random.Range(0, j + 1);
-				list.Add(temp[index]);
-				temp.RemoveAt(index);
+				pickedMaps.Add(eligibleMaps[index]);
+				eligibleMaps.RemoveAt(index);
 			}
 		}
 		// Sorted descending so the lowest chapter ends on top of the stack and is popped first.
-		list.Sort((x, y) => y.ChapterValue - x.ChapterValue);
-		Maps = new Stack<GameMapModel>(list);
+		pickedMaps.Sort((x, y) => y.ChapterValue - x.ChapterValue);
+		Maps = new Stack<GameMapModel>(pickedMaps);
 	}
 }
