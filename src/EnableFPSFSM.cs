@@ -106,7 +106,7 @@ public class EnableFPSFSM : FsmStateAction
     /// </summary>
     PlayMakerFSM SearchFSM(GameObject go, string name)
     {
-        PlayMakerFSM r = null;
+        PlayMakerFSM found = null;
 
         if (!string.IsNullOrEmpty(name))
         {
@@ -115,13 +115,13 @@ public class EnableFPSFSM : FsmStateAction
             {
                 if (name.Equals(fsmComponents[i].FsmName))
                 {
-                    r = fsmComponents[i];
+                    found = fsmComponents[i];
                     break;
                 }
             }
         }
 
-        return r;
+        return found;
     }
 
     public override void OnExit()
