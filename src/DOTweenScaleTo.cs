@@ -59,9 +59,8 @@ public class DOTweenScaleTo : FsmStateAction
     {
         GameObject go = Fsm.GetOwnerDefaultTarget(gameObject);
         if (go == null) { return; }
-        Transform goTrans = go.transform;
 
-        scaleTween = goTrans.DOScale(vectorScale.Value, time.Value).OnComplete(OnFinish).SetEase(Ease.Linear).OnKill(() =>
+        scaleTween = go.transform.DOScale(vectorScale.Value, time.Value).OnComplete(OnFinish).SetEase(Ease.Linear).OnKill(() =>
         {
             scaleTween = null;
         });
