@@ -4,7 +4,7 @@ using System;
 using UnityEngine;
 
 public class FPSWeapon : vp_FPWeapon, IFPSWeaponSetting {
-	private int Scopes = 0;
+	private int scopeCount = 0;
 	private FPSEventHandler m_FPSPlayer;
 	private int currentScope = 1;
 	public float ScopeDelay = 0.3f;
@@ -55,11 +55,11 @@ public class FPSWeapon : vp_FPWeapon, IFPSWeaponSetting {
 
 	public void SetWeaponSetting (FPSWeaponSetting setting) {
 		// Counts the non-empty scope names, giving a value from 0 to 2.
-		Scopes = 0;
+		scopeCount = 0;
 		if (!string.IsNullOrEmpty(setting.Gun.Scope1))
-			Scopes++;
+			scopeCount++;
 		if (!string.IsNullOrEmpty(setting.Gun.Scope2))
-			Scopes++;
+			scopeCount++;
 	}
 	protected FPSEventHandler Player {
 		get {
@@ -98,7 +98,7 @@ public class FPSWeapon : vp_FPWeapon, IFPSWeaponSetting {
 		scopeHanlder.Cancel();
 		// Clamped for this call only. A gun with no scopes gets 0, which matches no case, so zoom
 		// does nothing. With one scope, the toggle to 2 falls back to 1.
-		int scope = Mathf.Clamp(currentScope, 0, Scopes);
+		int scope = Mathf.Clamp(currentScope, 0, scopeCount);
 		vp_Timer.Callback cback = null;
 		switch (scope) {
 			case 1:
@@ -144,11 +144,11 @@ public class FPSWeapon : vp_FPWeapon, IFPSWeaponSetting {
 	/// </summary>
 	protected virtual bool CanStart_Scope1 () {
 		if (Player.Scope1.Active) return false;
-		return Scopes >= 1;
+		return scopeCount >= 1;
 	}
 	protected virtual bool CanStart_Scope2 () {
 		if (Player.Scope2.Active) return false;
-		return Scopes >= 2;
+		return scopeCount >= 2;
 	}
 	/// <summary>
 	/// instantiates the weapon model prefab and adds it to this
