@@ -653,7 +653,7 @@ public class GameManager
         levelInner = levelInner - 1;
         if (levelInner > 0)
         {
-            return (uint)((levelInner) * (levelInner) * 50 + 1 * 150);
+            return (levelInner) * (levelInner) * 50 + 1 * 150;
         }
         else
         {
