@@ -408,8 +408,8 @@ public class GameController : MonoBehaviour {
 	/// <summary>
 	///  最后一个怪杀死时运行的慢镜头
 	/// </summary>
-	/// <param name="transform">怪物的Transform</param>
-	public void OnLastMonsterDead(Transform transform)
+	/// <param name="monsterTransform">怪物的Transform</param>
+	public void OnLastMonsterDead(Transform monsterTransform)
 	{
 
 		// Slows both Unity time and the game's own TimeManager, which grenades and other tweens
@@ -434,7 +434,7 @@ public class GameController : MonoBehaviour {
 		Transform originalTrans = cam.transform;
 		cutsceneCamTrans.position = originalTrans.position;
 		cutsceneCamTrans.rotation = originalTrans.rotation;
-		Vector3 targetPos = transform.position + new Vector3(0,1.5f,0);
+		Vector3 targetPos = monsterTransform.position + new Vector3(0,1.5f,0);
 		// Stops 4 units short of a point 1.5 units above the monster, on the line from the camera.
 		targetPos -= (targetPos - cutsceneCamTrans.position).normalized * 4;
 		// SetUpdate(true) runs the tween on unscaled time, so the 1 second move is not stretched
