@@ -43,25 +43,24 @@ using System.Data;
         T[] values = null;
         DataTable result = Instance.db.ExecuteQuery(sql);
 
-        int HEIGHT = result.Rows.Count;//行
-        if (HEIGHT > 0)
+        int rowCount = result.Rows.Count;//行
+        if (rowCount > 0)
         {
-            values = new T[HEIGHT];
+            values = new T[rowCount];
 
-            int WIDTH = result.Columns.Count;//列
+            int columnCount = result.Columns.Count;//列
 
             for (int i = 0; i < result.Rows.Count; i++)
             {
                 T t = new T();
-                for (int j = 0; j < WIDTH; j++)
+                for (int j = 0; j < columnCount; j++)
                 {
                     // Columns map to public properties by exact name, and columns with no writable
                     // property are skipped.
                     PropertyInfo pi = t.GetType().GetProperty(result.Columns[j]);
                     if (pi != null && pi.CanWrite)
                     {
-                        bool is_enum = typeof(Enum).IsAssignableFrom(pi.PropertyType);
-                        if (is_enum)
+                        if (typeof(Enum).IsAssignableFrom(pi.PropertyType))
                         {
                             // parsing float 0.0 to enum value
                             string strEnumValue = result.Rows[i][result.Columns[j]].ToString();
@@ -103,15 +102,14 @@ using System.Data;
 
         if (result.Rows.Count > 0)
         {
-            int WIDTH = result.Columns.Count;//列
+            int columnCount = result.Columns.Count;//列
             T t = new T();
-            for (int j = 0; j < WIDTH; j++)
+            for (int j = 0; j < columnCount; j++)
             {
                 PropertyInfo pi = t.GetType().GetProperty(result.Columns[j]);
                 if (pi != null && pi.CanWrite)
                 {
-                    bool is_enum = typeof(Enum).IsAssignableFrom(pi.PropertyType);
-                    if (is_enum)
+                    if (typeof(Enum).IsAssignableFrom(pi.PropertyType))
                     {
                         // Unlike QuerySelectMany, this path has no numeric fallback, so a numeric
                         // cell must match an enum name.

@@ -90,8 +90,8 @@ public class GameController : MonoBehaviour {
 	Dictionary<string ,string> specialNameDic = new Dictionary<string, string>();
 	List<Transform> allHelicopterAndTruck = new List<Transform>();
 
-	int tempLength;
-	int tempCount;
+	int childCount;
+	int containerChildCount;
 
 	#region Unity Method
 	/// <summary>
@@ -201,9 +201,9 @@ public class GameController : MonoBehaviour {
 		// level 3, branch 1, a child starting with "Target2-3-1" becomes the player target.
 		Transform parentTransform = this.gameObject.transform;
 		Transform childTransform;
-		Transform temp =null;
-		tempLength = parentTransform.childCount;
-		for(int i = 0; i <tempLength; i++)
+		Transform container =null;
+		childCount = parentTransform.childCount;
+		for(int i = 0; i <childCount; i++)
 		{
 			childTransform = parentTransform.GetChild(i);
 			if(childTransform != null)
@@ -227,21 +227,21 @@ public class GameController : MonoBehaviour {
 				}
 				else if(childTransform.name.EndsWith("PathFinder"))
 				{
-					temp=childTransform;
+					container=childTransform;
 				}
 				else if(childTransform.name.StartsWith("C4Explosion"))
 				{
-					temp=childTransform;
+					container=childTransform;
 				}
 			}
 			// Children of a PathFinder or C4Explosion container are registered by their own names,
 			// so names must be unique across all containers or Add throws.
-			if (temp!=null) 
+			if (container!=null) 
 			{
-				tempCount=temp.childCount;
-				for (int j = 0; j < tempCount; j++) 
+				containerChildCount=container.childCount;
+				for (int j = 0; j < containerChildCount; j++) 
 				{
-					childTransform=temp.GetChild(j);
+					childTransform=container.GetChild(j);
 					if(childTransform!=null)
 					{
 						if(childTransform.name.StartsWith("C4Explosion"))
@@ -256,7 +256,7 @@ public class GameController : MonoBehaviour {
 				}
 			}
 			// Reset so that a non-container child does not rescan the previous container.
-			temp=null;
+			container=null;
 		}
 	}
 
@@ -342,8 +342,7 @@ public class GameController : MonoBehaviour {
 	public void CreateMonsterPrefabPool(string name)
 	{
 		GameObject monsterPrefab = GetMonsterPrefab(name);
-		PrefabPool temp = PoolManager.Pools[GlobalKeys.POOL_MONSTERS].GetPrefabPool(monsterPrefab);
-		if(temp ==null)
+		if(PoolManager.Pools[GlobalKeys.POOL_MONSTERS].GetPrefabPool(monsterPrefab) ==null)
 		{
 			CreateMonsterPrefabPool(monsterPrefab.transform);
 		}
@@ -367,8 +366,7 @@ public class GameController : MonoBehaviour {
 		if(!string.IsNullOrEmpty(weaponId))
 		{
 			Transform weaponPrefab = MonsterInfo.GetWeaponPrefab(weaponId);
-			PrefabPool temp = PoolManager.Pools[GlobalKeys.POOL_MONSTERS].GetPrefabPool(weaponPrefab);
-			if(temp ==null)
+			if(PoolManager.Pools[GlobalKeys.POOL_MONSTERS].GetPrefabPool(weaponPrefab) ==null)
 			{
 				CreateMonsterPrefabPool(weaponPrefab);
 			}
@@ -410,8 +408,8 @@ public class GameController : MonoBehaviour {
 	/// <summary>
 	///  最后一个怪杀死时运行的慢镜头
 	/// </summary>
-	/// <param name="transform">怪物的Transform</param>
-	public void OnLastMonsterDead(Transform transform)
+	/// <param name="monsterTransform">怪物的Transform</param>
+	public void OnLastMonsterDead(Transform monsterTransform)
 	{
 
 		// Slows both Unity time and the game's own TimeManager, which grenades and other tweens
@@ -422,26 +420,26 @@ public class GameController : MonoBehaviour {
 		HutongGames.PlayMaker.FsmVariables.GlobalVariables.GetFsmInt("GAMING/GamingState").Value = -1;
 		Camera cam = Camera.main;
 		GameObject go = new GameObject("Cam");
-		Camera temp = go.AddComponent<Camera>();
-		temp.cullingMask = cam.cullingMask;
-		temp.clearFlags = cam.clearFlags;
-		temp.backgroundColor = cam.backgroundColor;
-		temp.farClipPlane = cam.farClipPlane;
-		temp.nearClipPlane = cam.nearClipPlane;
-		temp.fieldOfView = cam.fieldOfView;
+		Camera cutsceneCam = go.AddComponent<Camera>();
+		cutsceneCam.cullingMask = cam.cullingMask;
+		cutsceneCam.clearFlags = cam.clearFlags;
+		cutsceneCam.backgroundColor = cam.backgroundColor;
+		cutsceneCam.farClipPlane = cam.farClipPlane;
+		cutsceneCam.nearClipPlane = cam.nearClipPlane;
+		cutsceneCam.fieldOfView = cam.fieldOfView;
 		// The copy draws above the main camera, so it takes over the view without moving the
 		// player's camera.
-		temp.depth = cam.depth + 1;
-		Transform tempTrans = temp.transform;
+		cutsceneCam.depth = cam.depth + 1;
+		Transform cutsceneCamTrans = cutsceneCam.transform;
 		Transform originalTrans = cam.transform;
-		tempTrans.position = originalTrans.position;
-		tempTrans.rotation = originalTrans.rotation;
-		Vector3 targetPos = transform.position + new Vector3(0,1.5f,0);
+		cutsceneCamTrans.position = originalTrans.position;
+		cutsceneCamTrans.rotation = originalTrans.rotation;
+		Vector3 targetPos = monsterTransform.position + new Vector3(0,1.5f,0);
 		// Stops 4 units short of a point 1.5 units above the monster, on the line from the camera.
-		targetPos -= (targetPos - tempTrans.position).normalized * 4;
+		targetPos -= (targetPos - cutsceneCamTrans.position).normalized * 4;
 		// SetUpdate(true) runs the tween on unscaled time, so the 1 second move is not stretched
 		// by the 0.3 time scale.
-		tempTrans.DOMove( targetPos, 1 ).SetEase(Ease.InOutSine).SetUpdate(true).OnComplete(() =>
+		cutsceneCamTrans.DOMove( targetPos, 1 ).SetEase(Ease.InOutSine).SetUpdate(true).OnComplete(() =>
                 {
 			if(ElevatorLevelManager.Instance != null)
 			{
@@ -454,9 +452,9 @@ public class GameController : MonoBehaviour {
 			vp_Timer.In(0.1f, OnCameraTweenComplete);
 		});
 		// Only widens the view; a field of view already at 40 or wider is left as is.
-		if(temp.fieldOfView < 40)
+		if(cutsceneCam.fieldOfView < 40)
 		{
-			DOTween.To(()=>temp.fieldOfView,x=>temp.fieldOfView=x, 40f, 1.6f).SetEase(Ease.InOutSine).SetUpdate(true);
+			DOTween.To(()=>cutsceneCam.fieldOfView,x=>cutsceneCam.fieldOfView=x, 40f, 1.6f).SetEase(Ease.InOutSine).SetUpdate(true);
 		}
 	}
 
