@@ -18,7 +18,7 @@ namespace com.belranex.gc {
 
 		public static void Exit() {
 			Debug.Log(string.Format("[{0}][{1}]",_tag,"Exit"));
-			// The name must equal the receiver name passed at line 27, because the exit result is
+			// The name must equal the receiver name passed in the exit call below, because the exit result is
 			// sent to a GameObject by that name.
 			GameObject exitObj = new GameObject("CMGC_Exit");
 			exitObj.AddComponent<CMGC_Exit>();
