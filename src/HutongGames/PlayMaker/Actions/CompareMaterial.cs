@@ -45,7 +45,7 @@ namespace HutongGames.PlayMaker.Actions
 		/// </summary>
 		public override void OnEnter()
 		{
-			DoGameObjectCompare();
+			DoMaterialCompare();
 			
 			if (!everyFrame)
 			{
@@ -55,14 +55,14 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void OnUpdate()
 		{
-			DoGameObjectCompare();
+			DoMaterialCompare();
 		}		
 		
 		
 		/// <summary>
-		/// Despite the name, this compares Material references. Two unset values count as equal.
+		/// Compares the Material references. Two unset values count as equal.
 		/// </summary>
-		void DoGameObjectCompare()
+		void DoMaterialCompare()
 		{
 
 			// Uses reference equality, so two distinct materials with identical settings are not
